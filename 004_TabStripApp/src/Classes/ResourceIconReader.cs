@@ -1,0 +1,78 @@
+using System.IO;
+using System.Reflection;
+using System.Drawing ;
+
+
+namespace TabStripApp.Classes 
+{
+	/// <summary>
+	/// Reads an icon from the assembly.
+	/// </summary>
+	public class ResourceIconReader
+	{
+		private System.IO.Stream mStream;
+
+		/// <summary>
+		/// Initializes an icon from the specified resource name.
+		/// </summary>
+		public ResourceIconReader(string strResourceName)
+		{
+			string r_strNameSpaceClass;
+			// The prefix comes from ResourceTextReader's namespace, which is this one too, so
+			// "Sent.ico" resolves to "TabStripApp.Classes.Sent.ico".
+			r_strNameSpaceClass = typeof(ResourceTextReader).Namespace;
+
+			//get the resource
+			mStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(r_strNameSpaceClass + "." + strResourceName);
+		}
+
+		/// <summary>
+		/// Returns the Sent.ico icon.
+		/// </summary>
+		public Icon ReadToEnd()
+		{
+			// Both branches load Sent.ico from the working directory, not from the resource
+			// stream; the Icon constructor throws if that file is absent.
+			if(mStream != null)
+			{
+				return new Icon("Sent.ico") ;
+			}
+			else
+			{
+				return new Icon("Sent.ico") ;
+			}
+		}
+
+		/// <summary>
+		/// Converts the icon to an array of bytes.
+		/// </summary>
+		public byte[] ToArray()
+		{
+			Icon ic = ReadToEnd() ;
+			byte[] ar = null;
+			using(MemoryStream ms = new MemoryStream())
+			{
+				ic.Save(ms) ;  
+				ar = ms.ToArray();
+			}
+			return ar;
+
+		}
+
+		/// <summary>
+		/// Releases the reference to the resource stream.
+		/// </summary>
+		public void Dispose()
+		{
+			mStream = null;
+		}
+
+		/// <summary>
+		/// Destructor.
+		/// </summary>
+		~ResourceIconReader()
+		{
+			Dispose();
+		}
+	}
+}
