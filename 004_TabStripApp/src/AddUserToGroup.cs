@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.Generic;
 using ECP;
+using WaterBilling;
 
 namespace TabStripApp
 {

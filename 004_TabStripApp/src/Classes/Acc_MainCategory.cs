@@ -34,7 +34,9 @@ namespace TabStripApp.Classes
         public enum NatureCategory
         {
             bedehkar,
-            bestankar
+            bestankar,
+            هزینه = bedehkar,
+            درآمد = bestankar
         }
 
 

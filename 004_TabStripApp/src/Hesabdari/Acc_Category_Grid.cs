@@ -24,6 +24,16 @@ namespace TabStripApp.Hesabdari
             LoadData();
         }
 
+        /// <summary>
+        /// The picker role (Acc_Category_Select_Grid): a double-click on a row returns its
+        /// category through the selecte* properties and closes the form.
+        /// </summary>
+        public Acc_Category_Grid(int mode, bool flag) : this()
+        {
+            this.mode = mode;
+            dataGridView1.MouseDoubleClick += new MouseEventHandler(dataGridView1_MouseDoubleClick);
+        }
+
         private void LoadData()
         {
             // Columns are created only on the first load. Later loads just clear the rows, so the
@@ -322,7 +332,12 @@ namespace TabStripApp.Hesabdari
 
         private void dataGridView1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-           
+            if (dataGridView1.CurrentRow == null)
+                return;
+            selecteMainCategoryID = dataGridView1.CurrentRow.Cells["ParentID"].Value.ToString();
+            selecteMainCategorytxt = dataGridView1.CurrentRow.Cells["ParentName"].Value.ToString();
+            selecteCategory = selecteMainCategorytxt;
+            Close();
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+using System.IO;
+using System.Windows.Forms;
+
+namespace TabStripApp.Classes
+{
+    static class DBConnection
+    {
+        /// <summary>The text log that LogException.Write(message) appends to, beside the program.</summary>
+        public static string deleteLog = Path.Combine(Application.StartupPath, "ErrorLog.txt");
+    }
+}

@@ -1,0 +1,14 @@
+-- ==== core ====
+-- ==== end core ====
+-- ==== accounting ====
+-- ==== end accounting ====
+-- ==== billing ====
+-- ==== end billing ====
+-- ==== tax ====
+-- ==== end tax ====
+-- ==== sms ====
+-- SMS: no seed rows (the SMS account row, table Info, is seeded by core)
+GO
+-- ==== end sms ====
+-- ==== backup ====
+-- ==== end backup ====
