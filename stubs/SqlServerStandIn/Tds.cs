@@ -33,9 +33,12 @@ namespace SqlServerStandIn
         public string BVarChar() => Unicode(Byte());
 
         /// <summary>A TYPE_INFO followed by its value (RPC parameters); returns a CLR value or DBNull.</summary>
+        public ColInfo Declared; // the declared type of the last TypedValue, for RETURNVALUE tokens
+
         public object TypedValue()
         {
             byte type = Byte();
+            Declared = new ColInfo { Kind = KindOf(type), Size = 4000, Precision = 38, Scale = 4 };
             switch (type)
             {
                 case 0x30: return Byte();                 // INT1
@@ -51,7 +54,9 @@ namespace SqlServerStandIn
                 case 0x7A: return Money(4);
                 case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24:
                 {
-                    Byte(); // max length
+                    int max = Byte();
+                    if (type == 0x26) Declared.Kind = max == 1 ? ColKind.TinyInt : max == 2 ? ColKind.SmallInt : max == 4 ? ColKind.Int : ColKind.BigInt;
+                    if (type == 0x6D && max == 4) Declared.Kind = ColKind.Real;
                     int len = Byte();
                     if (len == 0) return DBNull.Value;
                     switch (type)
@@ -66,8 +71,9 @@ namespace SqlServerStandIn
                 }
                 case 0x6A: case 0x6C: // DECIMALN, NUMERICN
                 {
-                    Byte(); Byte();
-                    int scale = Byte();
+                    Byte();
+                    Declared.Precision = Byte();
+                    int scale = Declared.Scale = Byte();
                     int len = Byte();
                     if (len == 0) return DBNull.Value;
                     bool positive = Byte() == 1;
@@ -99,6 +105,8 @@ namespace SqlServerStandIn
                 {
                     int max = UShort();
                     bool text = type != 0xA5 && type != 0xAD;
+                    if (max == 0xFFFF) Declared.Kind = text ? ColKind.NVarCharMax : ColKind.VarBinaryMax;
+                    else Declared.Size = text && (type == 0xE7 || type == 0xEF) ? max / 2 : max;
                     if (text) Bytes(5); // collation
                     byte[] data;
                     if (max == 0xFFFF)
@@ -123,6 +131,28 @@ namespace SqlServerStandIn
                 }
                 default:
                     throw new NotSupportedException("TDS parameter type 0x" + type.ToString("X2") + " is not served");
+            }
+        }
+
+        static ColKind KindOf(byte type)
+        {
+            switch (type)
+            {
+                case 0x30: return ColKind.TinyInt;
+                case 0x32: case 0x68: return ColKind.Bit;
+                case 0x34: return ColKind.SmallInt;
+                case 0x38: return ColKind.Int;
+                case 0x7F: return ColKind.BigInt;
+                case 0x3B: return ColKind.Real;
+                case 0x3E: case 0x6D: return ColKind.Float;
+                case 0x3C: case 0x7A: case 0x6E: case 0x6A: case 0x6C: return ColKind.Decimal;
+                case 0x24: return ColKind.Guid;
+                case 0xA5: case 0xAD: return ColKind.VarBinary;
+                case 0x22: return ColKind.VarBinaryMax;
+                case 0x63: case 0x23: return ColKind.NVarCharMax;
+                case 0xE7: case 0xEF: case 0xA7: case 0xAF: return ColKind.NVarChar;
+                case 0x26: return ColKind.Int;
+                default: return ColKind.DateTime;
             }
         }
 
@@ -307,8 +337,7 @@ namespace SqlServerStandIn
                     int len = DecimalLength(c.Precision);
                     Byte((byte)len);
                     Byte((byte)(d < 0 ? 0 : 1));
-                    var mag = BigInteger.Abs(new BigInteger(Math.Abs(d) * 1m) * BigInteger.One);
-                    mag = BigInteger.Parse(Math.Abs(d).ToString("F" + c.Scale, System.Globalization.CultureInfo.InvariantCulture).Replace(".", ""));
+                    var mag = BigInteger.Parse(Math.Abs(d).ToString("F" + c.Scale, System.Globalization.CultureInfo.InvariantCulture).Replace(".", ""));
                     byte[] m = mag.ToByteArray(isUnsigned: true);
                     var outb = new byte[len - 1];
                     Array.Copy(m, outb, Math.Min(m.Length, outb.Length));
