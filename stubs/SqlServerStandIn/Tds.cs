@@ -24,6 +24,7 @@ namespace SqlServerStandIn
         public TdsReader(byte[] data, int pos = 0) { b = data; Pos = pos; }
         public bool More => Pos < b.Length;
         public byte Byte() => b[Pos++];
+        public byte Peek => b[Pos];
         public ushort UShort() { ushort v = BitConverter.ToUInt16(b, Pos); Pos += 2; return v; }
         public int Int() { int v = BitConverter.ToInt32(b, Pos); Pos += 4; return v; }
         public uint UInt() { uint v = BitConverter.ToUInt32(b, Pos); Pos += 4; return v; }

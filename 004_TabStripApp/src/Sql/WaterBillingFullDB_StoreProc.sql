@@ -5,6 +5,561 @@
 -- ==== billing ====
 -- ==== end billing ====
 -- ==== tax ====
+-- ---------------------------------------------------------------------------------------------
+-- Tax helpers (not called by the C#; used by the tax procedures and open to billing's debt procedures)
+-- ---------------------------------------------------------------------------------------------
+DROP FUNCTION IF EXISTS TaxPersianDate
+GO
+-- A Persian date "y/m/d" as the PersianDate type accepts it, returned zero-padded "YYYY/MM/DD"; NULL when it is no date.
+CREATE FUNCTION TaxPersianDate(p_Date VARCHAR(50)) RETURNS VARCHAR(10) DETERMINISTIC NO SQL
+BEGIN
+  DECLARE v VARCHAR(50) DEFAULT TRIM(p_Date);
+  DECLARE y INT;
+  DECLARE m INT;
+  DECLARE d INT;
+  IF v IS NULL OR v NOT REGEXP '^[0-9]{1,4}/[0-9]{1,2}/[0-9]{1,2}$' THEN
+    RETURN NULL;
+  END IF;
+  SET y = SUBSTRING_INDEX(v, '/', 1);
+  SET m = SUBSTRING_INDEX(SUBSTRING_INDEX(v, '/', 2), '/', -1);
+  SET d = SUBSTRING_INDEX(v, '/', -1);
+  IF y < 1 OR m < 1 OR m > 12 OR d < 1
+     OR d > IF(m <= 6, 31, IF(m <= 11, 30, IF(MOD(y, 33) IN (1, 5, 9, 13, 17, 22, 26, 30), 30, 29))) THEN
+    RETURN NULL;
+  END IF;
+  RETURN CONCAT(LPAD(y, 4, '0'), '/', LPAD(m, 2, '0'), '/', LPAD(d, 2, '0'));
+END
+GO
+DROP FUNCTION IF EXISTS TaxCharged
+GO
+-- What a subscription owes for one tax in one year before payments: opening balance, balance carried into
+-- the year, and the year's bills (each bill's own charge: its total less the earlier debt/credit it shows).
+CREATE FUNCTION TaxCharged(p_Year VARCHAR(4), p_ParticipationNum INT, p_TaxDefinitionCode VARCHAR(20)) RETURNS BIGINT READS SQL DATA
+BEGIN
+  RETURN
+    (SELECT COALESCE(SUM(Bedehkar - Bestankar), 0) FROM TaxInitialDoc
+      WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode)
+  + (SELECT COALESCE(SUM(Bedehkar - Bestankar), 0) FROM TaxEndDoc
+      WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode)
+  + (SELECT COALESCE(SUM(TotalAmount - Bedehkari + Bestankari), 0) FROM Bill
+      WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode);
+END
+GO
+DROP FUNCTION IF EXISTS TaxPaid
+GO
+-- What a subscription paid for one tax in one year: bank slips (and online payments) plus desk payments.
+CREATE FUNCTION TaxPaid(p_Year VARCHAR(4), p_ParticipationNum INT, p_TaxDefinitionCode VARCHAR(20)) RETURNS BIGINT READS SQL DATA
+BEGIN
+  RETURN
+    (SELECT COALESCE(SUM(Amount), 0) FROM TaxSlipPaymentDoc
+      WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode)
+  + (SELECT COALESCE(SUM(Amount), 0) FROM TaxDirectPaymentDoc
+      WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode);
+END
+GO
+DROP FUNCTION IF EXISTS TaxDebt
+GO
+-- The debt (negative: credit) of a subscription for one tax in one year.
+CREATE FUNCTION TaxDebt(p_Year VARCHAR(4), p_ParticipationNum INT, p_TaxDefinitionCode VARCHAR(20)) RETURNS BIGINT READS SQL DATA
+BEGIN
+  RETURN TaxCharged(p_Year, p_ParticipationNum, p_TaxDefinitionCode) - TaxPaid(p_Year, p_ParticipationNum, p_TaxDefinitionCode);
+END
+GO
+DROP PROCEDURE IF EXISTS TaxFeeList
+GO
+-- The fees of one subscription (or of every subscription of one national code) in one year, optionally of one tax:
+-- charged, paid and remaining. p_Check = 1: only fees with something charged or paid; 0: every tax type.
+CREATE PROCEDURE TaxFeeList(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_ParticipationNum INT, IN p_NationalCode VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT f.Year, f.ParticipationNum, f.TaxDefinitionCode, f.Title, f.Charged, f.Paid, f.Charged - f.Paid AS Remaining
+  FROM (SELECT p_Year AS Year, p.ParticipationNum, t.Code AS TaxDefinitionCode, t.Title,
+               TaxCharged(p_Year, p.ParticipationNum, t.Code) AS Charged,
+               TaxPaid(p_Year, p.ParticipationNum, t.Code) AS Paid
+        FROM Participation p CROSS JOIN TaxDefinition t
+        WHERE (p_ParticipationNum IS NULL OR p.ParticipationNum = p_ParticipationNum)
+          AND (p_NationalCode IS NULL OR p.S_M = p_NationalCode)
+          AND (p_TaxDefinitionCode IS NULL OR t.Code = p_TaxDefinitionCode)) f
+  WHERE NOT COALESCE(p_Check, 0) OR f.Charged <> 0 OR f.Paid <> 0
+  ORDER BY f.ParticipationNum, f.TaxDefinitionCode;
+END
+GO
+-- ---------------------------------------------------------------------------------------------
+-- Opening balances (TaxInitialDocManagment in MyClasses.cs)
+-- ---------------------------------------------------------------------------------------------
+DROP PROCEDURE IF EXISTS AddTaxInitialDoc
+GO
+-- The caller sends the tax code as @TaxDefinitionCod; @TaxDefinitionCode is taken as well.
+CREATE PROCEDURE AddTaxInitialDoc(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_Bedehkar BIGINT, IN p_Bestankar BIGINT,
+  IN p_TaxDefinitionCod VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DECLARE v_Code VARCHAR(20) DEFAULT COALESCE(p_TaxDefinitionCod, p_TaxDefinitionCode);
+  IF v_Code IS NULL THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 515, MESSAGE_TEXT = 'Cannot insert the value NULL into column TaxDefinitionCode, table TaxInitialDoc.';
+  END IF;
+  IF NOT EXISTS (SELECT 1 FROM Participation WHERE ParticipationNum = p_ParticipationNum)
+     OR NOT EXISTS (SELECT 1 FROM TaxDefinition WHERE Code = v_Code) THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 547, MESSAGE_TEXT = 'The INSERT statement conflicted with a FOREIGN KEY constraint (TaxInitialDoc).';
+  END IF;
+  IF EXISTS (SELECT 1 FROM TaxInitialDoc WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = v_Code) THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 2627, MESSAGE_TEXT = 'Violation of PRIMARY KEY constraint. Cannot insert duplicate key in object TaxInitialDoc.';
+  END IF;
+  INSERT INTO TaxInitialDoc (Year, ParticipationNum, TaxDefinitionCode, Bedehkar, Bestankar)
+  VALUES (p_Year, p_ParticipationNum, v_Code, p_Bedehkar, p_Bestankar);
+END
+GO
+DROP PROCEDURE IF EXISTS UpdateTaxInitialDoc
+GO
+CREATE PROCEDURE UpdateTaxInitialDoc(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_Bedehkar BIGINT, IN p_Bestankar BIGINT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  UPDATE TaxInitialDoc SET Bedehkar = p_Bedehkar, Bestankar = p_Bestankar
+  WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS DeleteTaxInitialDoc
+GO
+CREATE PROCEDURE DeleteTaxInitialDoc(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DELETE FROM TaxInitialDoc WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS DeleteTaxInitialDocs
+GO
+CREATE PROCEDURE DeleteTaxInitialDocs(IN p_TaxDefinitionCode VARCHAR(20), IN p_Year VARCHAR(4))
+BEGIN
+  DELETE FROM TaxInitialDoc WHERE Year = p_Year AND TaxDefinitionCode = p_TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc
+GO
+CREATE PROCEDURE GetTaxInitialDoc()
+BEGIN
+  SELECT Year, ParticipationNum, TaxDefinitionCode, Bedehkar, Bestankar FROM TaxInitialDoc
+  ORDER BY Year, ParticipationNum, TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc_PrimaryKey
+GO
+CREATE PROCEDURE GetTaxInitialDoc_PrimaryKey(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT Year, ParticipationNum, TaxDefinitionCode, Bedehkar, Bestankar FROM TaxInitialDoc
+  WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS TaxInitialDocList
+GO
+-- Opening balances of one year for one subscription or national code, optionally of one tax.
+-- p_Check = 1: only the balances entered; 0: every tax type of each subscription, 0/0 where none was entered.
+CREATE PROCEDURE TaxInitialDocList(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_ParticipationNum INT, IN p_NationalCode VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT p_Year AS Year, p.ParticipationNum, t.Code AS TaxDefinitionCode,
+         COALESCE(d.Bedehkar, 0) AS Bedehkar, COALESCE(d.Bestankar, 0) AS Bestankar
+  FROM Participation p CROSS JOIN TaxDefinition t
+  LEFT JOIN TaxInitialDoc d ON d.Year = p_Year AND d.ParticipationNum = p.ParticipationNum AND d.TaxDefinitionCode = t.Code
+  WHERE (p_ParticipationNum IS NULL OR p.ParticipationNum = p_ParticipationNum)
+    AND (p_NationalCode IS NULL OR p.S_M = p_NationalCode)
+    AND (p_TaxDefinitionCode IS NULL OR t.Code = p_TaxDefinitionCode)
+    AND (NOT COALESCE(p_Check, 0) OR d.Year IS NOT NULL)
+  ORDER BY p.ParticipationNum, t.Code;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc_ParticipationNum
+GO
+CREATE PROCEDURE GetTaxInitialDoc_ParticipationNum(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_ParticipationNum INT)
+BEGIN
+  CALL TaxInitialDocList(p_Year, p_Check, COALESCE(p_ParticipationNum, -1), NULL, NULL);
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc_NationalCode
+GO
+CREATE PROCEDURE GetTaxInitialDoc_NationalCode(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_NationalCode VARCHAR(20))
+BEGIN
+  CALL TaxInitialDocList(p_Year, p_Check, NULL, COALESCE(p_NationalCode, ''), NULL);
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc_ParticipationNumTaxDefinitionCode
+GO
+CREATE PROCEDURE GetTaxInitialDoc_ParticipationNumTaxDefinitionCode(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT Year, ParticipationNum, TaxDefinitionCode, Bedehkar, Bestankar FROM TaxInitialDoc
+  WHERE Year = p_Year AND ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc_ParticipationNumForOneTax
+GO
+CREATE PROCEDURE GetTaxInitialDoc_ParticipationNumForOneTax(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_ParticipationNum INT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  CALL TaxInitialDocList(p_Year, p_Check, COALESCE(p_ParticipationNum, -1), NULL, COALESCE(p_TaxDefinitionCode, ''));
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxInitialDoc_NationalCodeForOneTax
+GO
+CREATE PROCEDURE GetTaxInitialDoc_NationalCodeForOneTax(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_NationalCode VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  CALL TaxInitialDocList(p_Year, p_Check, NULL, COALESCE(p_NationalCode, ''), COALESCE(p_TaxDefinitionCode, ''));
+END
+GO
+DROP PROCEDURE IF EXISTS AddTaxEndDocs
+GO
+CREATE PROCEDURE AddTaxEndDocs(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_Bedehkar BIGINT, IN p_Bestankar BIGINT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  INSERT INTO TaxEndDoc (Year, ParticipationNum, TaxDefinitionCode, Bedehkar, Bestankar)
+  VALUES (p_Year, p_ParticipationNum, p_TaxDefinitionCode, p_Bedehkar, p_Bestankar);
+END
+GO
+DROP PROCEDURE IF EXISTS GetDeptAmountAndAddTaxEndDocs
+GO
+-- Year end for one subscription: the debt (or credit) of each tax in StartYear is carried into EndYear as its
+-- end documents; running it again replaces what it carried before.
+CREATE PROCEDURE GetDeptAmountAndAddTaxEndDocs(IN p_StartYear VARCHAR(4), IN p_EndYear VARCHAR(4), IN p_ParticipationNum INT)
+BEGIN
+  DELETE FROM TaxEndDoc WHERE Year = p_EndYear AND ParticipationNum = p_ParticipationNum;
+  INSERT INTO TaxEndDoc (Year, ParticipationNum, TaxDefinitionCode, Bedehkar, Bestankar)
+  SELECT p_EndYear, p_ParticipationNum, c.Code, GREATEST(c.Debt, 0), GREATEST(-c.Debt, 0)
+  FROM (SELECT Code, TaxDebt(p_StartYear, p_ParticipationNum, Code) AS Debt FROM TaxDefinition) c
+  WHERE c.Debt <> 0;
+END
+GO
+-- ---------------------------------------------------------------------------------------------
+-- Payments by bank slip (TaxSlipPaymentDocMangment.cs)
+-- ---------------------------------------------------------------------------------------------
+DROP PROCEDURE IF EXISTS AddTaxSlipPaymentDoc
+GO
+CREATE PROCEDURE AddTaxSlipPaymentDoc(IN p_PaymentNum VARCHAR(20), IN p_ParticipationNum INT, IN p_Amount BIGINT, IN p_PayDate VARCHAR(50),
+  IN p_PayerName VARCHAR(100), IN p_SlipNumber VARCHAR(50), IN p_AccountId VARCHAR(50), IN p_Year VARCHAR(4), IN p_Description VARCHAR(500),
+  IN p_VarizIdentity VARCHAR(50), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DECLARE v_PayDate VARCHAR(10) DEFAULT TaxPersianDate(p_PayDate);
+  IF v_PayDate IS NULL THEN
+    SIGNAL SQLSTATE '22007' SET MYSQL_ERRNO = 6522, MESSAGE_TEXT = 'PersianDate: the pay date is not a valid date.';
+  END IF;
+  IF NOT EXISTS (SELECT 1 FROM Participation WHERE ParticipationNum = p_ParticipationNum) THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 547, MESSAGE_TEXT = 'The INSERT statement conflicted with a FOREIGN KEY constraint (TaxSlipPaymentDoc.ParticipationNum).';
+  END IF;
+  INSERT INTO TaxSlipPaymentDoc (PaymentNum, ParticipationNum, TaxDefinitionCode, Amount, PayDate, PayerName, SlipNumber, AccountId, Year, Description, VarizIdentity)
+  VALUES (p_PaymentNum, p_ParticipationNum, p_TaxDefinitionCode, p_Amount, v_PayDate, p_PayerName, p_SlipNumber, p_AccountId, p_Year, p_Description, p_VarizIdentity);
+END
+GO
+DROP PROCEDURE IF EXISTS UpdateTaxSlipPaymentDoc
+GO
+CREATE PROCEDURE UpdateTaxSlipPaymentDoc(IN p_PaymentNum VARCHAR(20), IN p_ParticipationNum INT, IN p_Amount BIGINT, IN p_PayDate VARCHAR(50),
+  IN p_PayerName VARCHAR(100), IN p_SlipNumber VARCHAR(50), IN p_AccountId VARCHAR(50), IN p_Year VARCHAR(4), IN p_Description VARCHAR(500),
+  IN p_VarizIdentity VARCHAR(50), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DECLARE v_PayDate VARCHAR(10) DEFAULT TaxPersianDate(p_PayDate);
+  IF v_PayDate IS NULL THEN
+    SIGNAL SQLSTATE '22007' SET MYSQL_ERRNO = 6522, MESSAGE_TEXT = 'PersianDate: the pay date is not a valid date.';
+  END IF;
+  IF NOT EXISTS (SELECT 1 FROM Participation WHERE ParticipationNum = p_ParticipationNum) THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 547, MESSAGE_TEXT = 'The UPDATE statement conflicted with a FOREIGN KEY constraint (TaxSlipPaymentDoc.ParticipationNum).';
+  END IF;
+  UPDATE TaxSlipPaymentDoc SET ParticipationNum = p_ParticipationNum, TaxDefinitionCode = p_TaxDefinitionCode, Amount = p_Amount,
+    PayDate = v_PayDate, PayerName = p_PayerName, SlipNumber = p_SlipNumber, AccountId = p_AccountId, Year = p_Year,
+    Description = p_Description, VarizIdentity = p_VarizIdentity
+  WHERE PaymentNum = p_PaymentNum;
+END
+GO
+DROP PROCEDURE IF EXISTS DeleteTaxSlipPaymentDoc
+GO
+CREATE PROCEDURE DeleteTaxSlipPaymentDoc(IN p_PaymentNum VARCHAR(20))
+BEGIN
+  DELETE FROM TaxSlipPaymentDoc WHERE PaymentNum = p_PaymentNum;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxSlipPaymentDoc
+GO
+CREATE PROCEDURE GetTaxSlipPaymentDoc(IN p_PaymentNum VARCHAR(20))
+BEGIN
+  SELECT PaymentNum, ParticipationNum, TaxDefinitionCode, Amount, PayDate, PayerName, SlipNumber, AccountId, Year, Description, VarizIdentity
+  FROM TaxSlipPaymentDoc WHERE PaymentNum = p_PaymentNum;
+END
+GO
+DROP PROCEDURE IF EXISTS GetMaxSlipPaymentNum
+GO
+-- The numeric maximum, so "10" comes after "9"; no row gives NULL.
+CREATE PROCEDURE GetMaxSlipPaymentNum()
+BEGIN
+  SELECT MAX(CAST(PaymentNum AS SIGNED)) AS MaxPaymentNum FROM TaxSlipPaymentDoc;
+END
+GO
+DROP PROCEDURE IF EXISTS GetVarizIdentity
+GO
+-- Returns how many slip payments already carry this deposit id (0: none).
+CREATE PROCEDURE GetVarizIdentity(IN p_VarizIdentity VARCHAR(50), OUT p_ReturnValue INT)
+BEGIN
+  SELECT COUNT(*) INTO p_ReturnValue FROM TaxSlipPaymentDoc WHERE VarizIdentity = p_VarizIdentity AND VarizIdentity <> '';
+END
+GO
+DROP PROCEDURE IF EXISTS GetFishNumber
+GO
+-- Returns how many slip payments already carry this slip number (0: none).
+CREATE PROCEDURE GetFishNumber(IN p_FishNumber VARCHAR(50), OUT p_ReturnValue INT)
+BEGIN
+  SELECT COUNT(*) INTO p_ReturnValue FROM TaxSlipPaymentDoc WHERE SlipNumber = p_FishNumber AND SlipNumber <> '';
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxSlipPaymentDocExist
+GO
+CREATE PROCEDURE GetTaxSlipPaymentDocExist(IN p_SlipNumber VARCHAR(50))
+BEGIN
+  SELECT PaymentNum FROM TaxSlipPaymentDoc WHERE SlipNumber = p_SlipNumber;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxSlipPaymentDocTax
+GO
+CREATE PROCEDURE GetTaxSlipPaymentDocTax(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_Check BOOLEAN)
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, COALESCE(p_ParticipationNum, -1), NULL, NULL);
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxSlipPaymentDocTaxByNationalCode
+GO
+CREATE PROCEDURE GetTaxSlipPaymentDocTaxByNationalCode(IN p_Year VARCHAR(4), IN p_NationalCode VARCHAR(20), IN p_Check BOOLEAN)
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, NULL, COALESCE(p_NationalCode, ''), NULL);
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxSlipPaymentDocTaxTaxDefinitionCode
+GO
+CREATE PROCEDURE GetTaxSlipPaymentDocTaxTaxDefinitionCode(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_ParticipationNum INT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, COALESCE(p_ParticipationNum, -1), NULL, COALESCE(p_TaxDefinitionCode, ''));
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxSlipPaymentDocTaxTaxDefinitionCode2
+GO
+CREATE PROCEDURE GetTaxSlipPaymentDocTaxTaxDefinitionCode2(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_NationalCode VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, NULL, COALESCE(p_NationalCode, ''), COALESCE(p_TaxDefinitionCode, ''));
+END
+GO
+-- ---------------------------------------------------------------------------------------------
+-- Payments at the desk (TaxDirectPaymentDocManagment.cs)
+-- ---------------------------------------------------------------------------------------------
+DROP PROCEDURE IF EXISTS AddTaxDirectPaymentDoc
+GO
+CREATE PROCEDURE AddTaxDirectPaymentDoc(IN p_PaymentNum VARCHAR(20), IN p_ParticipationNum INT, IN p_Amount BIGINT, IN p_PayDate VARCHAR(50),
+  IN p_PayerName VARCHAR(100), IN p_ReceiverName VARCHAR(100), IN p_Year VARCHAR(4), IN p_Description VARCHAR(500), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DECLARE v_PayDate VARCHAR(10) DEFAULT TaxPersianDate(p_PayDate);
+  IF p_TaxDefinitionCode IS NULL THEN
+    SIGNAL SQLSTATE '42000' SET MYSQL_ERRNO = 201, MESSAGE_TEXT = 'Procedure or function AddTaxDirectPaymentDoc expects parameter @TaxDefinitionCode, which was not supplied.';
+  END IF;
+  IF v_PayDate IS NULL THEN
+    SIGNAL SQLSTATE '22007' SET MYSQL_ERRNO = 6522, MESSAGE_TEXT = 'PersianDate: the pay date is not a valid date.';
+  END IF;
+  IF NOT EXISTS (SELECT 1 FROM Participation WHERE ParticipationNum = p_ParticipationNum) THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 547, MESSAGE_TEXT = 'The INSERT statement conflicted with a FOREIGN KEY constraint (TaxDirectPaymentDoc.ParticipationNum).';
+  END IF;
+  INSERT INTO TaxDirectPaymentDoc (PaymentNum, ParticipationNum, TaxDefinitionCode, Amount, PayDate, PayerName, ReceiverName, Year, Description)
+  VALUES (p_PaymentNum, p_ParticipationNum, p_TaxDefinitionCode, p_Amount, v_PayDate, p_PayerName, p_ReceiverName, p_Year, p_Description);
+END
+GO
+DROP PROCEDURE IF EXISTS UpdateTaxDirectPaymentDoc
+GO
+CREATE PROCEDURE UpdateTaxDirectPaymentDoc(IN p_PaymentNum VARCHAR(20), IN p_ParticipationNum INT, IN p_Amount BIGINT, IN p_PayDate VARCHAR(50),
+  IN p_PayerName VARCHAR(100), IN p_ReceiverName VARCHAR(100), IN p_Year VARCHAR(4), IN p_Description VARCHAR(500), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DECLARE v_PayDate VARCHAR(10) DEFAULT TaxPersianDate(p_PayDate);
+  IF v_PayDate IS NULL THEN
+    SIGNAL SQLSTATE '22007' SET MYSQL_ERRNO = 6522, MESSAGE_TEXT = 'PersianDate: the pay date is not a valid date.';
+  END IF;
+  IF NOT EXISTS (SELECT 1 FROM Participation WHERE ParticipationNum = p_ParticipationNum) THEN
+    SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 547, MESSAGE_TEXT = 'The UPDATE statement conflicted with a FOREIGN KEY constraint (TaxDirectPaymentDoc.ParticipationNum).';
+  END IF;
+  UPDATE TaxDirectPaymentDoc SET ParticipationNum = p_ParticipationNum, TaxDefinitionCode = p_TaxDefinitionCode, Amount = p_Amount,
+    PayDate = v_PayDate, PayerName = p_PayerName, ReceiverName = p_ReceiverName, Year = p_Year, Description = p_Description
+  WHERE PaymentNum = p_PaymentNum;
+END
+GO
+DROP PROCEDURE IF EXISTS DeleteTaxDirectPaymentDoc
+GO
+CREATE PROCEDURE DeleteTaxDirectPaymentDoc(IN p_PaymentNum VARCHAR(20))
+BEGIN
+  DELETE FROM TaxDirectPaymentDoc WHERE PaymentNum = p_PaymentNum;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxDirectPaymentDoc
+GO
+CREATE PROCEDURE GetTaxDirectPaymentDoc(IN p_PaymentNum VARCHAR(20))
+BEGIN
+  SELECT PaymentNum, ParticipationNum, TaxDefinitionCode, Amount, PayDate, PayerName, ReceiverName, Year, Description
+  FROM TaxDirectPaymentDoc WHERE PaymentNum = p_PaymentNum;
+END
+GO
+DROP PROCEDURE IF EXISTS GetMaxPaymentNum
+GO
+-- The numeric maximum, so "10" comes after "9"; no row gives NULL.
+CREATE PROCEDURE GetMaxPaymentNum()
+BEGIN
+  SELECT MAX(CAST(PaymentNum AS SIGNED)) AS MaxPaymentNum FROM TaxDirectPaymentDoc;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxPaymentDocTax
+GO
+CREATE PROCEDURE GetTaxPaymentDocTax(IN p_Year VARCHAR(4), IN p_ParticipationNum INT, IN p_Check BOOLEAN)
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, COALESCE(p_ParticipationNum, -1), NULL, NULL);
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxPaymentDocTaxByNationalCode
+GO
+CREATE PROCEDURE GetTaxPaymentDocTaxByNationalCode(IN p_Year VARCHAR(4), IN p_NationalCode VARCHAR(20), IN p_Check BOOLEAN)
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, NULL, COALESCE(p_NationalCode, ''), NULL);
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxPaymentDocTaxAndTaxDefinitionCode
+GO
+CREATE PROCEDURE GetTaxPaymentDocTaxAndTaxDefinitionCode(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_ParticipationNum INT, IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, COALESCE(p_ParticipationNum, -1), NULL, COALESCE(p_TaxDefinitionCode, ''));
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxPaymentDocTaxByNationalCode2
+GO
+CREATE PROCEDURE GetTaxPaymentDocTaxByNationalCode2(IN p_Year VARCHAR(4), IN p_Check BOOLEAN, IN p_NationalCode VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  CALL TaxFeeList(p_Year, p_Check, NULL, COALESCE(p_NationalCode, ''), COALESCE(p_TaxDefinitionCode, ''));
+END
+GO
+-- ---------------------------------------------------------------------------------------------
+-- Automation values (Classes/Tax/TaxAutomationValuesManager.cs and AutomationValuesManager.cs).
+-- A value is named (Name); the name is the identifier the identifier procedures list and remove by.
+-- A parameter left out (AutomationValuesManager sends fewer) means "any".
+-- ---------------------------------------------------------------------------------------------
+DROP PROCEDURE IF EXISTS AddTaxAutomationValue
+GO
+CREATE PROCEDURE AddTaxAutomationValue(IN p_ParticipationNum VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20), IN p_PreNum INT, IN p_NowNum INT, IN p_Name VARCHAR(100))
+BEGIN
+  INSERT INTO TaxAutomationValue (ParticipationNum, TaxDefinitionCode, Name, PreNum, NowNum)
+  VALUES (p_ParticipationNum, p_TaxDefinitionCode, p_Name, p_PreNum, p_NowNum);
+END
+GO
+DROP PROCEDURE IF EXISTS UpdateTaxAutomationValue
+GO
+CREATE PROCEDURE UpdateTaxAutomationValue(IN p_ParticipationNum VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20), IN p_PreNum INT, IN p_NowNum INT, IN p_Name VARCHAR(100))
+BEGIN
+  UPDATE TaxAutomationValue SET PreNum = p_PreNum, NowNum = p_NowNum
+  WHERE ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode AND Name = p_Name;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxAutomationValuesESS
+GO
+CREATE PROCEDURE GetTaxAutomationValuesESS()
+BEGIN
+  SELECT v.ParticipationNum, v.TaxDefinitionCode, t.Title, v.Name, v.PreNum, v.NowNum, v.NowNum - v.PreNum AS Consumption
+  FROM TaxAutomationValue v LEFT JOIN TaxDefinition t ON t.Code = v.TaxDefinitionCode
+  ORDER BY v.TaxDefinitionCode, CAST(v.ParticipationNum AS SIGNED), v.Name;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxAutomationValue
+GO
+CREATE PROCEDURE GetTaxAutomationValue(IN p_ParticipationNum VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT ParticipationNum, TaxDefinitionCode, Name, PreNum, NowNum FROM TaxAutomationValue
+  WHERE ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode
+  ORDER BY ID;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxAutomationValues_ParticipationNum_TaxDefinitionCode
+GO
+CREATE PROCEDURE GetTaxAutomationValues_ParticipationNum_TaxDefinitionCode(IN p_ParticipationNum VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT ParticipationNum, TaxDefinitionCode, Name, PreNum, NowNum FROM TaxAutomationValue
+  WHERE ParticipationNum = p_ParticipationNum AND TaxDefinitionCode = p_TaxDefinitionCode
+  ORDER BY ID;
+END
+GO
+DROP PROCEDURE IF EXISTS GetTaxAutomationValues_Identifier
+GO
+CREATE PROCEDURE GetTaxAutomationValues_Identifier(IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  SELECT DISTINCT Name AS Identifier FROM TaxAutomationValue
+  WHERE p_TaxDefinitionCode IS NULL OR TaxDefinitionCode = p_TaxDefinitionCode
+  ORDER BY Name;
+END
+GO
+DROP PROCEDURE IF EXISTS RemoveTaxAutomationValue
+GO
+CREATE PROCEDURE RemoveTaxAutomationValue(IN p_ParticipationNum VARCHAR(20), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DELETE FROM TaxAutomationValue
+  WHERE ParticipationNum = p_ParticipationNum AND (p_TaxDefinitionCode IS NULL OR TaxDefinitionCode = p_TaxDefinitionCode);
+END
+GO
+DROP PROCEDURE IF EXISTS RemoveTaxAutomationValue_Identifier
+GO
+CREATE PROCEDURE RemoveTaxAutomationValue_Identifier(IN p_Identifier VARCHAR(100), IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DELETE FROM TaxAutomationValue
+  WHERE (p_Identifier IS NULL OR Name = p_Identifier) AND (p_TaxDefinitionCode IS NULL OR TaxDefinitionCode = p_TaxDefinitionCode);
+END
+GO
+DROP PROCEDURE IF EXISTS RemoveTaxAutomationValueAll
+GO
+CREATE PROCEDURE RemoveTaxAutomationValueAll(IN p_TaxDefinitionCode VARCHAR(20))
+BEGIN
+  DELETE FROM TaxAutomationValue WHERE p_TaxDefinitionCode IS NULL OR TaxDefinitionCode = p_TaxDefinitionCode;
+END
+GO
+DROP PROCEDURE IF EXISTS CheckIncorrectAutomationValue
+GO
+-- 1 when some value's current number is below its previous number.
+CREATE PROCEDURE CheckIncorrectAutomationValue(OUT p_ReturnValue INT)
+BEGIN
+  SET p_ReturnValue = IF(EXISTS (SELECT 1 FROM TaxAutomationValue WHERE NowNum < PreNum), 1, 0);
+END
+GO
+DROP PROCEDURE IF EXISTS GetMaxPreNumAndNowNumAutomationvalueInAbbaha
+GO
+-- 1 when the largest use (current less previous number) of each tariffed tax lies inside its tariff bands (AbBaha).
+CREATE PROCEDURE GetMaxPreNumAndNowNumAutomationvalueInAbbaha(OUT p_ReturnValue INT)
+BEGIN
+  SET p_ReturnValue = IF(EXISTS (
+    SELECT 1 FROM TaxAutomationValue v
+      JOIN (SELECT TaxDefinitionCode, MAX(`Max`) AS TopMax FROM AbBaha GROUP BY TaxDefinitionCode) b ON b.TaxDefinitionCode = v.TaxDefinitionCode
+    WHERE v.NowNum - v.PreNum > b.TopMax), 0, 1);
+END
+GO
+-- ---------------------------------------------------------------------------------------------
+-- Reminder templates (Classes/SMSTaxPayTemplatesManager.cs)
+-- ---------------------------------------------------------------------------------------------
+DROP PROCEDURE IF EXISTS AddSMSTaxPayTemplate
+GO
+CREATE PROCEDURE AddSMSTaxPayTemplate(IN p_Message LONGTEXT)
+BEGIN
+  INSERT INTO SMSTaxPayTemplate (Message) VALUES (p_Message);
+  SELECT CAST(LAST_INSERT_ID() AS SIGNED) AS RecordId;
+END
+GO
+DROP PROCEDURE IF EXISTS GetAllSMSTaxPayTemplates
+GO
+CREATE PROCEDURE GetAllSMSTaxPayTemplates()
+BEGIN
+  SELECT ID, Message FROM SMSTaxPayTemplate ORDER BY ID;
+END
+GO
+DROP PROCEDURE IF EXISTS DeleteSMSTaxPayTemplate
+GO
+CREATE PROCEDURE DeleteSMSTaxPayTemplate(IN p_ID VARCHAR(20))
+BEGIN
+  DELETE FROM SMSTaxPayTemplate WHERE ID = p_ID;
+END
+GO
+DROP PROCEDURE IF EXISTS EditSMSTaxPayTemplate
+GO
+CREATE PROCEDURE EditSMSTaxPayTemplate(IN p_NewMessage LONGTEXT, IN p_ID VARCHAR(20))
+BEGIN
+  UPDATE SMSTaxPayTemplate SET Message = p_NewMessage WHERE ID = p_ID;
+END
+GO
+DROP PROCEDURE IF EXISTS GetSmsTaxPayTemplate
+GO
+CREATE PROCEDURE GetSmsTaxPayTemplate(IN p_id VARCHAR(20))
+BEGIN
+  SELECT ID, Message FROM SMSTaxPayTemplate WHERE ID = p_id;
+END
+GO
 -- ==== end tax ====
 -- ==== sms ====
 -- ---- Sent messages (SmsManager, SmsWebServiceMethod) ----

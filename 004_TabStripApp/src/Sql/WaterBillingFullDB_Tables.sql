@@ -5,6 +5,85 @@
 -- ==== billing ====
 -- ==== end billing ====
 -- ==== tax ====
+-- Tax: charge types (water and other levies). Referenced by code from billing and tax tables.
+CREATE TABLE IF NOT EXISTS TaxDefinition (
+  Code VARCHAR(20) NOT NULL PRIMARY KEY,
+  Title VARCHAR(100) NOT NULL
+) DEFAULT CHARSET=utf8mb4
+GO
+-- Tax: yearly opening balances per subscription and tax type
+CREATE TABLE IF NOT EXISTS TaxInitialDoc (
+  Year VARCHAR(4) NOT NULL,
+  ParticipationNum INT NOT NULL,
+  TaxDefinitionCode VARCHAR(20) NOT NULL,
+  Bedehkar BIGINT NOT NULL DEFAULT 0,
+  Bestankar BIGINT NOT NULL DEFAULT 0,
+  PRIMARY KEY (Year, ParticipationNum, TaxDefinitionCode),
+  KEY IX_TaxInitialDoc_Participation (ParticipationNum)
+) DEFAULT CHARSET=utf8mb4
+GO
+-- Tax: balances carried into a year at year end (written by AddTaxEndDocs / GetDeptAmountAndAddTaxEndDocs)
+CREATE TABLE IF NOT EXISTS TaxEndDoc (
+  Year VARCHAR(4) NOT NULL,
+  ParticipationNum INT NOT NULL,
+  TaxDefinitionCode VARCHAR(20) NOT NULL,
+  Bedehkar BIGINT NOT NULL DEFAULT 0,
+  Bestankar BIGINT NOT NULL DEFAULT 0,
+  PRIMARY KEY (Year, ParticipationNum, TaxDefinitionCode),
+  KEY IX_TaxEndDoc_Participation (ParticipationNum)
+) DEFAULT CHARSET=utf8mb4
+GO
+-- Tax: payments by bank slip (also taxes paid online)
+CREATE TABLE IF NOT EXISTS TaxSlipPaymentDoc (
+  PaymentNum VARCHAR(20) NOT NULL PRIMARY KEY,
+  ParticipationNum INT NOT NULL,
+  TaxDefinitionCode VARCHAR(20) NOT NULL,
+  Amount BIGINT NOT NULL,
+  PayDate VARCHAR(10) NOT NULL,
+  PayerName VARCHAR(100) NOT NULL DEFAULT '',
+  SlipNumber VARCHAR(50) NOT NULL DEFAULT '',
+  AccountId VARCHAR(50) NOT NULL DEFAULT '',
+  Year VARCHAR(4) NOT NULL,
+  Description VARCHAR(500) NOT NULL DEFAULT '',
+  VarizIdentity VARCHAR(50) NOT NULL DEFAULT '',
+  KEY IX_TaxSlipPaymentDoc_Participation (ParticipationNum, Year),
+  KEY IX_TaxSlipPaymentDoc_SlipNumber (SlipNumber),
+  KEY IX_TaxSlipPaymentDoc_VarizIdentity (VarizIdentity)
+) DEFAULT CHARSET=utf8mb4
+GO
+-- Tax: payments made at the desk (direct payment documents)
+CREATE TABLE IF NOT EXISTS TaxDirectPaymentDoc (
+  PaymentNum VARCHAR(20) NOT NULL PRIMARY KEY,
+  ParticipationNum INT NOT NULL,
+  TaxDefinitionCode VARCHAR(20) NOT NULL,
+  Amount BIGINT NOT NULL,
+  PayDate VARCHAR(10) NOT NULL,
+  PayerName VARCHAR(100) NOT NULL DEFAULT '',
+  ReceiverName VARCHAR(100) NOT NULL DEFAULT '',
+  Year VARCHAR(4) NOT NULL,
+  Description VARCHAR(500) NOT NULL DEFAULT '',
+  KEY IX_TaxDirectPaymentDoc_Participation (ParticipationNum, Year)
+) DEFAULT CHARSET=utf8mb4
+GO
+-- Tax: automation values (previous and current number of a named quantity per subscription and tax).
+-- The participation number is kept as text, as both managers read it back as text.
+CREATE TABLE IF NOT EXISTS TaxAutomationValue (
+  ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  ParticipationNum VARCHAR(20) NOT NULL,
+  TaxDefinitionCode VARCHAR(20) NOT NULL,
+  Name VARCHAR(100) NOT NULL DEFAULT '',
+  PreNum INT NOT NULL DEFAULT 0,
+  NowNum INT NOT NULL DEFAULT 0,
+  UNIQUE KEY UX_TaxAutomationValue (ParticipationNum, TaxDefinitionCode, Name),
+  KEY IX_TaxAutomationValue_Code (TaxDefinitionCode)
+) DEFAULT CHARSET=utf8mb4
+GO
+-- Tax: reminder SMS templates
+CREATE TABLE IF NOT EXISTS SMSTaxPayTemplate (
+  ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Message LONGTEXT NOT NULL
+) DEFAULT CHARSET=utf8mb4
+GO
 -- ==== end tax ====
 -- ==== sms ====
 -- SMS: sent message batches (one row per batch of up to 80 recipients)
