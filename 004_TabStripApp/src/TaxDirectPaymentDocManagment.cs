@@ -103,15 +103,13 @@ namespace TabStripApp
                     }
                     catch (SqlException exp)
                     {
-                        // Switches on the error severity class rather than the error number, so
-                        // every severity 16 error shows the message about a missing subscription.
-                        int ErrNum = exp.Class;
+                        int ErrNum = exp.Number;
 
                         LogException.Write(exp.Message);
 
                         switch (ErrNum)
                         {
-                            case 16:
+                            case 547:
                                 PersianMessageBox.Show("اشتراکی با این شماره وجود ندارد");
                                 break;
                             default:

@@ -82,7 +82,7 @@ namespace TabStripApp.Classes
         {
             try
             {
-                if (TemplateMessage.Contains(@"TAX_PAY_URL") || TemplateMessage.Contains(@"TAX_ACCOUNT_ID") )
+                if (TemplateMessage.Contains("[لینک_پرداخت]") || TemplateMessage.Contains("[شناسه_حساب]"))
                 {
                     return true;
                 }
