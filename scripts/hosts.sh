@@ -39,7 +39,7 @@ start_mariadb() {
             --auth-root-authentication-method=normal --skip-test-db >"$H/mariadb-install.log" 2>&1 \
             || { echo "mariadb-install-db failed, see $H/mariadb-install.log" >&2; return 1; }
     fi
-    mariadbd --no-defaults --datadir="$H/mariadb" --user="$(id -un)" \
+    nohup mariadbd --no-defaults --datadir="$H/mariadb" --user="$(id -un)" \
         --bind-address=127.0.0.1 --port="$MARIADB_PORT" --socket="$H/mariadb.sock" \
         --pid-file="$H/mariadb.pid" --log-error="$H/mariadb.log" \
         --lower-case-table-names=1 --character-set-server=utf8mb4 --collation-server=utf8mb4_unicode_ci \
@@ -70,7 +70,8 @@ case "${1:-}" in
 start)
     start_mariadb || exit 1
     printf 'WORKGROUP:%s:standin\n' "$(id -un)" >"$H/ntlm_user"
-    MARIADB_PORT="$MARIADB_PORT" start_dll sqlstandin "$SQL_DLL" --port "$SQLSTANDIN_PORT" --mariadb-port "$MARIADB_PORT"
+    [ -f "$SQL_DLL" ] || { echo "$SQL_DLL is not built (dotnet build stubs/SqlServerStandIn)" >&2; exit 1; }
+    start_dll sqlstandin "$SQL_DLL" --port "$SQLSTANDIN_PORT" --mariadb-port "$MARIADB_PORT"
     if [ -f "$H/sqlstandin.pid" ] && ! wait_port 127.0.0.1 "$SQLSTANDIN_PORT" 30; then
         echo "SQL Server stand-in did not start, see $H/sqlstandin.log" >&2; exit 1
     fi

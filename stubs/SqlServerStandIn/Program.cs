@@ -29,11 +29,11 @@ namespace SqlServerStandIn
             AdminPassword = Setting(args, "--admin-password", "MARIADB_ADMIN_PASSWORD", AdminPassword);
             Trace = Setting(args, "--trace", "SQLSTANDIN_TRACE", "") != "";
 
-            var listener = new TcpListener(IPAddress.Loopback, Port);
-            listener.Start();
             StartBrowser(IPAddress.Loopback);
             if (Socket.OSSupportsIPv6)
                 StartBrowser(IPAddress.IPv6Loopback);
+            var listener = new TcpListener(IPAddress.Loopback, Port);
+            listener.Start();
             Console.WriteLine("SQL Server stand-in: TDS on 127.0.0.1:" + Port + ", browser on UDP " + BrowserPort +
                               ", MariaDB at " + MariaDbHost + ":" + MariaDbPort);
             while (true)

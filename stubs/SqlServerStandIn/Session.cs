@@ -21,7 +21,6 @@ namespace SqlServerStandIn
         string initialDb;        // database named at login; "master" when none
         string currentDb;        // database the session is in; "master" = no MariaDB database
         int clientTdsVersion;
-        uint ntlmFlags;
         string pendingDatabase;  // database asked for in a LOGIN7 that waits for the SSPI answer
 
         public Session(TcpClient c)
@@ -45,8 +44,22 @@ namespace SqlServerStandIn
                         case 0x12: PreLogin(); break;
                         case 0x10: if (!Login7(m.Data)) return; break;
                         case 0x11: if (!SspiReply()) return; break;
-                        case 0x01: Reset(m); Batch(m.Data); break;
-                        case 0x03: Reset(m); Rpc(m.Data); break;
+                        case 0x01: case 0x03:
+                            try
+                            {
+                                Reset(m);
+                                if (m.Type == 0x01) Batch(m.Data); else Rpc(m.Data);
+                            }
+                            catch (Exception e) when (!(e is IOException || e is SocketException))
+                            {
+                                // what was written of this reply is dropped; the client gets the error
+                                Console.WriteLine("request failed: " + e);
+                                w.Discard();
+                                w.Error(50000, "SQL Server stand-in: " + e.Message);
+                                w.Done(0xFD, 0x02, 0, 0);
+                                w.Flush();
+                            }
+                            break;
                         case 0x06: w.Done(0xFD, 0x20, 0, 0); w.Flush(); break;
                         default:
                             w.Error(40000, "TDS message type 0x" + m.Type.ToString("X2") + " is not served by the stand-in");
@@ -143,7 +156,7 @@ namespace SqlServerStandIn
             }
             string database = Field(68);
             if (!integrated)
-                return CompleteLogin(loginName, Encoding.Unicode.GetString(pw), database, false);
+                return CompleteLogin(loginName, Encoding.Unicode.GetString(pw), database);
 
             // Windows authentication: answer the NTLM negotiate (raw or inside SPNEGO) with a
             // challenge; whatever the client answers is accepted as the administrator.
@@ -155,11 +168,10 @@ namespace SqlServerStandIn
             int at = Ntlm.Find(token);
             if (at < 0)
             {
-                LoginFailed("", 18452, "Login failed. The login is from an untrusted domain and cannot be used with Windows authentication.");
+                LoginFailed(18452, "Login failed. The login is from an untrusted domain and cannot be used with Windows authentication.");
                 return false;
             }
-            ntlmFlags = BitConverter.ToUInt32(token, at + 12);
-            byte[] challenge = Ntlm.Challenge(ntlmFlags);
+            byte[] challenge = Ntlm.Challenge(BitConverter.ToUInt32(token, at + 12));
             byte[] reply = at == 0 ? challenge : Ntlm.SpnegoResponse(challenge);
             w.Byte(0xED); w.UShort(reply.Length); w.Bytes(reply);
             w.Flush();
@@ -173,7 +185,7 @@ namespace SqlServerStandIn
             string db = pendingDatabase;
             pendingDatabase = null;
             loginName = Environment.UserName;
-            return CompleteLogin(Program.AdminUser, Program.AdminPassword, db, true);
+            return CompleteLogin(Program.AdminUser, Program.AdminPassword, db);
         }
 
         static bool IsMaster(string name) => string.IsNullOrEmpty(name) || name.Equals("master", StringComparison.OrdinalIgnoreCase);
@@ -202,7 +214,7 @@ namespace SqlServerStandIn
             return c;
         }
 
-        bool CompleteLogin(string u, string p, string database, bool admin)
+        bool CompleteLogin(string u, string p, string database)
         {
             try
             {
@@ -210,10 +222,10 @@ namespace SqlServerStandIn
             }
             catch (MySqlException e)
             {
-                if (e.ErrorCode == MySqlErrorCode.UnknownDatabase)
-                    LoginFailed(database, 4060, "Cannot open database \"" + database + "\" requested by the login. The login failed.");
+                if (e.ErrorCode == MySqlErrorCode.UnknownDatabase || e.ErrorCode == MySqlErrorCode.DatabaseAccessDenied)
+                    LoginFailed(4060, "Cannot open database \"" + database + "\" requested by the login. The login failed.");
                 else
-                    LoginFailed(null, 18456, "Login failed for user '" + loginName + "'.");
+                    LoginFailed(18456, "Login failed for user '" + loginName + "'.");
                 if (Program.Trace) Console.WriteLine("login failed: " + e.Message);
                 return false;
             }
@@ -235,7 +247,7 @@ namespace SqlServerStandIn
             return true;
         }
 
-        void LoginFailed(string database, int number, string message)
+        void LoginFailed(int number, string message)
         {
             w.Error(number, message, 14, 1);
             if (number == 4060)
@@ -497,7 +509,7 @@ namespace SqlServerStandIn
                 do
                 {
                     if (r.FieldCount == 0) continue;
-                    var cols = r.GetColumnSchema().Select(Map).ToList();
+                    var cols = r.GetColumnSchema().Select(c => Map(c, this)).ToList();
                     w.ColMetadata(cols);
                     long rows = 0;
                     var values = new object[cols.Count];
@@ -520,8 +532,26 @@ namespace SqlServerStandIn
             return o;
         }
 
+        // MySqlConnector reports MariaDB's UUID columns as CHAR(36): the table's definition tells them apart.
+        static readonly System.Collections.Concurrent.ConcurrentDictionary<string, bool> uuidColumns = new();
+
+        bool IsUuid(System.Data.Common.DbColumn col)
+        {
+            if (string.IsNullOrEmpty(col.BaseTableName) || string.IsNullOrEmpty(col.BaseSchemaName)) return false;
+            string key = col.BaseSchemaName + "." + col.BaseTableName + "." + col.BaseColumnName;
+            return uuidColumns.GetOrAdd(key.ToLowerInvariant(), _ =>
+            {
+                using var c = Connect(Program.AdminUser, Program.AdminPassword, null);
+                using var q = new MySqlCommand("SELECT DATA_TYPE FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = @s AND TABLE_NAME = @t AND COLUMN_NAME = @c", c);
+                q.Parameters.AddWithValue("@s", col.BaseSchemaName);
+                q.Parameters.AddWithValue("@t", col.BaseTableName);
+                q.Parameters.AddWithValue("@c", col.BaseColumnName);
+                return string.Equals(q.ExecuteScalar() as string, "uuid", StringComparison.OrdinalIgnoreCase);
+            });
+        }
+
         /// <summary>MariaDB column -> SQL Server column type, so the client's casts hold.</summary>
-        static ColInfo Map(System.Data.Common.DbColumn col)
+        static ColInfo Map(System.Data.Common.DbColumn col, Session s)
         {
             var c = new ColInfo { Name = col.ColumnName, Size = col.ColumnSize ?? 4000 };
             switch ((MySqlDbType)((MySqlDbColumn)col).ProviderType)
@@ -552,6 +582,8 @@ namespace SqlServerStandIn
                 case MySqlDbType.Blob: case MySqlDbType.TinyBlob: case MySqlDbType.MediumBlob: case MySqlDbType.LongBlob:
                 case MySqlDbType.Binary: case MySqlDbType.VarBinary: case MySqlDbType.Geometry:
                     c.Kind = c.Size > 0 && c.Size <= 8000 ? ColKind.VarBinary : ColKind.VarBinaryMax; break;
+                case MySqlDbType.String when col.DataTypeName == "CHAR(36)" && s.IsUuid(col):
+                    c.Kind = ColKind.Guid; break;
                 default:
                     c.Kind = c.Size > 0 && c.Size <= 4000 ? ColKind.NVarChar : ColKind.NVarCharMax; break;
             }

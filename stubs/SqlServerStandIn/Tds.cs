@@ -218,6 +218,8 @@ namespace SqlServerStandIn
         public void BVarChar(string s) { s ??= ""; Byte((byte)s.Length); Bytes(Encoding.Unicode.GetBytes(s)); }
         public void USVarChar(string s) { s ??= ""; UShort(s.Length); Bytes(Encoding.Unicode.GetBytes(s)); }
 
+        public void Discard() => buf.SetLength(0);
+
         /// <summary>Sends everything written so far as one message of the given packet type.</summary>
         public void Flush(byte type = 0x04)
         {

@@ -774,6 +774,7 @@ namespace TabStripApp.Classes
                 using (SqlCommand cmd = new SqlCommand("GetUserBills", connection))
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.Add(new SqlParameter("@S_M", S_M));
                     connection.Open();
                     List<Bill> bills = new List<Bill>();
                     using (SqlDataReader reader = cmd.ExecuteReader())

@@ -61,7 +61,7 @@ namespace TabStripApp.Classes
                         {
                             cn.Open();
                             SqlDataReader myreadere = cmd.ExecuteReader();
-                            return true;
+                            return myreadere.HasRows;
                         }
 
                     }

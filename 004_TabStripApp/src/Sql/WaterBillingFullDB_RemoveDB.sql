@@ -1,0 +1,3 @@
+-- Drops the program's database with all its data.
+DROP DATABASE IF EXISTS WaterBillingV2
+GO
