@@ -38,21 +38,26 @@ namespace TabStripApp
             return Setting("SmsServiceUrl");
         }
 
+        // The settings file as last read or saved; a saved change is seen at once.
+        private static Configuration config;
+
         public static string Setting(string key)
         {
-            return ConfigurationManager.AppSettings[key];
+            if (config == null)
+                config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            KeyValueConfigurationElement entry = config.AppSettings.Settings[key];
+            return entry == null ? null : entry.Value;
         }
 
-        /// <summary>Writes one entry into the program's settings file and reloads the settings.</summary>
+        /// <summary>Writes one entry into the program's settings file.</summary>
         public static void SaveSetting(string key, string value)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             if (config.AppSettings.Settings[key] == null)
                 config.AppSettings.Settings.Add(key, value);
             else
                 config.AppSettings.Settings[key].Value = value;
             config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
         }
     }
 }
