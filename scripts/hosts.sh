@@ -75,7 +75,7 @@ start)
     if [ -f "$H/sqlstandin.pid" ] && ! wait_port 127.0.0.1 "$SQLSTANDIN_PORT" 30; then
         echo "SQL Server stand-in did not start, see $H/sqlstandin.log" >&2; exit 1
     fi
-    start_dll smsgateway "$SMS_DLL" --urls "$SMS_URL"
+    start_dll smsgateway "$SMS_DLL" --urls "$SMS_URL" --data "$H/sms"
     echo "MariaDB 127.0.0.1:$MARIADB_PORT (socket $H/mariadb.sock), SQL Server stand-in 127.0.0.1:$SQLSTANDIN_PORT (.\\sqlexpress)"
     echo "Mono clients using Integrated Security need: export NTLM_USER_FILE=$H/ntlm_user   (or: source scripts/hosts.sh env)"
     ;;

@@ -136,6 +136,7 @@ namespace WaterBilling.Tests
             XmlNode recorded = GatewayMessages(usergroupid).Cast<XmlNode>().Single();
             Assert.Equal(recorded.Attributes["groupmid"].Value, doc.SelectSingleNode("//groupmid").InnerText);
             Assert.Equal("2030-01-05 08:30", recorded.Attributes["dodate"].Value);
+            Assert.Equal("در صف ارسال", SmsWebServiceMethod.GetStatusSendMessage(usergroupid, usergroupid));
         }
 
         [Fact]
@@ -230,6 +231,7 @@ namespace WaterBilling.Tests
             Sms logged = SmsManager.GetSms().Last(s => s.To == "09127900001");
             Assert.Equal(date, logged.Date);
             Assert.Equal(2, logged.Count);
+            Assert.Contains(SmsManager.GetSmss().Cast<DataRowView>(), r => (string)r["From"] == "09127900001");
 
             DataTable table = new DataTable();
             table.Columns.Add("شماره");
@@ -354,6 +356,18 @@ namespace WaterBilling.Tests
             string[] numbers = Numbers("0912830", 160);
             Assert.Equal("True", SmsWebServiceMethod.SaveMessageMethod(numbers, "x", numbers.Length));
             Assert.Equal(new[] { 80, 80 }, Batches(0).Select(r => r.GroupSmsCount));
+        }
+
+        [Fact]
+        public void Batching_TextPerNumber_EachRowKeepsOnlyItsOwnTexts()
+        {
+            string[] numbers = Numbers("0912850", 81);
+            string[] texts = numbers.Select(n => "متن " + n).ToArray();
+            Assert.Equal("True", SmsWebServiceMethod.SaveMessageMethod(numbers, 1, texts));
+
+            List<Message> rows = Batches(1);
+            Assert.Equal(string.Concat(texts.Take(80).Select(t => t + "{")), rows[0].MessageBody);
+            Assert.Equal(texts[80] + "{", rows[1].MessageBody);
         }
 
         [Fact]

@@ -148,6 +148,9 @@ namespace TabStripApp.Classes
                     Cmd.CommandType = CommandType.StoredProcedure;
                     Conn.Open();
                     SqlDataAdapter sda = new SqlDataAdapter(Cmd);
+                    DataSet ds = new DataSet();
+                    sda.Fill(ds, "Smss");
+                    dv = new DataView(ds.Tables["Smss"]);
                 }
             }
             return dv;

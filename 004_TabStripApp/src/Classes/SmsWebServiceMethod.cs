@@ -548,18 +548,12 @@ namespace TabStripApp.Classes
                     message = (new SmsWebServiceErrorMessage(Convert.ToInt32(xmlDoc.SelectSingleNode("//code").InnerText))).Message;
                 }
                 // The stored status is updated only when recipient ids were found, which happens
-                // only for status 1; every other path, including service errors, ends up returning
-                // the "not sent" text.
+                // only for status 1; every other path returns the text worked out above.
                 if (statusid != "" && mids != "")
                 {
 
                     SmsManager.UpdateStatusSendMessage(ID, mids, Convert.ToInt32(statusid));
                     message = getstatusegroup(statusid);
-                }
-                else
-                {
-                    message = "ارسال نشده";
-
                 }
                 return message;
             }
@@ -1126,8 +1120,7 @@ namespace TabStripApp.Classes
                 {
                     EncodingType = "نامشخص";
                 }
-                // Body is not cleared between batches, so each saved batch holds the texts of all
-                // earlier batches too, each ended by '{'.
+                // Each saved batch holds the texts of its own recipients, each ended by '{'.
                 string Body = "";
 
                 counter = 80;
@@ -1152,6 +1145,7 @@ namespace TabStripApp.Classes
                     try
                     {
                         numbers = new string[counter];
+                        Body = "";
                         for (int j = 0; j < counter; j++)
                         {
                             numbers[j] = send[counter * i + j];
@@ -1182,6 +1176,7 @@ namespace TabStripApp.Classes
                     try
                     {
                         numbers = new string[mod];
+                        Body = "";
                         for (int i = 0; i < mod; i++)
                         {
                             numbers[i] = send[counter * div + i];
