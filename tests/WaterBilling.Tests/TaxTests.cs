@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
@@ -14,7 +15,7 @@ namespace WaterBilling.Tests
     /// The tax part (issue 7) through the program's own managers: opening balances and year end, slip and
     /// desk payments, taxes paid online, automation values and reminder templates, then the rules they rest on.
     /// Subscriptions 7100..7199 and national codes 71000000xx belong to these tests. Tax codes are the seeded
-    /// ones: "1" water, "2" garbage, "3" renovation.
+    /// ones ("1" water, "2" garbage, "3" renovation), plus "71", whose tariff bands only these tests set.
     /// </summary>
     [Collection("Database")]
     public class TaxTests
@@ -166,18 +167,18 @@ namespace WaterBilling.Tests
             Assert.Equal(0, TaxSlipPaymentDocMangment.GetFishNumber(""));
         }
 
-        // Next numbers of both payment kinds follow the numeric maximum ("10000000" after "9999999").
+        // Next numbers of both payment kinds follow the numeric maximum ("100000000" after "99999999").
         [Fact]
         public void NextPaymentNumber_FollowsTheNumericMaximum()
         {
             AddSubscriber(7107, "7100000007");
-            Assert.True(TaxSlipPaymentDocMangment.AddTaxSlipPaymentDoc(Slip("9999999", 7107, "1", 1, "1403/1/1", "", "")));
-            Assert.True(TaxSlipPaymentDocMangment.AddTaxSlipPaymentDoc(Slip("10000000", 7107, "1", 1, "1403/1/1", "", "")));
-            Assert.True(TaxDirectPaymentDocManagment.AddTaxDirectPaymentDoc(Desk("9999999", 7107, "1", 1, "1403/1/1")));
-            Assert.True(TaxDirectPaymentDocManagment.AddTaxDirectPaymentDoc(Desk("10000000", 7107, "1", 1, "1403/1/1")));
+            Assert.True(TaxSlipPaymentDocMangment.AddTaxSlipPaymentDoc(Slip("99999999", 7107, "1", 1, "1403/1/1", "", "")));
+            Assert.True(TaxSlipPaymentDocMangment.AddTaxSlipPaymentDoc(Slip("100000000", 7107, "1", 1, "1403/1/1", "", "")));
+            Assert.True(TaxDirectPaymentDocManagment.AddTaxDirectPaymentDoc(Desk("99999999", 7107, "1", 1, "1403/1/1")));
+            Assert.True(TaxDirectPaymentDocManagment.AddTaxDirectPaymentDoc(Desk("100000000", 7107, "1", 1, "1403/1/1")));
 
-            Assert.Equal("10000001", TaxSlipPaymentDocMangment.GetNextId());
-            Assert.Equal("10000001", TaxDirectPaymentDocManagment.GetNextId());
+            Assert.Equal("100000001", TaxSlipPaymentDocMangment.GetNextId());
+            Assert.Equal("100000001", TaxDirectPaymentDocManagment.GetNextId());
         }
 
         [Fact]
@@ -228,9 +229,9 @@ namespace WaterBilling.Tests
             Assert.Null(LastMessageOf(() => Assert.False(TaxDirectPaymentDocManagment.UpdateTaxDirectPaymentDoc(Desk("71100001", 7110, "1", 2, "1403/13/1")))));
         }
 
-        // Job 4: a tax paid online is taken in as a slip payment once; the online-pay settings gate the reminders.
+        // Job 4: a tax paid online is taken in as a slip payment once (its deposit id and slip number are then taken).
         [Fact]
-        public void OnlinePaidTax_IsTakenInOnce_AndTheOnlinePaySettingsAreChecked()
+        public void OnlinePaidTax_IsTakenInAsASlipPaymentOnce()
         {
             AddSubscriber(7111, "7100000011");
             OnlinePaidTax paid = new OnlinePaidTax { VarizId = "V-7111", FishNumber = "F-7111", Amount = "25000",
@@ -242,16 +243,40 @@ namespace WaterBilling.Tests
                     Assert.True(TaxSlipPaymentDocMangment.AddTaxSlipPaymentDoc(new TaxSlipPaymentDoc(TaxSlipPaymentDocMangment.GetNextId(), 7111, "2",
                         long.Parse(paid.Amount), paid.PayDate, paid.PayerName, paid.FishNumber, "ACC-1", Year, paid.Comment, paid.VarizId)));
             Assert.Equal(-25000, Remaining(TaxSlipPaymentDocMangment.GetTaxSlipPaymentDocTax(Year, 7111, true), "2"));
+        }
 
+        // Job 4: with no online-pay settings the user is told, the settings dialog opens, and what is entered there
+        // is what GetOnlineTaxPayInfo returns afterwards.
+        [Fact]
+        public void OnlinePaySettings_WhenMissing_AreEnteredInTheSettingsDialog()
+        {
             string[] saved = MyAppConfig.GetOnlineTaxPayInfo();
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                TabStripApp.SettingApp.OnlineTaxPaySetting dialog = System.Windows.Forms.Application.OpenForms
+                    .OfType<TabStripApp.SettingApp.OnlineTaxPaySetting>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                answer.Stop();
+                string[] entered = { "user", "pass", " http://pay.example/tax ", "1000" };
+                var boxes = dialog.Controls.OfType<System.Windows.Forms.TextBox>().ToList();
+                for (int i = 0; i < boxes.Count; i++)
+                    boxes[i].Text = entered[i];
+                dialog.Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "ذخیره").PerformClick();
+            };
             try
             {
-                MyAppConfig.SaveOnlineTaxPayInfo(new[] { "user", "pass", "http://pay.example/tax", "1000" });
-                Assert.True(SMSTaxPayHelper.IsTaxPayInfoValid());
-                Assert.Equal("http://pay.example/tax", MyAppConfig.GetOnlineTaxPayInfo()[2]);
+                MyAppConfig.SaveOnlineTaxPayInfo(new[] { "", "", "", "" });
+                answer.Start();
+                Assert.Equal("اطلاعات پرداخت آنلاین عوارض وارد نشده است. لطفا در پنجره باز شده اقدام به تکمیل کردن اطلاعات نمائید.",
+                    LastMessageOf(() => Assert.True(SMSTaxPayHelper.IsTaxPayInfoValid())));
+                Assert.Equal(new[] { "user", "pass", "http://pay.example/tax", "1000" }, MyAppConfig.GetOnlineTaxPayInfo());
+                Assert.Null(LastMessageOf(() => Assert.True(SMSTaxPayHelper.IsTaxPayInfoValid())));
             }
             finally
             {
+                answer.Dispose();
                 MyAppConfig.SaveOnlineTaxPayInfo(saved);
             }
         }
@@ -297,17 +322,20 @@ namespace WaterBilling.Tests
         [Fact]
         public void AutomationValues_Checks_FindIncorrectValuesAndUseOutsideTheTariff()
         {
-            Assert.True(TaxAutomationValuesManager.AddTaxAutomationValue(new TaxAutomationValue("7114", "1", "کنتور", 100, 120)));
+            Assert.True(AbBahaManager.EditAbBaha(new List<AbBaha> { new AbBaha(0, 50, 100, "71", ""), new AbBaha(50, 100, 200, "71", "") }, "71"));
+            Assert.True(TaxAutomationValuesManager.AddTaxAutomationValue(new TaxAutomationValue("7114", "71", "کنتور", 100, 200)));
             Assert.False(AutomationValuesManager.CheckIncorrectAutomationValue());
             Assert.True(AutomationValuesManager.GetMaxPreNumAndNowNumAutomationvalueInAbbaha());
 
-            Assert.True(TaxAutomationValuesManager.UpdateTaxAutomationValue(new TaxAutomationValue("7114", "1", "کنتور", 100, 90)));
+            Assert.True(TaxAutomationValuesManager.UpdateTaxAutomationValue(new TaxAutomationValue("7114", "71", "کنتور", 100, 90)));
             Assert.True(AutomationValuesManager.CheckIncorrectAutomationValue());
-            Assert.True(TaxAutomationValuesManager.UpdateTaxAutomationValue(new TaxAutomationValue("7114", "1", "کنتور", 0, int.MaxValue)));
+            Assert.True(TaxAutomationValuesManager.UpdateTaxAutomationValue(new TaxAutomationValue("7114", "71", "کنتور", 100, 201)));
+            Assert.False(AutomationValuesManager.CheckIncorrectAutomationValue());
             Assert.False(AutomationValuesManager.GetMaxPreNumAndNowNumAutomationvalueInAbbaha());
 
-            Assert.True(TaxAutomationValuesManager.RemoveTaxAutomationValueAll("1"));
-            Assert.Empty(TaxAutomationValuesManager.GetTaxAutomationValueIdentifierList("1"));
+            Assert.True(TaxAutomationValuesManager.RemoveTaxAutomationValueAll("71"));
+            Assert.Empty(TaxAutomationValuesManager.GetTaxAutomationValueIdentifierList("71"));
+            Assert.True(AutomationValuesManager.GetMaxPreNumAndNowNumAutomationvalueInAbbaha());
         }
 
         // Job 6: reminder templates.
