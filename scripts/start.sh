@@ -2,7 +2,8 @@
 # Starts the hosts and one of the programs: scripts/start.sh WaterBilling | SqlScriptExecuter
 # (under Xvfb when there is no display). The hosts are stopped when the program closes.
 set -u
-cd "$(dirname "$0")/.."
+root="$(cd "$(dirname "$0")/.." && pwd)"
+cd "$root"
 case "${1:-WaterBilling}" in
   WaterBilling) exe=004_TabStripApp/bin/Debug/net48/WaterBilling.exe ;;
   SqlScriptExecuter) exe=002_SqlScriptExecuter/bin/Debug/net48/SqlScriptExecuter.exe ;;
@@ -10,7 +11,7 @@ case "${1:-WaterBilling}" in
 esac
 [ -f "$exe" ] || dotnet build WaterBilling.sln || exit 1
 scripts/hosts.sh start || exit 1
-trap 'scripts/hosts.sh stop' EXIT
+trap '"$root/scripts/hosts.sh" stop' EXIT
 source scripts/hosts.sh env
 export MONO_IOMAP=all
 cd "$(dirname "$exe")"
