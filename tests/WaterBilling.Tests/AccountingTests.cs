@@ -536,5 +536,17 @@ namespace WaterBilling.Tests
             Assert.Equal("این کد در دسته معین وجود دارد", PersianMessageBox.LastText);
             Assert.Equal("اول", Acc_MainCategoryManager.GetAcc_MainCategoryName("131"));
         }
+
+        [Fact]
+        public void AddSubCategory_AsksForTheMainCategoryFirst()
+        {
+            // Opened as the chart screen's add-sub button opens it, with no main category picked.
+            Acc_Cat sub = new Acc_Cat(2);
+            Get<TextBox>(sub, "textBoxCodeSub1").Text = "141/1";
+            Get<TextBox>(sub, "textBoxNameSub1").Text = "بی سرفصل";
+            Click(sub, "AddSub1_Click");
+            Assert.Equal("دسته معین را انتخاب کنید", PersianMessageBox.LastText);
+            Assert.Empty(Acc_SubCategoryManager.SelectAcc_SubCategors("141/1"));
+        }
     }
 }

@@ -164,9 +164,10 @@ namespace WaterBilling.Tests
             Assert.Equal(2, ParticipationManager.GetParticipationTotalCount("82"));
             Assert.Equal(2, ParticipationManager.GetParticipationForPerson("8200000001").Count);
 
-            DataTable page = ParticipationManager.GetParticipationIntervals("82", 2, 2, 0, Water);
+            // Paging skips startRowIndex rows and returns at most maximumRows.
+            DataTable page = ParticipationManager.GetParticipationIntervals("82", 1, 1, 0, Water);
             Assert.Equal(8202, Convert.ToInt32(page.Rows.Cast<DataRow>().Single()["ParticipationNum"]));
-            Assert.Equal(2, ParticipationManager.GetParticipationIntervals("82", 1, 50, 1).Rows.Count);
+            Assert.Equal(new[] { 8202 }, Numbers(ParticipationManager.GetParticipationIntervals("82", 1, 50, 1).DefaultView));
 
             Assert.Equal(3, Convert.ToInt32(ParticipationManager.GetCountBlock().Rows.Cast<DataRow>()
                 .Single(r => r["Block"].ToString() == "82")["ParticipationCount"]));

@@ -464,7 +464,7 @@ namespace TabStripApp.Hesabdari
             this.labcodecat1.RightToLeft = RightToLeft.Yes;
             this.labcodecat1.Size = new Size(370, 19);
             this.labcodecat1.TabIndex = 11;
-            this.labcodecat1.Text = " ";
+            this.labcodecat1.Text = "";
             // 
             // label5
             // 

@@ -1387,7 +1387,7 @@ END
 GO
 DROP PROCEDURE IF EXISTS GetParticipation_Intervals
 GO
--- One page of the active subscriptions of a use type: rows p_startRowIndex to p_maximumRows (counted from 1),
+-- One page of the active subscriptions of a use type: rows p_startRowIndex+1 .. p_startRowIndex+p_maximumRows,
 -- sorted by number (p_SortType 1: by block, then number). With a charge type, the meter number of the
 -- subscription's last bill of that type comes as LastNowNum.
 CREATE PROCEDURE GetParticipation_Intervals(IN p_startRowIndex INT, IN p_UseType VARCHAR(20), IN p_maximumRows INT, IN p_SortType INT,
@@ -1400,7 +1400,7 @@ BEGIN
            ROW_NUMBER() OVER (ORDER BY IF(p_SortType = 1, p.Block, ''), p.ParticipationNum) AS RowNum
     FROM Participation p LEFT JOIN Persons u ON u.S_M = p.S_M
     WHERE p.IsActive = 1 AND (COALESCE(p_UseType, '') = '' OR p.UseType = p_UseType)) x
-  WHERE x.RowNum BETWEEN p_startRowIndex AND p_maximumRows
+  WHERE x.RowNum > p_startRowIndex AND x.RowNum <= p_startRowIndex + p_maximumRows
   ORDER BY x.RowNum;
 END
 GO
