@@ -208,11 +208,14 @@ namespace TabStripApp
                 // Runs the procedure once here, and Fill below runs it again on the connection
                 // that has just been closed.
                 Sc.ExecuteNonQuery();
-                Cnn.Close();
             }
             catch
             {
                 PersianMessageBox.Show("خطایی رخ داده است");
+            }
+            finally
+            {
+                Cnn.Close();
             }
             Da.SelectCommand = Sc;
             DataTable Dt = new DataTable();

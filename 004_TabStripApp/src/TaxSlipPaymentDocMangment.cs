@@ -77,9 +77,10 @@ namespace TabStripApp
         //get VarizIdentity
         public static int GetVarizIdentity(string VarizIdentity)
         {
+            SqlConnection DBconnection = null;
             try
             {
-                SqlConnection DBconnection = new SqlConnection(MyAppConfig.getConnectionString());
+                DBconnection = new SqlConnection(MyAppConfig.getConnectionString());
                 SqlDataAdapter DBar = new SqlDataAdapter();
                 SqlCommand DBcommand = new SqlCommand("GetVarizIdentity", DBconnection);
                 DBcommand.CommandType = CommandType.StoredProcedure;
@@ -96,18 +97,24 @@ namespace TabStripApp
                 // procedure has finished.
                 return Convert.ToInt32(DBcommand.Parameters["ReturnValue"].Value.ToString());
             }
-            catch
+            catch (Exception ex)
             {
+                Classes.LogException.Write(ex.Message);
                 return 0;
+            }
+            finally
+            {
+                DBconnection?.Close();
             }
 
         }
         //get FishNumber
         public static int GetFishNumber(string FishNumber)
         {
+            SqlConnection DBconnection = null;
             try
             {
-                SqlConnection DBconnection = new SqlConnection(MyAppConfig.getConnectionString());
+                DBconnection = new SqlConnection(MyAppConfig.getConnectionString());
                 SqlDataAdapter DBar = new SqlDataAdapter();
                 SqlCommand DBcommand = new SqlCommand("GetFishNumber", DBconnection);
                 DBcommand.CommandType = CommandType.StoredProcedure;
@@ -120,9 +127,14 @@ namespace TabStripApp
                 DBconnection.Close();
                 return Convert.ToInt32(DBcommand.Parameters["ReturnValue"].Value.ToString());
             }
-            catch
+            catch (Exception ex)
             {
+                Classes.LogException.Write(ex.Message);
                 return 0;
+            }
+            finally
+            {
+                DBconnection?.Close();
             }
 
         }
@@ -250,7 +262,6 @@ namespace TabStripApp
                 // The procedure is executed once here and again by Fill below; the result used is
                 // only the one Fill reads.
                 DBcommand.ExecuteNonQuery();
-                DBconnection.Close();
             }
             catch
             {
@@ -258,6 +269,10 @@ namespace TabStripApp
                     ECP.PersianMessageBox.Buttons.OK, ECP.PersianMessageBox.Icon.Information,
                     ECP.PersianMessageBox.DefaultButton.Button1, false, "");
 
+            }
+            finally
+            {
+                DBconnection.Close();
             }
             DBar.SelectCommand = DBcommand;
             DataTable DBdt = new DataTable();

@@ -115,8 +115,8 @@ namespace TabStripApp.Classes.Tax
             }
         }
         /// <summary>
-        /// Returns null both when no row matches and when any error occurs, and nothing is logged,
-        /// so callers cannot tell the two apart.
+        /// Returns null both when no row matches and when any error occurs; an error is written to
+        /// the log.
         /// </summary>
         public static TaxAutomationValue GetTaxAutomationValue(string participationNum, string taxDefinitionCode)
         {
@@ -150,8 +150,9 @@ namespace TabStripApp.Classes.Tax
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return null;
             }
         }
