@@ -548,5 +548,47 @@ namespace WaterBilling.Tests
             Assert.Equal("دسته معین را انتخاب کنید", PersianMessageBox.LastText);
             Assert.Empty(Acc_SubCategoryManager.SelectAcc_SubCategors("141/1"));
         }
+
+        // ---- grid status icons ----
+
+        [Fact]
+        public void RowIcon_IsTheIconOfTheRowStatus()
+        {
+            // The icons are read with the program's folder as the working folder, as when it runs.
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try
+            {
+                DataGridViewIcons icons = new DataGridViewIcons();
+                DataTable rows = new DataTable();
+                rows.Columns.Add("CompanyStatus", typeof(int));
+                rows.Columns.Add("CompanyStatusImage", typeof(byte[]));
+                var expected = new Dictionary<int, byte[]> { { 0, icons.Blank }, { 1, icons.Proof }, { 2, icons.Edit }, { 3, icons.Reject }, { 4, icons.Sent } };
+                foreach (var status in expected)
+                {
+                    DataRow row = rows.Rows.Add(status.Key, null);
+                    ChangeRowsIcon.DoIconImages(row, icons);
+                    Assert.Same(status.Value, row["CompanyStatusImage"]);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = folder;
+            }
+        }
+
+        [Fact]
+        public void IconReader_ReadsItsResourceStream()
+        {
+            // The program embeds no .ico resource, so the reader is handed a 32x32 icon as its
+            // resource stream; the Sent.ico file beside the program is 16x16.
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            System.Drawing.SystemIcons.Application.Save(stream);
+            stream.Position = 0;
+            ResourceIconReader reader = new ResourceIconReader("Sent.ico");
+            Set(reader, "mStream", stream);
+            using (System.Drawing.Icon icon = reader.ReadToEnd())
+                Assert.Equal(32, icon.Width);
+        }
     }
 }

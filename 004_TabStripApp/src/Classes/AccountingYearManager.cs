@@ -208,7 +208,7 @@ namespace TabStripApp.Classes
                     eds.ShowDialog();
                 }
 
-
+                LogException.Write(sex.Message);
                 return null;
             }
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace TabStripApp.Classes
@@ -5,13 +6,14 @@ namespace TabStripApp.Classes
     public static class ChangeRowsIcon
     {
         /// <summary>
-        /// Writes one icon's bytes into the row's "CompanyStatusImage" column. The row's table must
-        /// have that column, or the indexer throws.
+        /// Writes the icon of the row's "CompanyStatus" (1 proof, 2 edit, 3 reject, 4 sent, any other
+        /// blank) into its "CompanyStatusImage" column. The row's table must have both columns, or
+        /// the indexer throws.
         /// </summary>
         public static void DoIconImages(DataRow CurrentRow, DataGridViewIcons MyIcons)
         {
 
-            switch (0)
+            switch (Convert.ToInt32(CurrentRow["CompanyStatus"]))
             {
                 case 1:
                     CurrentRow["CompanyStatusImage"] = MyIcons.Proof;

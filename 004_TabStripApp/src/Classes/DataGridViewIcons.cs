@@ -46,13 +46,13 @@ namespace TabStripApp.Classes
 
         public DataGridViewIcons()
         {
-            // Each icon comes from its own ResourceIconReader, read into a separate array, so the
-            // five arrays are distinct objects.
-            this.mBlank = new ResourceIconReader("Logout.png").ToArray();
-            this.mEdit = new ResourceIconReader("Logout.png").ToArray();
-            this.mSent = new ResourceIconReader("Logout.png").ToArray();
-            this.mProof = new ResourceIconReader("Logout.png").ToArray();
-            this.mReject = new ResourceIconReader("Logout.png").ToArray();
+            // Each icon comes from its own ResourceIconReader, named for its status, read into a
+            // separate array, so the five arrays are distinct objects.
+            this.mBlank = new ResourceIconReader("Blank.ico").ToArray();
+            this.mEdit = new ResourceIconReader("Edit.ico").ToArray();
+            this.mSent = new ResourceIconReader("Sent.ico").ToArray();
+            this.mProof = new ResourceIconReader("Proof.ico").ToArray();
+            this.mReject = new ResourceIconReader("Reject.ico").ToArray();
         }
 
     }

@@ -27,15 +27,15 @@ namespace TabStripApp.Classes
 		}
 
 		/// <summary>
-		/// Returns the Sent.ico icon.
+		/// Returns the icon of the resource, or the Sent.ico icon when there is no such resource.
 		/// </summary>
 		public Icon ReadToEnd()
 		{
-			// Both branches load Sent.ico from the working directory, not from the resource
-			// stream; the Icon constructor throws if that file is absent.
+			// Without the resource, Sent.ico is loaded from the working directory; the Icon
+			// constructor throws if that file is absent.
 			if(mStream != null)
 			{
-				return new Icon("Sent.ico") ;
+				return new Icon(mStream) ;
 			}
 			else
 			{
@@ -55,6 +55,7 @@ namespace TabStripApp.Classes
 				ic.Save(ms) ;  
 				ar = ms.ToArray();
 			}
+			ic.Dispose();
 			return ar;
 
 		}

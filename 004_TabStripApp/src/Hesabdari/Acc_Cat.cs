@@ -141,6 +141,7 @@ namespace TabStripApp.Hesabdari
 
                 selecteMainCategoryID = acc.selecteMainCategoryID;
                 selecteMainCategorytxt = acc.selecteMainCategorytxt;
+                acc.Dispose();
 
             }
             catch (Exception ex)
@@ -302,6 +303,7 @@ namespace TabStripApp.Hesabdari
                 labcodecat2.Text = acc.selecteCategory != "کدینگ راانتخاب کنید" ? acc.selecteCategory : "";
                 selecteMainCategoryID = acc.selecteMainCategoryID;
                 selecteMainCategorytxt = acc.selecteMainCategorytxt;
+                acc.Dispose();
             }
             catch (Exception ex)
             {

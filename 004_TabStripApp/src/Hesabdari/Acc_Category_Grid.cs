@@ -222,7 +222,7 @@ namespace TabStripApp.Hesabdari
             {
                 string[] ChildTextboxSearchWordArray = ChildTextBox.Text.Trim().Split(' ');
 
-                string ChildTextBoxCondetion = "ChildName like '%" + EscapeLikeValue(ChildTextBox.Text) + "%'";
+                string ChildTextBoxCondetion = "ChildName like '%" + EscapeLikeValue(ChildTextBox.Text.Trim()) + "%'";
 
 
                 // With several words, every word must appear, in any order. "ab cd" gives
@@ -327,6 +327,11 @@ namespace TabStripApp.Hesabdari
             // ParentCode is a string column, so this sort is textual: "10" comes before "2".
             dataGridView1.Sort(dataGridView1.Columns["ParentCode"], System.ComponentModel.ListSortDirection.Ascending);
  
+            // Renumbers the rows 1..n in the sorted order.
+            for (int i = 0; i < dataGridView1.Rows.Count; i++)
+            {
+                dataGridView1.Rows[i].Cells[0].Value = (i + 1).ToString();
+            }
             dataGridView1.ClearSelection();
         }
 
@@ -365,7 +370,7 @@ namespace TabStripApp.Hesabdari
             {
                 string[] ParentTextboxSearchWordArray = ParentTextBox.Text.Trim().Split(' ');
 
-                string ParentTextboxCondetion = "ParentName like '%" + EscapeLikeValue(ParentTextBox.Text) + "%'";
+                string ParentTextboxCondetion = "ParentName like '%" + EscapeLikeValue(ParentTextBox.Text.Trim()) + "%'";
 
 
                 if (ParentTextboxSearchWordArray.Length > 1)
