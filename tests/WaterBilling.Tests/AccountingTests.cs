@@ -552,11 +552,14 @@ namespace WaterBilling.Tests
         // ---- grid status icons ----
 
         [Fact]
-        public void RowIcon_IsTheIconOfTheRowStatus()
+        public void RowIcon_IsTheIconOfTheRowStatus_ReadFromItsOwnResource()
         {
-            // The icons are read with the program's folder as the working folder, as when it runs.
+            // Each status icon is read from the program's own resources, so no icon file needs to
+            // lie in the working folder.
             string folder = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            string empty = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "wb-icons-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(empty);
+            Environment.CurrentDirectory = empty;
             try
             {
                 DataGridViewIcons icons = new DataGridViewIcons();
@@ -566,6 +569,7 @@ namespace WaterBilling.Tests
                 var expected = new Dictionary<int, byte[]> { { 0, icons.Blank }, { 1, icons.Proof }, { 2, icons.Edit }, { 3, icons.Reject }, { 4, icons.Sent } };
                 foreach (var status in expected)
                 {
+                    Assert.NotEmpty(status.Value);
                     DataRow row = rows.Rows.Add(status.Key, null);
                     ChangeRowsIcon.DoIconImages(row, icons);
                     Assert.Same(status.Value, row["CompanyStatusImage"]);
@@ -574,21 +578,8 @@ namespace WaterBilling.Tests
             finally
             {
                 Environment.CurrentDirectory = folder;
+                System.IO.Directory.Delete(empty, true);
             }
-        }
-
-        [Fact]
-        public void IconReader_ReadsItsResourceStream()
-        {
-            // The program embeds no .ico resource, so the reader is handed a 32x32 icon as its
-            // resource stream; the Sent.ico file beside the program is 16x16.
-            System.IO.MemoryStream stream = new System.IO.MemoryStream();
-            System.Drawing.SystemIcons.Application.Save(stream);
-            stream.Position = 0;
-            ResourceIconReader reader = new ResourceIconReader("Sent.ico");
-            Set(reader, "mStream", stream);
-            using (System.Drawing.Icon icon = reader.ReadToEnd())
-                Assert.Equal(32, icon.Width);
         }
     }
 }
