@@ -8,7 +8,8 @@ namespace PersianDate_DataType
 {
 /// <summary>
 /// Scalar functions exposed to SQL Server; every date-part argument accepts only "YY"/"yy",
-/// "MM"/"mm" or "DD"/"dd", and any other value, including mixed case like "Yy", throws.
+/// "MM"/"mm" or "DD"/"dd", and any other value, including mixed case like "Yy", throws
+/// (Dateadd on a NULL date returns NULL before the part is read).
 /// </summary>
 public class UserDefinedFunctions
 {
@@ -28,13 +29,13 @@ public class UserDefinedFunctions
     public static PersianDate GetDate()
     {
 
-        // Each part reads DateAndTime.Now separately, so a call spanning midnight can combine
-        // parts from two different days.
+        // DateAndTime.Now is read once, so all three parts come from the same instant.
         PersianCalendar pc = new PersianCalendar();
+        DateTime now = DateAndTime.Now;
         PersianDate d = new PersianDate();
-        d.Year = pc.GetYear(DateAndTime.Now);
-        d.Month = pc.GetMonth(DateAndTime.Now);
-        d.Day = pc.GetDayOfMonth(DateAndTime.Now);
+        d.Year = pc.GetYear(now);
+        d.Month = pc.GetMonth(now);
+        d.Day = pc.GetDayOfMonth(now);
 
         return d;
 
@@ -49,6 +50,11 @@ public class UserDefinedFunctions
     {
         DateTime d0;
         DateTime d1;
+        // A NULL value arrives as the Null instance and gives NULL.
+        if (s.IsNull)
+        {
+            return PersianDate.Null;
+        }
         PersianCalendar pc = new PersianCalendar();
         // Midnight is used so the arithmetic and readback depend only on the calendar date; an
         // invalid stored date throws here before any part is checked.
@@ -141,17 +147,16 @@ public class UserDefinedFunctions
 
         if ((dp == "YY") | (dp == "yy") )
         {
-            // Visual Basic DateDiff counts Gregorian boundaries crossed, not Persian ones, so the
-            // year and month counts follow the Gregorian calendar. For example, 1399/12/30 to
-            // 1400/1/1 is one Persian year but zero Gregorian years.
-            return DateAndTime.DateDiff(DateInterval.Year, d1, d2, FirstDayOfWeek.Saturday, FirstWeekOfYear.System);
+            // Year and month counts are the Persian boundaries crossed, taken from the Persian
+            // fields. For example, 1399/12/30 to 1400/1/1 is one year and one month.
+            return date2.Year - date1.Year;
 
         }
 
         else if ((dp == "MM") | (dp == "mm") )
         {
 
-            return DateAndTime.DateDiff(DateInterval.Month, d1, d2, FirstDayOfWeek.Saturday, FirstWeekOfYear.System);
+            return (date2.Year - date1.Year) * 12 + date2.Month - date1.Month;
 
         }
 

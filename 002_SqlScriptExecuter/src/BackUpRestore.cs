@@ -19,17 +19,17 @@ namespace SqlScriptExecuter
         {
             try
             {
-                SqlConnection con = new SqlConnection(connectionString);
-                SqlCommand cmd = new SqlCommand("BackUpDB", con);
-                cmd.CommandType = CommandType.StoredProcedure;
-                cmd.Parameters.Add(new SqlParameter("@DBName", DataBaseName));
-                cmd.Parameters.Add(new SqlParameter("@Path", DataBasePath));
-                // The connection is only closed on the success path, so a failure after Open
-                // leaves it open.
-                con.Open();
-                cmd.ExecuteReader();
-                con.Close();
-                return true;
+                using (SqlConnection con = new SqlConnection(connectionString))
+                {
+                    SqlCommand cmd = new SqlCommand("BackUpDB", con);
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.Add(new SqlParameter("@DBName", DataBaseName));
+                    cmd.Parameters.Add(new SqlParameter("@Path", DataBasePath));
+                    con.Open();
+                    cmd.ExecuteReader();
+                    con.Close();
+                    return true;
+                }
             }
             catch
             {
@@ -82,7 +82,9 @@ namespace SqlScriptExecuter
                 strWindowsVersion = "Windows Vista SP2";
             else if (strVersion.Contains("6.1.7600"))
                 strWindowsVersion = "Windows 7";
-            else if (strVersion.Contains("6.3.9200"))
+            else if (strVersion.Contains("6.2.9200"))
+                strWindowsVersion = "Windows 8";
+            else if (strVersion.Contains("6.3.9600"))
                 strWindowsVersion = "Windows 8.1";
 
             // Returns an empty string when no pattern matches, so callers must handle "".

@@ -165,11 +165,9 @@ namespace SqlScriptExecuter
 
         private static string[] ParseScriptToCommands(string strScript)
         {
-            // A batch ends only where "GO" is followed directly by CRLF; a GO at the end of the
-            // file or with LF-only line endings stays inside the batch. The match is
-            // case-insensitive and also splits on text that merely ends in "go", such as a word at
-            // the end of a line.
-            return Regex.Split(strScript, "GO\r\n", RegexOptions.IgnoreCase);
+            // A batch ends at a line that holds only "GO", in any case, with CRLF or LF line
+            // endings, including a GO on the last line of the file.
+            return Regex.Split(strScript, "^GO\r?$\n?", RegexOptions.IgnoreCase | RegexOptions.Multiline);
         }
     }
 }

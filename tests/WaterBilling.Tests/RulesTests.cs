@@ -53,6 +53,12 @@ namespace WaterBilling.Tests
         }
 
         [Fact]
+        public void Dateadd_OnNull_IsNull()
+        {
+            Assert.True(PersianFunctions.Dateadd("dd", 1, PDate.Null).IsNull);
+        }
+
+        [Fact]
         public void Datepart_TakesEachPart_AndRefusesAnUnknownOne()
         {
             PDate d = PDate.Parse("1403/7/23");
@@ -67,8 +73,18 @@ namespace WaterBilling.Tests
         {
             Assert.Equal(1, PersianFunctions.DateDiff("dd", PDate.Parse("1399/12/30"), PDate.Parse("1400/1/1")));
             Assert.Equal(-9, PersianFunctions.DateDiff("dd", PDate.Parse("1400/1/10"), PDate.Parse("1400/1/1")));
-            Assert.Equal(1, PersianFunctions.DateDiff("mm", PDate.Parse("1400/1/11"), PDate.Parse("1400/1/12")));
-            Assert.Equal(0, PersianFunctions.DateDiff("yy", PDate.Parse("1399/12/30"), PDate.Parse("1400/1/1")));
+            Assert.Equal(0, PersianFunctions.DateDiff("mm", PDate.Parse("1400/1/11"), PDate.Parse("1400/1/12")));
+            Assert.Equal(1, PersianFunctions.DateDiff("yy", PDate.Parse("1399/12/30"), PDate.Parse("1400/1/1")));
+        }
+
+        [Fact]
+        public void DateDiff_CountsPersianYearAndMonthBoundaries()
+        {
+            Assert.Equal(1, PersianFunctions.DateDiff("yy", PDate.Parse("1402/12/29"), PDate.Parse("1403/1/1")));
+            Assert.Equal(1, PersianFunctions.DateDiff("mm", PDate.Parse("1402/12/29"), PDate.Parse("1403/1/1")));
+            Assert.Equal(1, PersianFunctions.DateDiff("mm", PDate.Parse("1400/1/31"), PDate.Parse("1400/2/1")));
+            Assert.Equal(0, PersianFunctions.DateDiff("yy", PDate.Parse("1399/10/11"), PDate.Parse("1399/10/12")));
+            Assert.Equal(-13, PersianFunctions.DateDiff("mm", PDate.Parse("1403/2/1"), PDate.Parse("1402/1/31")));
         }
 
         [Fact]

@@ -57,6 +57,20 @@ namespace WaterBilling.Tests
         }
 
         [Fact]
+        public void RunScript_SplitsOnlyOnGoLines_WithCrLfOrLf()
+        {
+            Connect();
+            Assert.True(DBManager.RunScript(Dehyari2Script));
+            using (var boxes = new MessageBoxes())
+            {
+                Assert.True(DBManager.RunScript("CREATE TABLE Dehyari2.Cargo\r\n(id INT)\r\nGO\r\nINSERT INTO Dehyari2.Cargo VALUES (1)\r\nGO"), boxes.AllText);
+                Assert.True(DBManager.RunScript("INSERT INTO Dehyari2.Cargo VALUES (2)\ngo\nINSERT INTO Dehyari2.Cargo VALUES (3)\ngo\n"), boxes.AllText);
+            }
+            DataTable rows = DBManager.RunScriptWithReturnData("SELECT id FROM Dehyari2.Cargo ORDER BY id");
+            Assert.Equal(3, rows.Rows.Count);
+        }
+
+        [Fact]
         public void GetDBVersion_IsNull_WhenTheDatabaseIsAbsent()
         {
             Connect();
