@@ -260,6 +260,41 @@ namespace WaterBilling.Tests
             }
         }
 
+        [Fact]
+        public void ExcelExport_OpenAfter_LeavesTheFileFreeToWrite()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("شماره");
+            table.Rows.Add("09127900003");
+            string file = Path.Combine(Path.GetTempPath(), "sms-export-" + Guid.NewGuid() + ".xml");
+            try
+            {
+                SmsManager.ExcelExport(table, file, true);
+
+                using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ExportToExcel_AFailedWrite_IsShownToTheUser()
+        {
+            // Under Mono here the fixed path c:\export.xls lies in a folder "c:" that does not exist,
+            // so the write fails as it does on a drive root without write rights.
+            DataGridView grid = new DataGridView { AllowUserToAddRows = false };
+            grid.Columns.Add("Number", "شماره");
+            grid.Rows.Add("09127900004");
+            ECP.PersianMessageBox.LastText = null;
+
+            SmsManager.ExportToExcel(grid, "");
+
+            Assert.False(File.Exists("c:\\export.xls"));
+            Assert.False(string.IsNullOrEmpty(ECP.PersianMessageBox.LastText));
+        }
+
         static Contact NewContact(Guid id, string name, string number)
         {
             return new Contact(id, name, number, "02155551234", "1360/01/01", "", "1403/01/01", "", "a@example.com", "", 98);

@@ -97,8 +97,7 @@ namespace TabStripApp.Classes
             }
             try
             {
-                // Write or launch errors are swallowed by the empty catch, so the caller never
-                // learns that the export failed.
+                // A write or launch error is shown to the user in an error box.
                 File.WriteAllText("c:\\export.xls", sb.ToString());
 
                 if (!string.IsNullOrEmpty(ExcelPath))
@@ -108,7 +107,10 @@ namespace TabStripApp.Classes
                     Process.Start(ExcelPath, "c:\\export.xls");
                 }
             }
-            catch (Exception){}
+            catch (Exception ex)
+            {
+                PersianMessageBox.Show(ex.Message, "Excel Export", PersianMessageBox.Buttons.OK, PersianMessageBox.Icon.Error);
+            }
         }
 
         public static bool AddSms(Sms Sms)
@@ -597,12 +599,13 @@ namespace TabStripApp.Classes
                 if (MessageBody.Length > 70)
                 {
                     // Substring(0, 6) throws when the sender number is shorter than six
-                    // characters. For a number matching neither prefix, SpaceSize stays at 70, so
-                    // a long Persian body is split as if by the single-part size.
+                    // characters. A number matching neither prefix gets the usual multi-part size.
                     if (inf.Number.Substring(0, 6) == "983000")
                         SpaceSize = 67;
                     else if (inf.Number.Substring(0, 4) == "5000")
                         SpaceSize = 66;
+                    else
+                        SpaceSize = 67;
                 }
                 else
                 {
@@ -613,12 +616,14 @@ namespace TabStripApp.Classes
             {
                 if (MessageBody.Length > 160)
                 {
-                    // For a sender number matching neither prefix, SpaceSize stays at 70 even for
-                    // Latin text, so 161 Latin chars count as 161/70 + 1 = 3 parts.
+                    // A sender number matching neither prefix gets the usual multi-part size, so
+                    // 161 Latin chars count as 161/153 + 1 = 2 parts.
                     if (inf.Number.Substring(0, 6) == "983000")
                         SpaceSize = 153;
                     else if (inf.Number.Substring(0, 4) == "5000")
                         SpaceSize = 150;
+                    else
+                        SpaceSize = 153;
                 }
                 else
                     SpaceSize = 160;
@@ -647,10 +652,12 @@ namespace TabStripApp.Classes
         /// <summary>
         /// Accepts "09" + 9 digits (length 11), "9" + 9 digits (length 10, and rewritten in place
         /// with a leading "0"), or a line starting "10", "20" or "30" with length 5 to 14. Digits
-        /// are not checked, and a string shorter than two characters makes Substring throw.
+        /// are not checked, and a string shorter than two characters is not valid.
         /// </summary>
         public static bool IsValidPhoneNumber(ref string Message)
         {
+            if (Message.Length < 2)
+                return false;
             string One = Message.Substring(0, 2);
             if (One.Equals("09"))
             {
@@ -698,6 +705,8 @@ namespace TabStripApp.Classes
         /// </summary>
         public static bool IsValidPhoneNumber(string Message)
         {
+            if (Message.Length < 2)
+                return false;
             string One = Message.Substring(0, 2);
             if (One.Equals("09"))
             {
@@ -848,7 +857,6 @@ namespace TabStripApp.Classes
         public static void ExcelExport(DataTable data, string fileName, bool openAfter)
         {
             DialogResult error = DialogResult.Retry;
-            OpenFileDialog exlFile = new OpenFileDialog();
 
             while (error == DialogResult.Retry)
             {
@@ -886,8 +894,7 @@ namespace TabStripApp.Classes
 
                         if (openAfter)
                         {
-                            exlFile.FileName = fileName;
-                            exlFile.OpenFile();
+                            Process.Start(fileName);
                         }
                         // Success leaves the loop by setting any value other than Retry.
                         error = DialogResult.Cancel;

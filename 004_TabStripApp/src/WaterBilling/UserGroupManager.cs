@@ -198,19 +198,18 @@ namespace WaterBilling
         /// <summary>
         /// Writes the given count back as the group's stored ContactCount by resending all four
         /// fields through EditUserGroup, so the name and identifier passed in replace whatever is
-        /// stored.
+        /// stored. Returns EditUserGroup's result, or false when building the call throws.
         /// </summary>
-        public static void ReMercheGroupContactCount(Guid GroupId, String Name, int groupIdent, int count)
+        public static Boolean ReMercheGroupContactCount(Guid GroupId, String Name, int groupIdent, int count)
         {
-            // EditUserGroup's true or false result is discarded and any exception is dropped, so
-            // the caller never learns whether the count was saved.
             try
             {
-                UserGroupManager.EditUserGroup(new UserGroup(GroupId, Name, count, groupIdent));
+                return UserGroupManager.EditUserGroup(new UserGroup(GroupId, Name, count, groupIdent));
             }
-            catch
+            catch (Exception ex)
             {
-
+                TabStripApp.Classes.LogException.Write(ex.Message);
+                return false;
             }
         }
         /// <summary>
