@@ -22,19 +22,20 @@ namespace TabStripApp
         {
             try
             {
-                SqlConnection Cnn = new SqlConnection(MyAppConfig.getConnectionString());
+                using (SqlConnection Cnn = new SqlConnection(MyAppConfig.getConnectionString()))
+                {
+                    SqlCommand Cmd = new SqlCommand("BackUpDB", Cnn);
+                    Cmd.CommandType = CommandType.StoredProcedure;
+                    Cmd.Parameters.Add(new SqlParameter("@DBName", DataBaseName));
+                    Cmd.Parameters.Add(new SqlParameter("@Path", DataBasePath));
 
-                SqlCommand Cmd = new SqlCommand("BackUpDB", Cnn);
-                Cmd.CommandType = CommandType.StoredProcedure;
-                Cmd.Parameters.Add(new SqlParameter("@DBName", DataBaseName));
-                Cmd.Parameters.Add(new SqlParameter("@Path", DataBasePath));
-
-                Cnn.Open();
-                // The procedure is run through a reader that is never read; the connection is only
-                // closed when no exception occurs.
-                Cmd.ExecuteReader();
-                Cnn.Close();
-                return true;
+                    Cnn.Open();
+                    // The procedure is run through a reader that is never read; the connection, and
+                    // the reader with it, is closed also when an exception occurs.
+                    Cmd.ExecuteReader();
+                    Cnn.Close();
+                    return true;
+                }
             }
             catch
             {
@@ -79,13 +80,19 @@ namespace TabStripApp
             catch (Exception exp)
             {
                 // The same command is reused to return the database to multi-user mode after a
-                // failure; if this statement also fails, the exception leaves the method uncaught.
+                // failure, if the connection is open; if this statement also fails, the exception
+                // leaves the method uncaught, after the connection is closed.
                 Sc.CommandText = ("ALTER DATABASE WaterBillingV2 SET MULTI_USER ");
                 Sc.Connection = Cnn;
-                Sc.ExecuteNonQuery();
+                if (Cnn.State == ConnectionState.Open)
+                    Sc.ExecuteNonQuery();
                 Cnn.Close();
                 PersianMessageBox.Show("خطایی رخ داده است : \r\n" + exp.Message);
                 return false;
+            }
+            finally
+            {
+                Cnn.Close();
             }
         }
 

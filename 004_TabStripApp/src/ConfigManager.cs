@@ -20,8 +20,8 @@ public class ConfigManager
                 cmd.Parameters.Add(new SqlParameter("@Desc", desc));
                 cmd.Parameters.Add(new SqlParameter("@AccountNumber", AccountNumber));
                 cmd.Parameters.Add(new SqlParameter("@Abonman", abonman));
-                cmd.Parameters.Add(new SqlParameter("@Arm", Arm));
-                cmd.Parameters.Add(new SqlParameter("@WebSite", website));
+                cmd.Parameters.Add(new SqlParameter("@Arm", SqlDbType.VarBinary) { Value = (object)Arm ?? DBNull.Value });
+                cmd.Parameters.Add(new SqlParameter("@WebSite", (object)website ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@FaghedeContor", faghedecontor));
                 cmd.Parameters.Add(new SqlParameter("@ContorKharab", contorkharab));
                 cmd.Parameters.Add(new SqlParameter("@Round", round));
@@ -92,8 +92,8 @@ public class ConfigManager
                 cmd.Parameters.Add(new SqlParameter("@Desc", desc));
                 cmd.Parameters.Add(new SqlParameter("@AccountNumber", AccountNumber));
                 cmd.Parameters.Add(new SqlParameter("@Abonman", abonman));
-                cmd.Parameters.Add(new SqlParameter("@Arm", arm));
-                cmd.Parameters.Add(new SqlParameter("@WebSite", website));
+                cmd.Parameters.Add(new SqlParameter("@Arm", SqlDbType.VarBinary) { Value = (object)arm ?? DBNull.Value });
+                cmd.Parameters.Add(new SqlParameter("@WebSite", (object)website ?? DBNull.Value));
                 cmd.Parameters.Add(new SqlParameter("@FaghedeContor", faghedecontor));
                 cmd.Parameters.Add(new SqlParameter("@ContorKharab", contorkharab));
                 cmd.Parameters.Add(new SqlParameter("@Round", round));

@@ -145,6 +145,8 @@ namespace TabStripApp
             SqlDataReader dr = cmd.ExecuteReader();
             if (dr.Read())
             {
+                dr.Close();
+                Cnn.Close();
                 return true;
             }
             else
@@ -170,7 +172,10 @@ namespace TabStripApp
             SqlDataReader dr = cmd.ExecuteReader();
             if (dr.Read())
             {
-                return (string)dr[1];
+                string pass = (string)dr[1];
+                dr.Close();
+                Cnn.Close();
+                return pass;
             }
             else
             {

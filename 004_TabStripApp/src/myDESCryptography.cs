@@ -13,15 +13,17 @@ public class myDESCryptography
         {
             throw new ArgumentNullException("The string which needs to be encrypted can not be null.");
         }
-        DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-        MemoryStream memoryStream = new MemoryStream();
-        CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateEncryptor(bytes, bytes), CryptoStreamMode.Write);
-        StreamWriter writer = new StreamWriter(cryptoStream);
-        writer.Write(originalString);
-        writer.Flush();
-        cryptoStream.FlushFinalBlock();
-        writer.Flush();
-        return Convert.ToBase64String(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
+        using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
+        using (MemoryStream memoryStream = new MemoryStream())
+        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateEncryptor(bytes, bytes), CryptoStreamMode.Write))
+        using (StreamWriter writer = new StreamWriter(cryptoStream))
+        {
+            writer.Write(originalString);
+            writer.Flush();
+            cryptoStream.FlushFinalBlock();
+            writer.Flush();
+            return Convert.ToBase64String(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
+        }
     }
 
     public static string Decrypt(string cryptedString)
@@ -30,10 +32,12 @@ public class myDESCryptography
         {
             throw new ArgumentNullException("The string which needs to be decrypted can not be null.");
         }
-        DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-        MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(cryptedString));
-        CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateDecryptor(bytes, bytes), CryptoStreamMode.Read);
-        StreamReader reader = new StreamReader(cryptoStream);
-        return reader.ReadToEnd();
+        using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
+        using (MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(cryptedString)))
+        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateDecryptor(bytes, bytes), CryptoStreamMode.Read))
+        using (StreamReader reader = new StreamReader(cryptoStream))
+        {
+            return reader.ReadToEnd();
+        }
     }
 }

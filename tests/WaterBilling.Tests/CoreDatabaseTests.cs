@@ -100,6 +100,42 @@ namespace WaterBilling.Tests
         }
 
         [Fact]
+        public void Start_OnAnOlderDatabase_WhoseUpgradeScriptFails_KeepsItsVersionAndFails()
+        {
+            string server = MyAppConfig.ServerConnectionString();
+            // An older database that kept the contact ids as text and had no group members table yet:
+            // the tables script cannot make GroupContact's key to Contact.
+            Scalar(server, "DROP TABLE WaterBillingV2.GroupContact");
+            Scalar(server, "ALTER TABLE WaterBillingV2.Contact MODIFY ContactId VARCHAR(36) NOT NULL");
+            Assert.True(AppInfoManager.UpdateAppInfo("Version", "5.3.0.0"));
+            try
+            {
+                using (var boxes = new MessageBoxes())
+                {
+                    Assert.False(Start());
+                    Assert.Contains("GroupContact", boxes.AllText, StringComparison.OrdinalIgnoreCase);
+                }
+                Assert.Equal("5.3.0.0", AppInfoManager.GetAppInfo("Version"));
+            }
+            finally
+            {
+                Scalar(server, "ALTER TABLE WaterBillingV2.Contact MODIFY ContactId UUID NOT NULL");
+                Start();
+            }
+            Assert.Equal(Version, AppInfoManager.GetAppInfo("Version"));
+        }
+
+        [Fact]
+        public void GetVersion_OfAFileThatCannotBeLoaded_IsAnUnknownVersion()
+        {
+            using (var boxes = new MessageBoxes())
+            {
+                Assert.Equal("0.0.0.0", DBManager.GetVersion("NoSuchProgram.exe"));
+                Assert.Contains("خطا در خواندن نسخه نرم افزار", boxes.AllText);
+            }
+        }
+
+        [Fact]
         public void Start_OnANewerDatabase_RefusesIt()
         {
             Assert.True(AppInfoManager.UpdateAppInfo("Version", "9.0.0.0"));
@@ -228,6 +264,23 @@ namespace WaterBilling.Tests
             Assert.Equal("Pa55#", SP_Caller.GetLoginPass());
         }
 
+        // A connection left open by each call would use up the pool's 100 connections.
+        [Fact]
+        public void ProgramPassword_IsCheckedMoreTimesThanThePoolHoldsConnections()
+        {
+            Assert.True(SP_Caller.UpdateLogin("UpdateLogin", "Pa55#"));
+            for (int i = 0; i < 101; i++)
+                Assert.True(SP_Caller.CheckLoginPass("CheckLoginPass", "Pa55#"));
+        }
+
+        [Fact]
+        public void ProgramPassword_IsReadMoreTimesThanThePoolHoldsConnections()
+        {
+            Assert.True(SP_Caller.UpdateLogin("UpdateLogin", "Pa55#"));
+            for (int i = 0; i < 101; i++)
+                Assert.Equal("Pa55#", SP_Caller.GetLoginPass());
+        }
+
         [Fact]
         public void SP_Counter_ReadsTheCountOfAProcedure()
         {
@@ -299,6 +352,24 @@ namespace WaterBilling.Tests
         {
             Assert.False(new BackUpRestore().Restore(Path.Combine(Path.GetTempPath(), "core-no-such-backup.bak")));
             Assert.StartsWith("خطایی رخ داده است", ECP.PersianMessageBox.LastText);
+            Assert.Equal(Version, AppInfoManager.GetAppInfo("Version"));
+        }
+
+        [Fact]
+        public void Restore_WhileTheServerIsUnreachable_ReturnsFalse()
+        {
+            string serverName = MyAppConfig.Setting("ServerName");
+            // No server listens on this port.
+            MyAppConfig.SaveSetting("ServerName", "127.0.0.1,1");
+            try
+            {
+                Assert.False(new BackUpRestore().Restore(Path.Combine(Path.GetTempPath(), "core-no-such-backup.bak")));
+                Assert.StartsWith("خطایی رخ داده است", ECP.PersianMessageBox.LastText);
+            }
+            finally
+            {
+                MyAppConfig.SaveSetting("ServerName", serverName);
+            }
             Assert.Equal(Version, AppInfoManager.GetAppInfo("Version"));
         }
 

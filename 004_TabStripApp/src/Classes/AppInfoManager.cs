@@ -39,7 +39,7 @@ namespace TabStripApp.Classes
 
         /// <summary>
         /// Returns null both when the property has no row and on any failure, so null does not tell
-        /// callers which case happened.
+        /// callers which case happened; a failure is logged.
         /// </summary>
         public static string GetAppInfo(string property)
         {
@@ -70,6 +70,7 @@ namespace TabStripApp.Classes
             }
             catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return null;
             }
         }

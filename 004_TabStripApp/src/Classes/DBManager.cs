@@ -56,9 +56,9 @@ namespace TabStripApp.Classes
         }
 
         /// <summary>
-        /// Stops and then starts the SQLEXPRESS service, with a fixed 5-second wait after each step
-        /// instead of waiting for the new status. Any error, such as missing rights or a missing
-        /// service, is swallowed, and startup simply continues.
+        /// Stops and then starts the SQLEXPRESS service. It waits up to 30 seconds for the stopped
+        /// status and a fixed 5 seconds after the start. Any error, such as missing rights, a missing
+        /// service or a service that does not stop in time, is swallowed, and startup simply continues.
         /// </summary>
         public static void SqlServiceRestar()
         {
@@ -69,7 +69,7 @@ namespace TabStripApp.Classes
                 //Stop
                 if (sqlservice_stop.Status.Equals(ServiceControllerStatus.Running))
                     sqlservice_stop.Stop();
-                System.Threading.Thread.Sleep(5000);
+                sqlservice_stop.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
                 sqlservice_stop.Refresh();
 
                 // A fresh controller is created so that Status is read anew after the wait rather
@@ -176,6 +176,8 @@ namespace TabStripApp.Classes
                     {
                         // Each upgrade block matches one exact stored version and replays, in
                         // release order, every script from that version up to the current schema.
+                        // A script runs only while every earlier one succeeded, so result is false
+                        // after a failed script.
                         // The order within a block matters because later scripts build on the
                         // tables and data changed by earlier ones. A stored version not listed in
                         // any block matches nothing, so result keeps its last value and no script
@@ -185,37 +187,37 @@ namespace TabStripApp.Classes
                         if (db_ver == new Version(2, 0, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
                             // The stored procedures are dropped and recreated after all table and
                             // data scripts. This way they are compiled against the final schema
                             // rather than an intermediate one.
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
                             // The version row is written after the schema and procedures. A later
                             // start then sees the new version only once the preceding scripts have
-                            // been run.
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            // run without error.
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             // Drops and recreates the SQL login and user so they match the rebuilt
                             // database objects. Its return value is not folded into result.
@@ -224,529 +226,529 @@ namespace TabStripApp.Classes
                         if (db_ver == new Version(2, 0, 1, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                         
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 2, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                         
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 3, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_UserFunction_FromV2_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                         
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 4, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_4.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                         
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 5, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                         
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 5, 1))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                         
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 6, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 6, 1))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 6, 2))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_6_2.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 6, 3))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_6_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 7, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_7.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 8, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV2_0_8.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(2, 0, 9, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(3, 0, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(3, 0, 1, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(3, 0, 2, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(3, 0, 3, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_3.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(3, 0, 4, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(3, 0, 5, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV3_0_5.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(4, 0, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             Initialization.UpdateToTinyBasicVersion = true;
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(4, 1, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV4_1_0.ToString());                            
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV4_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(5, 0, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_0_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(5, 1, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Tables_FromV5_1_0.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(5, 1, 1, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(5, 2, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(5, 2, 1, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
                             
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                         if (db_ver == new Version(5, 3, 0, 0))
                         {
                             result = RunScript(DBManagerResource.UpdateQuery_Data_FromV5_3_0.ToString());
 
-                            result = RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
-                            result = RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
-                            result = RunScript(DBManagerResource.UpdateQuery_Version.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_RemoveStoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.WaterBillingFullDB_StoreProc.ToString());
+                            result = result && RunScript(DBManagerResource.UpdateQuery_Version.ToString());
                             RefreshSqlUser();
                         }
                     }
@@ -957,7 +959,8 @@ namespace TabStripApp.Classes
 
         /// <summary>
         /// Reads the assembly version of a file in the application folder. The caller feeds the
-        /// result to the Version constructor, so it must be a dotted numeric string.
+        /// result to the Version constructor, so it must be a dotted numeric string; a file that
+        /// cannot be loaded gives 0.0.0.0.
         /// </summary>
         public static string GetVersion(string fileName)
         {
@@ -975,7 +978,7 @@ namespace TabStripApp.Classes
                 MessageBox.Show("خطا در خواندن نسخه نرم افزار");
 
             }
-            return myAssembly.GetName().Version.ToString();
+            return myAssembly == null ? "0.0.0.0" : myAssembly.GetName().Version.ToString();
         }
 
         private static int CheckVersion()

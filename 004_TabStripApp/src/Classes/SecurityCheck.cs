@@ -17,7 +17,7 @@ namespace TabStripApp.Classes
             long idr = 0;
             try
             {
-                idr = Convert.ToInt64(id);
+                idr = long.Parse(id);
                 
                 return true;
             }
@@ -33,7 +33,7 @@ namespace TabStripApp.Classes
             long idr = 0;
             try
             {
-                idr = Convert.ToInt32(id);
+                idr = int.Parse(id);
 
                 return true;
             }
