@@ -1076,16 +1076,15 @@ namespace TabStripApp.Classes
         }
 
         /// <summary>
-        /// Splits a script into batches on "GO" followed by CRLF, ignoring case. This reproduces
-        /// the batch separator that SqlCommand does not understand. A GO on the script's last line
-        /// with no line break after it, or a script saved with LF-only line endings, is not split.
-        /// In that case the separator text stays inside a batch sent to the server. Empty pieces,
-        /// such as the one after a trailing "GO\r\n", are returned and skipped by the callers.
+        /// Splits a script into batches on a line that holds only "GO", ignoring case, with CRLF or
+        /// LF line endings. This reproduces the batch separator that SqlCommand does not understand.
+        /// Empty pieces, such as the one after a trailing GO line, are returned and skipped by the
+        /// callers.
         /// </summary>
         private static string[] ParseScriptToCommands(string strScript)
         {
             string[] arrCmd =
-                Regex.Split(strScript, "GO\r\n", RegexOptions.IgnoreCase);
+                Regex.Split(strScript, "^GO\r?$\n?", RegexOptions.IgnoreCase | RegexOptions.Multiline);
             return arrCmd;
         }
 
