@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -492,6 +493,49 @@ namespace WaterBilling.Tests
             Assert.Null(StoredPerson("8700000014"));
         }
 
+        [Fact]
+        public void Import_ASecondClickWhileItRuns_StartsNoSecondRun()
+        {
+            Licence(false, 100000, 0);
+            ImportExcelToTable form = ImportForm(Sheet(Person("8700000021", "د")));
+            try
+            {
+                Call(form, "btnExportToTable_Click");
+                Export(form);   // clicked again while the first run is still busy
+                Assert.Empty(Get<List<string>>(form, "failedListSar"));
+            }
+            finally
+            {
+                form.Close();
+            }
+            Assert.NotNull(StoredPerson("8700000021"));
+        }
+
+        [Fact]
+        public void Import_AFailedRun_IsReportedNotShownAsDone()
+        {
+            Licence(false, 100000, 0);
+            ImportExcelToTable form = ImportForm(Sheet(Person("8700000031", "ه")));
+            // The database refuses the program's login while the run counts the stored persons.
+            MyAppConfig.Setting("SqlPassword");
+            KeyValueConfigurationElement password = ((Configuration)typeof(MyAppConfig)
+                .GetField("config", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).AppSettings.Settings["SqlPassword"];
+            string saved = password.Value;
+            try
+            {
+                password.Value = saved + "-wrong";
+                Export(form);
+                Assert.Equal("در ثبت افراد خطایی رخ داده است", PersianMessageBox.LastText);
+                Assert.NotEqual(100, Get<Telerik.WinControls.UI.RadProgressBar>(form, "radProgressBar1").Value1);
+            }
+            finally
+            {
+                password.Value = saved;
+                form.Close();
+            }
+            Assert.Null(StoredPerson("8700000031"));
+        }
+
         // ---- rules ----
 
         [Theory]
@@ -504,6 +548,20 @@ namespace WaterBilling.Tests
         {
             SetTariff("82", 0, 10, 100, 10, 20, 200, 20, 30, 300);
             Assert.Equal((decimal)fee, BillManager.GetFee((decimal)consumption, "82"));
+        }
+
+        // Bands written end to end (0-10, 11-20, 21-30): a consumption equal to a band's Min lies between its
+        // neighbours' fees, charged progressively like them.
+        [Theory]
+        [InlineData(10, 1000)]
+        [InlineData(11, 1100)]
+        [InlineData(12, 1300)]
+        [InlineData(21, 3100)]
+        [InlineData(22, 3400)]
+        public void Fee_AtABandsMinIsProgressiveLikeItsNeighbours(double consumption, double fee)
+        {
+            SetTariff("85", 0, 10, 100, 11, 20, 200, 21, 30, 300);
+            Assert.Equal((decimal)fee, BillManager.GetFee((decimal)consumption, "85"));
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace TabStripApp.Classes
                                 (
                                     Convert.ToInt32(r["Min"]),
                                     Convert.ToInt32(r["Max"]),
-                                    Convert.ToInt32(r["Price"]),
+                                    Convert.ToInt64(r["Price"]),
                                     (string)r["Code"],
                                     (string)r["Title"]
                                 );

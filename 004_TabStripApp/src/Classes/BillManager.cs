@@ -41,8 +41,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
             }
             return BillsCount;
         }
@@ -76,8 +77,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
             }
             return BillsCount;
         }
@@ -115,8 +117,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
             }
             return BillsCount;
         }
@@ -152,8 +155,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
             }
             return BillsCount;
         }
@@ -299,11 +303,14 @@ namespace TabStripApp.Classes
                 // The procedure runs here once and again in Fill below. Fill opens and closes the
                 // connection itself because it was closed here.
                 cmd.ExecuteNonQuery();
-                connection.Close();
             }
             catch
             {
                 ECP.PersianMessageBox.Show("خطایی رخ داده است");
+            }
+            finally
+            {
+                connection.Close();
             }
             sda.SelectCommand = cmd;
             DataTable dbdataset = new DataTable();
@@ -450,8 +457,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return false;
             }
             return false;
@@ -482,8 +490,9 @@ namespace TabStripApp.Classes
                 }
                 return false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return false;
             }
 
@@ -529,8 +538,9 @@ namespace TabStripApp.Classes
 
                 return bill;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return null;
             }
 
@@ -575,8 +585,9 @@ namespace TabStripApp.Classes
                 }
                 return bill;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return null;
             }
         }
@@ -610,9 +621,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                LogException.Write(ex.Message);
             }
             if (billCode != "")
                 return true;
@@ -657,8 +668,9 @@ namespace TabStripApp.Classes
                 }
                 return bill;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return null;
             }
         }
@@ -712,11 +724,14 @@ namespace TabStripApp.Classes
             {
                 Connection.Open();
                 sda.Fill(dataSet11, "GetBillESSForPrint");
-                Connection.Close();
             }
             catch (Exception e)
             {
                 LogException.Write("BillManager.GetBillPrint", e.Message);
+            }
+            finally
+            {
+                Connection.Close();
             }
             return dataSet11;
         }
@@ -733,11 +748,14 @@ namespace TabStripApp.Classes
             {
                 Connection.Open();
                 sda.Fill(dataSet11, "GetAllPeriodBillsESS");
-                Connection.Close();
             }
             catch (Exception e)
             {
                 LogException.Write("BillManager.GetAllPeriodBillPrint", e.Message);
+            }
+            finally
+            {
+                Connection.Close();
             }
             return dataSet11;
         }
@@ -757,11 +775,14 @@ namespace TabStripApp.Classes
                 // The table is filled under the same name as in GetAllPeriodBillPrint, so both
                 // methods feed the same BillDataSet table.
                 sda.Fill(dataSet11, "GetAllPeriodBillsESS");
-                Connection.Close();
             }
             catch (Exception e)
             {
                 LogException.Write("BillManager.GetAllPeriodBillPrintByBlock", e.Message);
+            }
+            finally
+            {
+                Connection.Close();
             }
             return dataSet11;
 
@@ -962,8 +983,9 @@ namespace TabStripApp.Classes
                 return bills;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return null;
             }
 
@@ -1083,7 +1105,8 @@ namespace TabStripApp.Classes
                     // Walks from the tier that holds the amount down to the first tier. Each tier
                     // charges only the part of the remainder above its Min, and the remainder is
                     // then cut down to that Min. For example, 15 with Min 10 charges 5 units and
-                    // leaves 10.
+                    // leaves 10. A remainder equal to the Min charges nothing there and is left
+                    // whole to the tiers below.
                     for (int i = TempCntr; i >= 0; i--)
                     {
                         if (RemainCNT != 0)
@@ -1093,11 +1116,6 @@ namespace TabStripApp.Classes
                                 UnknownAmount += (RemainCNT - AbBahaList[i].Min) * (decimal)AbBahaList[i].Price;
                                 RemainCNT -= (RemainCNT - AbBahaList[i].Min);
                                 
-                            }
-                            else
-                            {
-                                UnknownAmount += RemainCNT * (decimal)AbBahaList[i].Price;
-                                RemainCNT -= AbBahaList[i].Min;
                             }
                         }
                     }
@@ -1237,8 +1255,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
                 return dataview;
             }
         }
@@ -1266,8 +1285,9 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogException.Write(ex.Message);
             }
             return result;
         }

@@ -59,7 +59,7 @@ namespace Import_ExcelToTable
                 {
                     string connectString = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + this.openFileDialog1.FileName + ";Extended Properties=Excel 12.0;";
                     // Only the sheet named Sheet1 is read; a workbook without it makes Fill throw,
-                    // and the empty catch below leaves the grid unchanged.
+                    // and the catch below reports it and leaves the grid unchanged.
                     string commandString = string.Format("select * from [{0}$]", "Sheet1");
                     System.Data.OleDb.OleDbDataAdapter da = new System.Data.OleDb.OleDbDataAdapter(commandString, connectString);
                     DataSet ds = new DataSet();
@@ -107,18 +107,25 @@ namespace Import_ExcelToTable
                         ECP.PersianMessageBox.Show("فایل اکسل سرپرستان را انتخاب کنید");
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                TabStripApp.Classes.LogException.Write(ex.Message);
+                ECP.PersianMessageBox.Show("فایل اکسل خوانده نشد: " + ex.Message);
             }
         }
 
         private void btnExportToTable_Click(object sender, EventArgs e)
         {
+            // A click while the import still runs starts nothing.
+            if (backgroundWorker1.IsBusy)
+                return;
             label8.Text = @"لطفا صبر کنید ...";
             // This is the progress step per row. With 200 rows, x is 0.5, so pBar reaches 100
             // after the last row. With zero rows x is infinity, but the loop never runs, so it is
             // never used.
             x = (float) 100/dataGridView1.RowCount;
+            // The grid, its search and loading stay locked while the worker reads the rows.
+            groupBox1.Enabled = false;
             backgroundWorker1.RunWorkerAsync();
         }
 
@@ -202,7 +209,7 @@ namespace Import_ExcelToTable
 
         /// <summary>
         /// File.Copy does not overwrite, so an existing target file throws. The catch then ends the
-        /// copy silently, leaving it partial.
+        /// copy there and tells the user, leaving it partial.
         /// </summary>
         private static void CopyDirectory(string sourcePath, string destPath)
         {
@@ -225,8 +232,10 @@ namespace Import_ExcelToTable
                     CopyDirectory(folder, dest);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                TabStripApp.Classes.LogException.Write(ex.Message);
+                ECP.PersianMessageBox.Show("نمونه فایل اکسل کامل ذخیره نشد: " + ex.Message);
             }
         }
 
@@ -405,10 +414,19 @@ namespace Import_ExcelToTable
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The bar is forced to 100 even when DoWork returned early.
-            this.radProgressBar1.Value1 = 100;
-            this.radProgressBar1.Value2 = 100;
+            // The bar is forced to 100 even when DoWork returned early, but not when it failed.
+            if (e.Error != null)
+            {
+                TabStripApp.Classes.LogException.Write(e.Error.Message);
+                ECP.PersianMessageBox.Show("در ثبت افراد خطایی رخ داده است");
+            }
+            else
+            {
+                this.radProgressBar1.Value1 = 100;
+                this.radProgressBar1.Value2 = 100;
+            }
             label8.Text = "";
+            groupBox1.Enabled = true;
         }
 
         protected override void Dispose(bool disposing)
