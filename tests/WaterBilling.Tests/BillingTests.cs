@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -517,20 +516,17 @@ namespace WaterBilling.Tests
             Licence(false, 100000, 0);
             ImportExcelToTable form = ImportForm(Sheet(Person("8700000031", "ه")));
             // The database refuses the program's login while the run counts the stored persons.
-            MyAppConfig.Setting("SqlPassword");
-            KeyValueConfigurationElement password = ((Configuration)typeof(MyAppConfig)
-                .GetField("config", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).AppSettings.Settings["SqlPassword"];
-            string saved = password.Value;
+            string saved = MyAppConfig.Setting("SqlPassword");
             try
             {
-                password.Value = saved + "-wrong";
+                MyAppConfig.SaveSetting("SqlPassword", saved + "-wrong");
                 Export(form);
                 Assert.Equal("در ثبت افراد خطایی رخ داده است", PersianMessageBox.LastText);
                 Assert.NotEqual(100, Get<Telerik.WinControls.UI.RadProgressBar>(form, "radProgressBar1").Value1);
             }
             finally
             {
-                password.Value = saved;
+                MyAppConfig.SaveSetting("SqlPassword", saved);
                 form.Close();
             }
             Assert.Null(StoredPerson("8700000031"));
