@@ -61,11 +61,10 @@ public struct PersianDate : INullable
         {
             string[] str;
             PersianDate d = new PersianDate();
-            string str1 = s.ToString();
 
 
             // جدا کردن بخشهای تاریخ سال و روز
-            str = str1.Split('/');
+            str = s.ToString().Split('/');
 
             // تبدیل تاریخ ورودی به تاریخ شمسی و نمایش یک استثناء در صورت تاریخ نامعتبر
             try
@@ -106,8 +105,7 @@ public struct PersianDate : INullable
         // A struct constructor must assign every field before using the properties, so the whole
         // value is zeroed first.
         this = new PersianDate();
-        string str1 = ShamsiDate.ToString();
-        string[] str = str1.Split('/');
+        string[] str = ShamsiDate.Split('/');
 
         Year = Convert.ToInt32(str[0]);
         Month = Convert.ToInt32(str[1]);
@@ -161,125 +159,125 @@ public struct PersianDate : INullable
 
     public SqlString ToWeekday()
     {
-        string w;
+        string weekday;
         DateTime d;
-        string w2;
+        string monthName;
         PersianCalendar pc = new PersianCalendar();
         // Throws for an invalid stored date, and a Null instance also fails here because its parts
         // are zero.
         d = (pc.ToDateTime(Year, Month, Day, 0, 0, 0, 0));
-        w = null;
+        weekday = null;
         if (d.DayOfWeek == DayOfWeek.Saturday)
         {
 
-            w = " شنبه ";
+            weekday = " شنبه ";
 
 
         }
         else if (d.DayOfWeek == DayOfWeek.Sunday)
         {
-            w = " یکشنبه ";
+            weekday = " یکشنبه ";
         }
         else if (d.DayOfWeek == DayOfWeek.Monday)
         {
 
-            w = " دوشنبه ";
+            weekday = " دوشنبه ";
 
         }
 
         else if (d.DayOfWeek == DayOfWeek.Tuesday)
         {
-            w = " سه شنبه ";
+            weekday = " سه شنبه ";
 
         }
 
         else if (d.DayOfWeek == DayOfWeek.Wednesday)
         {
-            w = " چهارشنبه ";
+            weekday = " چهارشنبه ";
 
         }
 
 
         else if (d.DayOfWeek == DayOfWeek.Thursday)
         {
-            w = " پنج شنبه ";
+            weekday = " پنج شنبه ";
 
         }
         else if (d.DayOfWeek == DayOfWeek.Friday)
         {
-            w = " جمعه ";
+            weekday = " جمعه ";
         }
 
-        w2 = null;
+        monthName = null;
 
-        // A month outside 1 to 12 leaves w2 null, which String.Format renders as empty.
+        // A month outside 1 to 12 leaves monthName null, which String.Format renders as empty.
         switch (Month)
         {
 
             case 1:
                 {
-                    w2 = " فروردین ";
+                    monthName = " فروردین ";
                     break;
                 }
             case 2:
                 {
-                    w2 = " اردیبهشت ";
+                    monthName = " اردیبهشت ";
                     break;
                 }
             case 3:
                 {
-                    w2 = " خرداد ";
+                    monthName = " خرداد ";
                     break;
                 }
 
             case 4:
                 {
-                    w2 = " تیر ";
+                    monthName = " تیر ";
                     break;
                 }
 
             case 5:
                 {
-                    w2 = " مرداد ";
+                    monthName = " مرداد ";
                     break;
                 }
 
 
             case 6:
                 {
-                    w2 = " شهریور ";
+                    monthName = " شهریور ";
                     break;
                 }
             case 7:
                 {
-                    w2 = " مهر ";
+                    monthName = " مهر ";
                     break;
                 }
             case 8:
                 {
-                    w2 = " آبان ";
+                    monthName = " آبان ";
                     break;
                 }
 
             case 9:
                 {
-                    w2 = " آذر ";
+                    monthName = " آذر ";
                     break;
                 }
 
             case 10:
                 {
-                    w2 = " دی ";
+                    monthName = " دی ";
                     break;
                 }
             case 11:
                 {
-                    w2 = " بهمن ";
+                    monthName = " بهمن ";
                     break;
                 }
             case 12:
                 {
-                    w2 = " اسفند ";
+                    monthName = " اسفند ";
                     break;
                 }
 
@@ -287,7 +285,7 @@ public struct PersianDate : INullable
 
         // The names carry their own surrounding spaces, so the output contains double spaces
         // between parts.
-        return String.Format("{0} {1} {2} {3}", w, Day, w2, Year);
+        return String.Format("{0} {1} {2} {3}", weekday, Day, monthName, Year);
     }
 
 };
