@@ -38,7 +38,7 @@ namespace SqlScriptExecuter
                 // SQL errors show the server error number with the message; other errors show only
                 // the message, and both return false.
                 MessageBox.Show("Fail to connect to SQL Server Express"
-                                + "\n" + ex.Number.ToString() + " " + ex.Message.ToString());
+                                + "\n" + ex.Number.ToString() + " " + ex.Message);
                 return blnSetupSuccessfull;
             }
             catch (Exception e)
@@ -86,8 +86,7 @@ namespace SqlScriptExecuter
             }
             catch (SqlException sqlEx)
             {
-                int ErNumber = sqlEx.Number;
-                MessageBox.Show(ErNumber.ToString() + " " + sqlEx.Message.ToString());
+                MessageBox.Show(sqlEx.Number.ToString() + " " + sqlEx.Message);
                 return null;
             }
 
@@ -119,8 +118,7 @@ namespace SqlScriptExecuter
             }
             catch (SqlException sqlEx)
             {
-                int ErNumber = sqlEx.Number;
-                MessageBox.Show(ErNumber.ToString() + " " + sqlEx.Message.ToString());
+                MessageBox.Show(sqlEx.Number.ToString() + " " + sqlEx.Message);
                 return false;
             }
             return true;
@@ -144,19 +142,19 @@ namespace SqlScriptExecuter
                 sqlCmd = new SqlCommand("SELECT value from Dehyari2..AppInfo where property='Version'", sqlCon);
                 // Throws when the stored value is not in a form System.Version accepts, such as
                 // "1.2.3"; the general catch then returns null.
-                Version Vr = new System.Version((String)sqlCmd.ExecuteScalar());
+                Version version = new Version((String)sqlCmd.ExecuteScalar());
                 sqlCon.Close();
-                return Vr;
+                return version;
             }
             catch (SqlException ex)
             {
-                MessageBox.Show(ex.Number.ToString() + " " + ex.Message.ToString());
+                MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
                 return null;
                 
             }
             catch (Exception err)
             {
-                MessageBox.Show(err.Message.ToString());
+                MessageBox.Show(err.Message);
                 return null;
             }
 
