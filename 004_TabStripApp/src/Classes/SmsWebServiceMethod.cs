@@ -54,33 +54,33 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName;
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "sendmessage";
-                element1.AppendChild(element5);
-                XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
-                element6.InnerText = "0";
-                element1.AppendChild(element6);
-                XmlElement element7 = doc.CreateElement(string.Empty, "dodate", string.Empty);
-                element7.InnerText = "";
-                element1.AppendChild(element7);
-                XmlElement element8 = doc.CreateElement(string.Empty, "message", string.Empty);
-                element8.InnerText = MessageBody;
-                element1.AppendChild(element8);
-                XmlElement element11 = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
-                element11.InnerText = usergroupid;
-                element1.AppendChild(element11);
-                XmlElement element10 = doc.CreateElement(string.Empty, "body", string.Empty);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName;
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "sendmessage";
+                request.AppendChild(actionElement);
+                XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
+                typeElement.InnerText = "0";
+                request.AppendChild(typeElement);
+                XmlElement doDateElement = doc.CreateElement(string.Empty, "dodate", string.Empty);
+                doDateElement.InnerText = "";
+                request.AppendChild(doDateElement);
+                XmlElement messageElement = doc.CreateElement(string.Empty, "message", string.Empty);
+                messageElement.InnerText = MessageBody;
+                request.AppendChild(messageElement);
+                XmlElement userGroupIdElement = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
+                userGroupIdElement.InnerText = usergroupid;
+                request.AppendChild(userGroupIdElement);
+                XmlElement bodyElement = doc.CreateElement(string.Empty, "body", string.Empty);
                 long[] List = new long[ReciptionNumbers.Length];
                 // The numbers are sorted before sending for cost reasons, so the recipient order
                 // in the request can differ from the caller's order; the result's length, not
@@ -88,13 +88,13 @@ namespace TabStripApp.Classes
                 List = SortManager.SortNumbers(ReciptionNumbers);// for cost optimization sort bumbers
                 for (int i = 0; i < List.Length; i++)
                 {
-                    XmlElement element12 = doc.CreateElement(string.Empty, "recipient", string.Empty);
+                    XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                     XmlAttribute mobile = doc.CreateAttribute("mobile");
                     mobile.Value = List[i].ToString();
-                    element12.Attributes.Append(mobile);
-                    element10.AppendChild(element12);
+                    recipientElement.Attributes.Append(mobile);
+                    bodyElement.AppendChild(recipientElement);
                 }
-                element1.AppendChild(element10);
+                request.AppendChild(bodyElement);
 
                 // The raw reply string is returned unparsed; callers load it as XML and look for
                 // code or groupmid, so the catch text below would fail to load there and end up in
@@ -119,33 +119,33 @@ namespace TabStripApp.Classes
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
 
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
                 // The user name is trimmed in this request but sent untrimmed in some others, so a
                 // name with spaces gives different requests.
-                element2.InnerText = info.UserName.Trim();
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "recivemessage";
-                element1.AppendChild(element5);
-                XmlElement element6 = doc.CreateElement(string.Empty, "startdate", string.Empty);
-                element6.InnerText = StartDate;
-                element1.AppendChild(element6);
-                XmlElement element7 = doc.CreateElement(string.Empty, "enddate", string.Empty);
-                element7.InnerText = EndDate;
-                element1.AppendChild(element7);
-                XmlElement element8 = doc.CreateElement(string.Empty, "body", string.Empty);
+                userNameElement.InnerText = info.UserName.Trim();
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "recivemessage";
+                request.AppendChild(actionElement);
+                XmlElement startDateElement = doc.CreateElement(string.Empty, "startdate", string.Empty);
+                startDateElement.InnerText = StartDate;
+                request.AppendChild(startDateElement);
+                XmlElement endDateElement = doc.CreateElement(string.Empty, "enddate", string.Empty);
+                endDateElement.InnerText = EndDate;
+                request.AppendChild(endDateElement);
+                XmlElement bodyElement = doc.CreateElement(string.Empty, "body", string.Empty);
                 XmlAttribute page = doc.CreateAttribute("page");
                 page.Value = Page;
-                element8.Attributes.Append(page);
-                element1.AppendChild(element8);
+                bodyElement.Attributes.Append(page);
+                request.AppendChild(bodyElement);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 // The reply is parsed with no resolver, so it cannot pull in outside entities or
@@ -210,35 +210,35 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName.Trim();
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "sendmessage";
-                element1.AppendChild(element5);
-                XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName.Trim();
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "sendmessage";
+                request.AppendChild(actionElement);
+                XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
                 // Type 1 tells the service each recipient has their own text, which is why the
                 // shared message element is left empty.
-                element6.InnerText = "1";
-                element1.AppendChild(element6);
-                XmlElement element7 = doc.CreateElement(string.Empty, "dodate", string.Empty);
-                element7.InnerText = "";
-                element1.AppendChild(element7);
-                XmlElement element8 = doc.CreateElement(string.Empty, "message", string.Empty);
-                element8.InnerText = "";
-                element1.AppendChild(element8);
-                XmlElement element11 = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
-                element11.InnerText = usergroupid;
-                element1.AppendChild(element11);
-                XmlElement element10 = doc.CreateElement(string.Empty, "body", string.Empty);
+                typeElement.InnerText = "1";
+                request.AppendChild(typeElement);
+                XmlElement doDateElement = doc.CreateElement(string.Empty, "dodate", string.Empty);
+                doDateElement.InnerText = "";
+                request.AppendChild(doDateElement);
+                XmlElement messageElement = doc.CreateElement(string.Empty, "message", string.Empty);
+                messageElement.InnerText = "";
+                request.AppendChild(messageElement);
+                XmlElement userGroupIdElement = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
+                userGroupIdElement.InnerText = usergroupid;
+                request.AppendChild(userGroupIdElement);
+                XmlElement bodyElement = doc.CreateElement(string.Empty, "body", string.Empty);
 
                 // Numbers and texts are paired by index, so both arrays must have the same length;
                 // otherwise nothing is sent and a fixed text is returned.
@@ -250,20 +250,20 @@ namespace TabStripApp.Classes
                         // advances, so doreid keeps the original position in the batch.
                         if (recnumber[i] != null && recMess[i] != null)
                         {
-                            XmlElement element12 = doc.CreateElement(string.Empty, "recipient", string.Empty);
+                            XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                             XmlAttribute mobile = doc.CreateAttribute("mobile");
                             mobile.Value = recnumber[i];
-                            element12.Attributes.Append(mobile);
+                            recipientElement.Attributes.Append(mobile);
                             XmlAttribute doreid = doc.CreateAttribute("doreid");
                             // doreid is the recipient's position in this batch (0 to 79), not in
                             // the whole list, so ids repeat across batches.
                             doreid.Value = i.ToString();
-                            element12.Attributes.Append(doreid);
-                            element12.InnerText = recMess[i];
-                            element10.AppendChild(element12);
+                            recipientElement.Attributes.Append(doreid);
+                            recipientElement.InnerText = recMess[i];
+                            bodyElement.AppendChild(recipientElement);
                         }
                     }
-                    element1.AppendChild(element10);
+                    request.AppendChild(bodyElement);
 
                     // The reply is returned unparsed; callers read its recipient nodes to collect
                     // per-recipient ids.
@@ -287,20 +287,20 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName;
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "credit";
-                element1.AppendChild(element5);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName;
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "credit";
+                request.AppendChild(actionElement);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
@@ -333,45 +333,45 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName.Trim();
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "sendmessage";
-                element1.AppendChild(element5);
-                XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
-                element6.InnerText = "0";
-                element1.AppendChild(element6);
-                XmlElement element7 = doc.CreateElement(string.Empty, "dodate", string.Empty);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName.Trim();
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "sendmessage";
+                request.AppendChild(actionElement);
+                XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
+                typeElement.InnerText = "0";
+                request.AppendChild(typeElement);
+                XmlElement doDateElement = doc.CreateElement(string.Empty, "dodate", string.Empty);
                 // sendDate goes to the service as given; no format is checked here.
-                element7.InnerText = sendDate;
-                element1.AppendChild(element7);
-                XmlElement element8 = doc.CreateElement(string.Empty, "message", string.Empty);
-                element8.InnerText = MessageBody;
-                element1.AppendChild(element8);
-                XmlElement element11 = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
-                element11.InnerText = usergroupid;
-                element1.AppendChild(element11);
-                XmlElement element10 = doc.CreateElement(string.Empty, "body", string.Empty);
+                doDateElement.InnerText = sendDate;
+                request.AppendChild(doDateElement);
+                XmlElement messageElement = doc.CreateElement(string.Empty, "message", string.Empty);
+                messageElement.InnerText = MessageBody;
+                request.AppendChild(messageElement);
+                XmlElement userGroupIdElement = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
+                userGroupIdElement.InnerText = usergroupid;
+                request.AppendChild(userGroupIdElement);
+                XmlElement bodyElement = doc.CreateElement(string.Empty, "body", string.Empty);
                 long[] List = new long[recnumber.Length];
                 List = SortManager.SortNumbers(recnumber);// for cost optimization sort bumbers
                 for (int i = 0; i < List.Length; i++)
                 {
-                    XmlElement element12 = doc.CreateElement(string.Empty, "recipient", string.Empty);
+                    XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                     XmlAttribute mobile = doc.CreateAttribute("mobile");
                     mobile.Value = List[i].ToString();
-                    element12.Attributes.Append(mobile);
-                    element10.AppendChild(element12);
+                    recipientElement.Attributes.Append(mobile);
+                    bodyElement.AppendChild(recipientElement);
                 }
-                element1.AppendChild(element10);
+                request.AppendChild(bodyElement);
 
                 return Form1.SMSWebService.getxml(doc.OuterXml);
             }
@@ -390,20 +390,20 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName;
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "price";
-                element1.AppendChild(element5);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName;
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "price";
+                request.AppendChild(actionElement);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
@@ -475,26 +475,26 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName;
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "status";
-                element1.AppendChild(element5);
-                XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
-                element6.InnerText = "0";
-                element1.AppendChild(element6);
-                XmlElement element7 = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
-                element7.InnerText = UserGroupid;
-                element1.AppendChild(element7);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName;
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "status";
+                request.AppendChild(actionElement);
+                XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
+                typeElement.InnerText = "0";
+                request.AppendChild(typeElement);
+                XmlElement userGroupIdElement = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
+                userGroupIdElement.InnerText = UserGroupid;
+                request.AppendChild(userGroupIdElement);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
@@ -575,26 +575,26 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName;
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "status";
-                element1.AppendChild(element5);
-                XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
-                element6.InnerText = "0";
-                element1.AppendChild(element6);
-                XmlElement element7 = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
-                element7.InnerText = UserGroupid;
-                element1.AppendChild(element7);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName;
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "status";
+                request.AppendChild(actionElement);
+                XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
+                typeElement.InnerText = "0";
+                request.AppendChild(typeElement);
+                XmlElement userGroupIdElement = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
+                userGroupIdElement.InnerText = UserGroupid;
+                request.AppendChild(userGroupIdElement);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
@@ -670,23 +670,23 @@ namespace TabStripApp.Classes
             xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             XmlElement root = doc.DocumentElement;
             doc.InsertBefore(xmldecl, root);
-            XmlElement element1 = doc.CreateElement("xmlrequest");
-            doc.AppendChild(element1);
-            XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-            element2.InnerText = info.UserName;
-            element1.AppendChild(element2);
-            XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-            element3.InnerText = info.PassWord;
-            element1.AppendChild(element3);
-            XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-            element4.InnerText = info.Number;
-            element1.AppendChild(element4);
-            XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-            element5.InnerText = "status";
-            element1.AppendChild(element5);
-            XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
-            element6.InnerText = "1";
-            element1.AppendChild(element6);
+            XmlElement request = doc.CreateElement("xmlrequest");
+            doc.AppendChild(request);
+            XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+            userNameElement.InnerText = info.UserName;
+            request.AppendChild(userNameElement);
+            XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+            passwordElement.InnerText = info.PassWord;
+            request.AppendChild(passwordElement);
+            XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+            numberElement.InnerText = info.Number;
+            request.AppendChild(numberElement);
+            XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+            actionElement.InnerText = "status";
+            request.AppendChild(actionElement);
+            XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
+            typeElement.InnerText = "1";
+            request.AppendChild(typeElement);
 
             string message = "";
 
@@ -694,7 +694,7 @@ namespace TabStripApp.Classes
             // status-text lookup.
             if (doreid != null && doreid != "")
             {
-                XmlElement element7 = doc.CreateElement("body");
+                XmlElement bodyElement = doc.CreateElement("body");
                 // doreid must end with one separator character, e.g. "0,1,2," becomes "0,1,2";
                 // without it the last id would be cut short.
                 doreid = doreid.Substring(0, doreid.Length - 1);
@@ -703,13 +703,13 @@ namespace TabStripApp.Classes
                 {
                     // Each doreid becomes one recipient element with only that attribute; spaces
                     // or empty parts from the split are sent as they are.
-                    XmlElement element12 = doc.CreateElement(string.Empty, "recipient", string.Empty);
+                    XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                     XmlAttribute doreId = doc.CreateAttribute("doreid");
                     doreId.Value = doreids[i].ToString();
-                    element12.Attributes.Append(doreId);
-                    element7.AppendChild(element12);
+                    recipientElement.Attributes.Append(doreId);
+                    bodyElement.AppendChild(recipientElement);
                 }
-                element1.AppendChild(element7);
+                request.AppendChild(bodyElement);
                 string mids = "";
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
@@ -773,36 +773,36 @@ namespace TabStripApp.Classes
             xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
             XmlElement root = doc.DocumentElement;
             doc.InsertBefore(xmldecl, root);
-            XmlElement element1 = doc.CreateElement("xmlrequest");
-            doc.AppendChild(element1);
-            XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-            element2.InnerText = info.UserName;
-            element1.AppendChild(element2);
-            XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-            element3.InnerText = info.PassWord;
-            element1.AppendChild(element3);
-            XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-            element4.InnerText = info.Number;
-            element1.AppendChild(element4);
-            XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-            element5.InnerText = "status";
-            element1.AppendChild(element5);
-            XmlElement element6 = doc.CreateElement(string.Empty, "type", string.Empty);
-            element6.InnerText = "1";
-            element1.AppendChild(element6);
+            XmlElement request = doc.CreateElement("xmlrequest");
+            doc.AppendChild(request);
+            XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+            userNameElement.InnerText = info.UserName;
+            request.AppendChild(userNameElement);
+            XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+            passwordElement.InnerText = info.PassWord;
+            request.AppendChild(passwordElement);
+            XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+            numberElement.InnerText = info.Number;
+            request.AppendChild(numberElement);
+            XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+            actionElement.InnerText = "status";
+            request.AppendChild(actionElement);
+            XmlElement typeElement = doc.CreateElement(string.Empty, "type", string.Empty);
+            typeElement.InnerText = "1";
+            request.AppendChild(typeElement);
 
-            XmlElement element7 = doc.CreateElement("body");
+            XmlElement bodyElement = doc.CreateElement("body");
             doreid = doreid.Substring(0, doreid.Length - 1);
             string[] doreids = doreid.Split(new char[] { ',' });
             for (int i = 0; i < doreids.Length; i++)
             {
-                XmlElement element12 = doc.CreateElement(string.Empty, "recipient", string.Empty);
+                XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                 XmlAttribute doreId = doc.CreateAttribute("doreid");
                 doreId.Value = doreids[i].ToString();
-                element12.Attributes.Append(doreId);
-                element7.AppendChild(element12);
+                recipientElement.Attributes.Append(doreId);
+                bodyElement.AppendChild(recipientElement);
             }
-            element1.AppendChild(element7);
+            request.AppendChild(bodyElement);
             string mids = "";
             string res = "";
             XmlDocument xmlDoc = new XmlDocument();
@@ -863,23 +863,23 @@ namespace TabStripApp.Classes
                 xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
                 XmlElement root = doc.DocumentElement;
                 doc.InsertBefore(xmldecl, root);
-                XmlElement element1 = doc.CreateElement("xmlrequest");
-                doc.AppendChild(element1);
-                XmlElement element2 = doc.CreateElement(string.Empty, "username", string.Empty);
-                element2.InnerText = info.UserName;
-                element1.AppendChild(element2);
-                XmlElement element3 = doc.CreateElement(string.Empty, "password", string.Empty);
-                element3.InnerText = info.PassWord;
-                element1.AppendChild(element3);
-                XmlElement element4 = doc.CreateElement(string.Empty, "number", string.Empty);
-                element4.InnerText = info.Number;
-                element1.AppendChild(element4);
-                XmlElement element5 = doc.CreateElement(string.Empty, "action", string.Empty);
-                element5.InnerText = "getgroupmid";
-                element1.AppendChild(element5);
-                XmlElement element7 = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
-                element7.InnerText = UserGroupid;
-                element1.AppendChild(element7);
+                XmlElement request = doc.CreateElement("xmlrequest");
+                doc.AppendChild(request);
+                XmlElement userNameElement = doc.CreateElement(string.Empty, "username", string.Empty);
+                userNameElement.InnerText = info.UserName;
+                request.AppendChild(userNameElement);
+                XmlElement passwordElement = doc.CreateElement(string.Empty, "password", string.Empty);
+                passwordElement.InnerText = info.PassWord;
+                request.AppendChild(passwordElement);
+                XmlElement numberElement = doc.CreateElement(string.Empty, "number", string.Empty);
+                numberElement.InnerText = info.Number;
+                request.AppendChild(numberElement);
+                XmlElement actionElement = doc.CreateElement(string.Empty, "action", string.Empty);
+                actionElement.InnerText = "getgroupmid";
+                request.AppendChild(actionElement);
+                XmlElement userGroupIdElement = doc.CreateElement(string.Empty, "usergroupid", string.Empty);
+                userGroupIdElement.InnerText = UserGroupid;
+                request.AppendChild(userGroupIdElement);
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
