@@ -96,7 +96,7 @@ namespace TabStripApp
         {
             try
             {
-                Contact Contactretun = null;
+                Contact foundContact = null;
                 Contact existing = null;
                 using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
                 {
@@ -131,10 +131,10 @@ namespace TabStripApp
                 // trimmed or the match fails. Equals is ordinal and case-sensitive.
                 if (contact != null && existing != null && contact.Name.Equals(existing.Name.Trim()) && contact.PhoneNumber.Equals(existing.PhoneNumber.Trim()))
                 {
-                    Contactretun = existing;
+                    foundContact = existing;
                 }
 
-                return Contactretun;
+                return foundContact;
             }
             catch (Exception ex)
             {
@@ -150,7 +150,7 @@ namespace TabStripApp
         public static string GetContactName(string PhoneNumber)
         {
             string name = "";
-            Contact Contactretun = null;
+            Contact foundContact = null;
             using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("CheckContact", con))
@@ -168,14 +168,14 @@ namespace TabStripApp
                             Contact cn = new Contact((Guid)reader["ContactId"], (string)reader["Name"], (string)reader["PhoneNumber"],
                                 (string)reader["Tel"], (string)reader["BrithdayDate"], (string)reader["MarriedDate"], (string)reader["RegDate"],
                                 (string)reader["EndBimeh"], (string)reader["Email"], desc, (int)reader["Pishvand"]);
-                            Contactretun = cn;
+                            foundContact = cn;
                         }
                     }
                 }
             }
             // The last row read is the one compared.
-            if (Contactretun != null && PhoneNumber.Equals(Contactretun.PhoneNumber.Trim()))
-                name = Contactretun.Name;
+            if (foundContact != null && PhoneNumber.Equals(foundContact.PhoneNumber.Trim()))
+                name = foundContact.Name;
             return name;
         }
         /// <summary>
@@ -236,7 +236,7 @@ namespace TabStripApp
             {
                 using (SqlCommand cmd = new SqlCommand("GetContact", con))
                 {
-                    Contact Contactretun = null;
+                    Contact foundContact = null;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@ContactId", ContactId));
                     con.Open();
@@ -251,11 +251,11 @@ namespace TabStripApp
                             Contact cn = new Contact((Guid)reader["ContactId"], (string)reader["Name"], (string)reader["PhoneNumber"],
                                 (string)reader["Tel"], (string)reader["BrithdayDate"], (string)reader["MarriedDate"], (string)reader["RegDate"],
                                 (string)reader["EndBimeh"], (string)reader["Email"], desc, (int)reader["Pishvand"]);
-                            Contactretun = cn;
+                            foundContact = cn;
                         }
                     }
 
-                    return Contactretun;
+                    return foundContact;
                 }
             }
         }
