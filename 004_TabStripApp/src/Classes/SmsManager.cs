@@ -654,14 +654,14 @@ namespace TabStripApp.Classes
         /// with a leading "0"), or a line starting "10", "20" or "30" with length 5 to 14. Digits
         /// are not checked, and a string shorter than two characters is not valid.
         /// </summary>
-        public static bool IsValidPhoneNumber(ref string Message)
+        public static bool IsValidPhoneNumber(ref string PhoneNumber)
         {
-            if (Message.Length < 2)
+            if (PhoneNumber.Length < 2)
                 return false;
-            string One = Message.Substring(0, 2);
+            string One = PhoneNumber.Substring(0, 2);
             if (One.Equals("09"))
             {
-                if (Message.Length == 11)
+                if (PhoneNumber.Length == 11)
                 {
                     return true;
                 }
@@ -672,11 +672,11 @@ namespace TabStripApp.Classes
             }
             else if (One.Substring(0, 1).Equals("9"))
             {
-                if (Message.Length == 10)
+                if (PhoneNumber.Length == 10)
                 {
                     // The caller's string is normalised to the 11-character "09..." form only when
                     // the check passes.
-                    Message = "0" + Message;
+                    PhoneNumber = "0" + PhoneNumber;
                     return true;
                 }
                 else
@@ -686,7 +686,7 @@ namespace TabStripApp.Classes
             }
             else if (One.Equals("10") || One.Equals("20") || One.Equals("30"))
             {
-                if (Message.Length < 15 && Message.Length > 4)
+                if (PhoneNumber.Length < 15 && PhoneNumber.Length > 4)
                 {
                     return true;
                 }
@@ -703,14 +703,14 @@ namespace TabStripApp.Classes
         /// Same rules as the ref overload, but a 10-character "9..." number is accepted without
         /// being rewritten, so callers must add the leading "0" themselves.
         /// </summary>
-        public static bool IsValidPhoneNumber(string Message)
+        public static bool IsValidPhoneNumber(string PhoneNumber)
         {
-            if (Message.Length < 2)
+            if (PhoneNumber.Length < 2)
                 return false;
-            string One = Message.Substring(0, 2);
+            string One = PhoneNumber.Substring(0, 2);
             if (One.Equals("09"))
             {
-                if (Message.Length == 11)
+                if (PhoneNumber.Length == 11)
                 {
                     return true;
                 }
@@ -721,7 +721,7 @@ namespace TabStripApp.Classes
             }
             else if (One.Substring(0, 1).Equals("9"))
             {
-                if (Message.Length == 10)
+                if (PhoneNumber.Length == 10)
                 {
                     return true;
                 }
@@ -732,7 +732,7 @@ namespace TabStripApp.Classes
             }
             else if (One.Equals("10") || One.Equals("20") || One.Equals("30"))
             {
-                if (Message.Length < 15 && Message.Length > 4)
+                if (PhoneNumber.Length < 15 && PhoneNumber.Length > 4)
                 {
                     return true;
                 }
