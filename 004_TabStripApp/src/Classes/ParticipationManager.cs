@@ -13,19 +13,19 @@ namespace TabStripApp.Classes
         /// </summary>
         public static List<string> GetParticipationNumbers(int group,string block, string UseTypeId)
         {
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetParticipationActiveCount", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetParticipationActiveCount", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
-                    cmddoctor.Parameters.AddWithValue("@Group", group);
-                    cmddoctor.Parameters.AddWithValue("@Block", block);
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.AddWithValue("@Group", group);
+                    cmd.Parameters.AddWithValue("@Block", block);
                     
-                    cmddoctor.Parameters.AddWithValue("@UseType", UseTypeId);
-                    conDoctor.Open();
+                    cmd.Parameters.AddWithValue("@UseType", UseTypeId);
+                    con.Open();
                     List<String> particiNUmList = new List<string>();
 
-                    using (SqlDataReader datareader = cmddoctor.ExecuteReader())
+                    using (SqlDataReader datareader = cmd.ExecuteReader())
                     {
                         while (datareader.Read())
                         {
@@ -35,7 +35,7 @@ namespace TabStripApp.Classes
 
                             particiNUmList.Add(particiNUm);
                         }
-                        conDoctor.Close();
+                        con.Close();
                     }
 
                     return particiNUmList;
@@ -47,17 +47,17 @@ namespace TabStripApp.Classes
 		/// </summary>
 		public static List<string> GetParticipationNumbersAll( string UseTypeId)
 		{
-			using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+			using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
 			{
-				using (SqlCommand cmddoctor = new SqlCommand("GetParticipationActiveCountAll", conDoctor))
+				using (SqlCommand cmd = new SqlCommand("GetParticipationActiveCountAll", con))
 				{
-					cmddoctor.CommandType = CommandType.StoredProcedure;
+					cmd.CommandType = CommandType.StoredProcedure;
 					
-					cmddoctor.Parameters.AddWithValue("@UseType", UseTypeId);
-					conDoctor.Open();
+					cmd.Parameters.AddWithValue("@UseType", UseTypeId);
+					con.Open();
 					List<String> particiNUmList = new List<string>();
 
-					using (SqlDataReader datareader = cmddoctor.ExecuteReader())
+					using (SqlDataReader datareader = cmd.ExecuteReader())
 					{
 						while (datareader.Read())
 						{
@@ -67,7 +67,7 @@ namespace TabStripApp.Classes
 
 							particiNUmList.Add(particiNUm);
 						}
-						conDoctor.Close();
+						con.Close();
 					}
 
 					return particiNUmList;
@@ -80,22 +80,22 @@ namespace TabStripApp.Classes
         /// </summary>
         public static int GetParticipationTotalCount(string UseType)
         {
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetParticipationTotalCount", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetParticipationTotalCount", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
-                    cmddoctor.Parameters.AddWithValue("@UseType", UseType);
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.AddWithValue("@UseType", UseType);
                    
-                    conDoctor.Open();
-                    using (SqlDataReader datareader = cmddoctor.ExecuteReader())
+                    con.Open();
+                    using (SqlDataReader datareader = cmd.ExecuteReader())
                     {
                         while (datareader.Read())
                         {
                             // Only the first row's TotalCount is used; no row gives 0.
                             return Convert.ToInt32(datareader["TotalCount"]);
                         }
-                        conDoctor.Close();
+                        con.Close();
                     }
                     return 0; 
                 }
@@ -111,20 +111,20 @@ namespace TabStripApp.Classes
             // Slot 0 holds the status ("0" on success, "-1" on failure) and slot 1 holds the
             // amount, or the full exception text on failure.
             string[] Response = new string[2];
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetDeptAmountByNationalCode", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetDeptAmountByNationalCode", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
-                    cmddoctor.Parameters.AddWithValue("@NationalCode", NationalCode);
-                    cmddoctor.Parameters.AddWithValue("@Year", Year);
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.AddWithValue("@NationalCode", NationalCode);
+                    cmd.Parameters.AddWithValue("@Year", Year);
                     try
                     {
-                        conDoctor.Open();
-                        cmddoctor.ExecuteNonQuery();
-                        conDoctor.Close();
+                        con.Open();
+                        cmd.ExecuteNonQuery();
+                        con.Close();
                         SqlDataAdapter sda = new SqlDataAdapter();
-                        sda.SelectCommand = cmddoctor;
+                        sda.SelectCommand = cmd;
                         DataTable dt = new DataTable();
                         sda.Fill(dt);
                         // Only the first cell of the first row is read. An empty result throws
@@ -151,22 +151,22 @@ namespace TabStripApp.Classes
         public static string[] GetDeptAmount(string particiNum, string Year ,string TdCode)
         {
             string[] Response = new string[2];
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetDeptAmount", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetDeptAmount", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
-                    cmddoctor.Parameters.AddWithValue("@ParticipationNum", particiNum);
-                    cmddoctor.Parameters.AddWithValue("@Year", Year);
-                    cmddoctor.Parameters.AddWithValue("@TaxDefinitionCode", TdCode);
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.AddWithValue("@ParticipationNum", particiNum);
+                    cmd.Parameters.AddWithValue("@Year", Year);
+                    cmd.Parameters.AddWithValue("@TaxDefinitionCode", TdCode);
 
                     try
                     {
-                        conDoctor.Open();
-                        cmddoctor.ExecuteNonQuery();
-                        conDoctor.Close();
+                        con.Open();
+                        cmd.ExecuteNonQuery();
+                        con.Close();
                         SqlDataAdapter sda = new SqlDataAdapter();
-                        sda.SelectCommand = cmddoctor;
+                        sda.SelectCommand = cmd;
                         DataTable dt = new DataTable();
                         sda.Fill(dt);
                         // First cell of the first row; no rows means status "-1" with an empty
@@ -195,15 +195,15 @@ namespace TabStripApp.Classes
         public static int GetNextValidID()
         {
             int val = 1;
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetMaxParticipationNum", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetMaxParticipationNum", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
 
-                    conDoctor.Open();
+                    con.Open();
 
-                    SqlDataReader datareader = cmddoctor.ExecuteReader();
+                    SqlDataReader datareader = cmd.ExecuteReader();
                     if (datareader.Read())
                     {
                         try
@@ -231,17 +231,17 @@ namespace TabStripApp.Classes
         public static bool IsValidParticipationNum(int ParticipationNum)
         {
             bool res = true;
-            using (SqlConnection conFilm = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmdPhoto = new SqlCommand("GetParticipation", conFilm))
+                using (SqlCommand cmd = new SqlCommand("GetParticipation", con))
                 {
-                    cmdPhoto.CommandType = CommandType.StoredProcedure;
-                    cmdPhoto.Parameters.Add(new SqlParameter("ParticipationNum", ParticipationNum));
-                    conFilm.Open();
-                    SqlDataReader result = cmdPhoto.ExecuteReader();
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.Add(new SqlParameter("ParticipationNum", ParticipationNum));
+                    con.Open();
+                    SqlDataReader datareader = cmd.ExecuteReader();
                     // HasRows means the number is already taken, so a number is valid only when no
                     // row comes back.
-                    if (result.HasRows)
+                    if (datareader.HasRows)
                     {
                         res = false;
                     }
@@ -808,15 +808,15 @@ namespace TabStripApp.Classes
         {
             int val = 0;
             
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetBedehkari", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetBedehkari", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
-                    cmddoctor.Parameters.Add(new SqlParameter("@ParticipationNum", ParticipationNum));
-                    conDoctor.Open();
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.Add(new SqlParameter("@ParticipationNum", ParticipationNum));
+                    con.Open();
 
-                    SqlDataReader datareader = cmddoctor.ExecuteReader();
+                    SqlDataReader datareader = cmd.ExecuteReader();
                     if (datareader.Read())
                     {
                         try
@@ -1091,16 +1091,16 @@ namespace TabStripApp.Classes
         /// </summary>
         public static bool GetParticipationExist(string sm, int usetypeId)
         {
-            using (SqlConnection conDoctor = new SqlConnection(MyAppConfig.getConnectionString()))
+            using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             {
-                using (SqlCommand cmddoctor = new SqlCommand("GetParticipationExist", conDoctor))
+                using (SqlCommand cmd = new SqlCommand("GetParticipationExist", con))
                 {
-                    cmddoctor.CommandType = CommandType.StoredProcedure;
-                    cmddoctor.Parameters.AddWithValue("@S_M", sm);
-                    cmddoctor.Parameters.AddWithValue("@UseTypeId", usetypeId);
-                    conDoctor.Open();
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.Parameters.AddWithValue("@S_M", sm);
+                    cmd.Parameters.AddWithValue("@UseTypeId", usetypeId);
+                    con.Open();
 
-                    using (SqlDataReader datareader = cmddoctor.ExecuteReader())
+                    using (SqlDataReader datareader = cmd.ExecuteReader())
                     {
                         while (datareader.Read())
                         { 
@@ -1108,7 +1108,7 @@ namespace TabStripApp.Classes
                            // type.
                            return true;
                         }
-                        conDoctor.Close();
+                        con.Close();
                     }
                     return false;
                 }
