@@ -787,7 +787,6 @@ namespace TabStripApp.Classes
             return dataSet11;
 
         }
-        #region Class1 Implementation
         public static List<Bill> GetUserBills(string S_M)
         {
             using (SqlConnection connection = new SqlConnection(MyAppConfig.getConnectionString()))
@@ -850,10 +849,8 @@ namespace TabStripApp.Classes
                 }
             }
         }
-        #endregion
 
 
-        #region Class2 Implementation
         public static DataView GetBlocksBedehi(string year)
         {
             DataView dataview = null;
@@ -896,9 +893,7 @@ namespace TabStripApp.Classes
             }
             return dataview;
         }
-        #endregion
 
-        #region Class3 Implementation
         public static DataView GetAllPayments(int ParticipationNum, string year)
         {
             DataView dataview = null;
@@ -1227,9 +1222,7 @@ namespace TabStripApp.Classes
             }
             return dataview;
         }
-        #endregion
 
-        #region Class4 Implementation
         public static DataView GetLastTaxBill(string ParticipationNum)
         {
             DataView dataview = null;
@@ -1291,7 +1284,6 @@ namespace TabStripApp.Classes
             }
             return result;
         }
-        #endregion
 
 
 
