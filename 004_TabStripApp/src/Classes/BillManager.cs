@@ -1067,7 +1067,7 @@ namespace TabStripApp.Classes
         public static decimal GetFee(decimal ContorCount, string TaxDefinitionCode)
         {
             int TempCntr = 0;
-            decimal UnknownAmount = 0;
+            decimal fee = 0;
             List<AbBaha> AbBahaList = new List<AbBaha>();
             AbBahaList = AbBahaManager.GetAbBahaList(TaxDefinitionCode);
             if (ContorCount >= int.MaxValue)
@@ -1108,14 +1108,14 @@ namespace TabStripApp.Classes
                         {
                             if (RemainCNT != AbBahaList[i].Min)
                             {
-                                UnknownAmount += (RemainCNT - AbBahaList[i].Min) * (decimal)AbBahaList[i].Price;
+                                fee += (RemainCNT - AbBahaList[i].Min) * (decimal)AbBahaList[i].Price;
                                 RemainCNT -= (RemainCNT - AbBahaList[i].Min);
                                 
                             }
                         }
                     }
                 }
-                return UnknownAmount;
+                return fee;
             }
             
         }
