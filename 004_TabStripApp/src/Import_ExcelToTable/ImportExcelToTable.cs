@@ -16,14 +16,14 @@ namespace Import_ExcelToTable
     /// </summary>
     public class ImportExcelToTable : Form
     {
-        private List<User> lP = new List<User>();
-        private User p = null;
+        private List<User> users = new List<User>();
+        private User user = null;
         private List<string> SuccessList = new List<string>();
         private List<string> failedListSar = new List<string>();
         private List<string> failedListTakaf = new List<string>();
         DataView myDataView = null;
         OpenFileDialog openFileDialog1 = new OpenFileDialog();
-        float x;
+        float progressStep;
 
         private Button btnLoadSarparas;
         private Button btnExportToTable;
@@ -120,10 +120,10 @@ namespace Import_ExcelToTable
             if (backgroundWorker1.IsBusy)
                 return;
             label8.Text = @"لطفا صبر کنید ...";
-            // This is the progress step per row. With 200 rows, x is 0.5, so pBar reaches 100
-            // after the last row. With zero rows x is infinity, but the loop never runs, so it is
+            // This is the progress step per row. With 200 rows, progressStep is 0.5, so pBar reaches 100
+            // after the last row. With zero rows progressStep is infinity, but the loop never runs, so it is
             // never used.
-            x = (float) 100/dataGridView1.RowCount;
+            progressStep = (float) 100/dataGridView1.RowCount;
             // The grid, its search and loading stay locked while the worker reads the rows.
             groupBox1.Enabled = false;
             backgroundWorker1.RunWorkerAsync();
@@ -267,7 +267,7 @@ namespace Import_ExcelToTable
             // The failure lists are reset so the error view shows only the latest run.
             failedListSar.Clear();
             failedListTakaf.Clear();
-            bool g;
+            bool gender;
             string dateValue = "1300/01/01";
             string name = "", lastname = "", shomareShenasname = "", shomareMeli, phon = "", adresse, ecklas;
             string taarikhTavalod;
@@ -324,10 +324,10 @@ namespace Import_ExcelToTable
                 // Only "زن", "0" and "FALSE" give false. Any other value, including blank, gives
                 // true.
                 if (dataGridView1.Rows[i].Cells[7].Value.ToString() == "زن" || dataGridView1.Rows[i].Cells[7].Value.ToString() == "0" || dataGridView1.Rows[i].Cells[7].Value.ToString() == "FALSE")
-                    g = false;
+                    gender = false;
                 else
-                    g = true;
-                lP.Clear();
+                    gender = true;
+                users.Clear();
 
                 // Blank also counts as true here. The same column 12 is passed to User as ecklas.
                 if (dataGridView1.Rows[i].Cells[12].Value.ToString() == "0" || dataGridView1.Rows[i].Cells[12].Value.ToString() == "false" || dataGridView1.Rows[i].Cells[12].Value.ToString() == "FALSE")
@@ -342,7 +342,7 @@ namespace Import_ExcelToTable
                     lastname = lastname.Replace('ك', 'ک');
                     adresse = dataGridView1.Rows[i].Cells[5].Value.ToString().Replace('ي', 'ی');
                     adresse = adresse.Replace('ك', 'ک');
-                    p = new User(shomareMeli, name, lastname, shomareShenasname, phon, "", adresse, dateValue, g,
+                    user = new User(shomareMeli, name, lastname, shomareShenasname, phon, "", adresse, dateValue, gender,
                         jensiat, eAdress, Dehestan, ecklas, taarikhTavalod, "");
 
                     // Legal-entity rows take their organisation data from columns 13 to 15.
@@ -350,10 +350,10 @@ namespace Import_ExcelToTable
                     {
                         OrganName = dataGridView1.Rows[i].Cells[13].Value.ToString().Replace('ي', 'ی');
                         OrganName = OrganName.Replace('ك', 'ک');
-                        p.IsHoghoghi = true;
-                        p.OrganName = OrganName;
-                        p.CodeMelisazman = dataGridView1.Rows[i].Cells[14].Value.ToString();
-                        p.ShenaseEghtesadi = dataGridView1.Rows[i].Cells[15].Value.ToString();
+                        user.IsHoghoghi = true;
+                        user.OrganName = OrganName;
+                        user.CodeMelisazman = dataGridView1.Rows[i].Cells[14].Value.ToString();
+                        user.ShenaseEghtesadi = dataGridView1.Rows[i].Cells[15].Value.ToString();
                     }
                     else if(((IsHoghoghi == true) && (Form1.MajolCode== 15)))
                     {
@@ -364,12 +364,12 @@ namespace Import_ExcelToTable
                     }
                     else
                     {
-                        p.IsHoghoghi = false;
-                        p.OrganName = "";
-                        p.CodeMelisazman = "";
-                        p.ShenaseEghtesadi = "";
+                        user.IsHoghoghi = false;
+                        user.OrganName = "";
+                        user.CodeMelisazman = "";
+                        user.ShenaseEghtesadi = "";
                     }
-                    lP.Add(p);
+                    users.Add(user);
                 }
                 catch
                 {
@@ -378,7 +378,7 @@ namespace Import_ExcelToTable
 
                 // AddUser returns a positive value on success and -2 for an existing national
                 // code. Any other value counts as invalid data.
-                int result = UserManager.AddUser(p);
+                int result = UserManager.AddUser(user);
                 if (result > 0)
                 {
                     SuccessList.Add("فرد با کد ملی  " + shomareMeli + " ثبت شد");
@@ -397,7 +397,7 @@ namespace Import_ExcelToTable
                 // skipped by continue, no summary appears.
                 if (i == dataGridView1.Rows.Count - 1)
                     ECP.PersianMessageBox.Show(" افراد با " + failedListSar.Count + "خطا ثبت شدند");
-                pBar += x;
+                pBar += progressStep;
                 // Convert.ToInt16 rounds, so float drift such as 99.99997 still reports 100.
                 int pr = Convert.ToInt16(pBar);
                 this.backgroundWorker1.ReportProgress(pr);
