@@ -86,8 +86,8 @@ namespace TabStripApp
                 DBcommand.CommandType = CommandType.StoredProcedure;
                 // The return value parameter must be added to the command before execution or its
                 // Value stays null.
-                SqlParameter param = new SqlParameter("ReturnValue", System.Data.SqlDbType.Int);
-                param.Direction = System.Data.ParameterDirection.ReturnValue;
+                SqlParameter param = new SqlParameter("ReturnValue", SqlDbType.Int);
+                param.Direction = ParameterDirection.ReturnValue;
                 DBcommand.Parameters.Add(new SqlParameter("@VarizIdentity", VarizIdentity));
                 DBcommand.Parameters.Add(param);
                 DBconnection.Open();
@@ -118,8 +118,8 @@ namespace TabStripApp
                 SqlDataAdapter DBar = new SqlDataAdapter();
                 SqlCommand DBcommand = new SqlCommand("GetFishNumber", DBconnection);
                 DBcommand.CommandType = CommandType.StoredProcedure;
-                SqlParameter param = new SqlParameter("ReturnValue", System.Data.SqlDbType.Int);
-                param.Direction = System.Data.ParameterDirection.ReturnValue;
+                SqlParameter param = new SqlParameter("ReturnValue", SqlDbType.Int);
+                param.Direction = ParameterDirection.ReturnValue;
                 DBcommand.Parameters.Add(new SqlParameter("@FishNumber", FishNumber));
                 DBcommand.Parameters.Add(param);
                 DBconnection.Open();

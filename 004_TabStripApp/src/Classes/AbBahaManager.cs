@@ -26,7 +26,7 @@ namespace TabStripApp.Classes
                 {
                     using (SqlCommand cmd = new SqlCommand("GetAbBahaList", cnn))
                     {
-                        cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                        cmd.CommandType = CommandType.StoredProcedure;
                         cnn.Open();
 
                         List<AbBaha> abbahalist = new List<AbBaha>();
@@ -62,7 +62,7 @@ namespace TabStripApp.Classes
                 {
                     using (SqlCommand cmd = new SqlCommand("GetAbBahaList", cnn))
                     {
-                        cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                        cmd.CommandType = CommandType.StoredProcedure;
                         cmd.Parameters.Add(new SqlParameter("@TaxDefinitionCode", TaxDefinitionCode));
                         cnn.Open();
 
@@ -97,7 +97,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("AddAbBaha", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Min", baha.Min));
                     cmd.Parameters.Add(new SqlParameter("@Max", baha.Max));
                     cmd.Parameters.Add(new SqlParameter("@Price", baha.Price));
@@ -150,7 +150,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("RemoveAllAbBaha", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
 
                     cmd.Parameters.Add(new SqlParameter("@TaxDefinitionCode", TaxDefinitionCode));
                     try

@@ -66,7 +66,7 @@ namespace TabStripApp.Classes
                     // Fill would open and close the connection by itself. Because it is opened
                     // here first, it stays open until the using block disposes it.
                     conn.Open();
-                    System.Data.SqlClient.SqlDataAdapter SDA = new System.Data.SqlClient.SqlDataAdapter(cmd);
+                    SqlDataAdapter SDA = new SqlDataAdapter(cmd);
                     DataSet1 MyDataSet = new DataSet1();
                     // The table is named after the procedure. The DataView below looks it up by
                     // this same string, so both names must change together.

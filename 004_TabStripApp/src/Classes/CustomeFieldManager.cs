@@ -31,7 +31,7 @@ namespace TabStripApp.Classes
                         conn.Open();
                         cmd.ExecuteNonQuery();
 
-                        return System.Convert.ToBoolean(prmReturn.Value);
+                        return Convert.ToBoolean(prmReturn.Value);
                     }
                     catch (Exception exception)
                     {
@@ -65,7 +65,7 @@ namespace TabStripApp.Classes
                         conn.Open();
                         cmd.ExecuteNonQuery();
 
-                        return System.Convert.ToBoolean(prmReturn.Value);
+                        return Convert.ToBoolean(prmReturn.Value);
                     }
                     catch (Exception exception)
                     {
@@ -145,7 +145,7 @@ namespace TabStripApp.Classes
                     cmd.CommandType = System.Data.CommandType.StoredProcedure;
 
                     conn.Open();
-                    System.Data.SqlClient.SqlDataAdapter SDA = new System.Data.SqlClient.SqlDataAdapter(cmd);
+                    SqlDataAdapter SDA = new SqlDataAdapter(cmd);
                     DataSet1 MyDataSet = new DataSet1();
                     // The table name must match the string used for the DataView lookup below.
                     SDA.Fill(MyDataSet, "GetCustomeField");
