@@ -399,13 +399,11 @@ namespace TabStripApp
             using (SqlCommand com = new SqlCommand("AddTaxEndDocs", con))
             {
                 com.CommandType = CommandType.StoredProcedure;
-                // The (object) casts make the compiler pick the SqlParameter(string, object)
-                // constructor, so these values are bound as parameter values.
-                com.Parameters.Add(new SqlParameter("@Year", (object)Year));
-                com.Parameters.Add(new SqlParameter("@ParticipationNum", (object)ParticiNum));
-                com.Parameters.Add(new SqlParameter("@Bedehkar", (object)Bedeh));
-                com.Parameters.Add(new SqlParameter("@Bestankar", (object)Besta));
-                com.Parameters.Add(new SqlParameter("@TaxDefinitionCode", (object)TaxDefinitionCode));
+                com.Parameters.Add(new SqlParameter("@Year", Year));
+                com.Parameters.Add(new SqlParameter("@ParticipationNum", ParticiNum));
+                com.Parameters.Add(new SqlParameter("@Bedehkar", Bedeh));
+                com.Parameters.Add(new SqlParameter("@Bestankar", Besta));
+                com.Parameters.Add(new SqlParameter("@TaxDefinitionCode", TaxDefinitionCode));
                 try
                 {
                     con.Open();
@@ -429,9 +427,9 @@ namespace TabStripApp
             using (SqlCommand com = new SqlCommand("GetDeptAmountAndAddTaxEndDocs", con))
             {
                 com.CommandType = CommandType.StoredProcedure;
-                com.Parameters.Add(new SqlParameter("@StartYear", (object)StartYear));
-                com.Parameters.Add(new SqlParameter("@EndYear", (object)EndYear));
-                com.Parameters.Add(new SqlParameter("@ParticipationNum", (object)ParticiNum));
+                com.Parameters.Add(new SqlParameter("@StartYear", StartYear));
+                com.Parameters.Add(new SqlParameter("@EndYear", EndYear));
+                com.Parameters.Add(new SqlParameter("@ParticipationNum", ParticiNum));
 
                 try
                 {
