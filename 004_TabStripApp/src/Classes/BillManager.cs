@@ -241,9 +241,9 @@ namespace TabStripApp.Classes
                     cmd.Parameters.AddWithValue("@Period", period);
                     connection.Open();
 
-                    using (SqlDataReader dt = cmd.ExecuteReader())
+                    using (SqlDataReader reader = cmd.ExecuteReader())
                     {
-                        if (dt.Read())
+                        if (reader.Read())
                             return true;
 
                         return false;
@@ -267,9 +267,9 @@ namespace TabStripApp.Classes
                     cmd.Parameters.AddWithValue("@UseType", UseType);
                     connection.Open();
 
-                    using (SqlDataReader dt = cmd.ExecuteReader())
+                    using (SqlDataReader reader = cmd.ExecuteReader())
                     {
-                        if (dt.Read())
+                        if (reader.Read())
                             return true;
 
                         return false;
