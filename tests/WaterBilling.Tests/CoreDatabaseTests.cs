@@ -327,7 +327,7 @@ namespace WaterBilling.Tests
                 "SELECT COUNT(*) FROM ExceptionLog WHERE Source = @p0 AND Message = @p1", "CoreDatabaseTests", text)));
 
             LogException.Write(text);
-            Assert.Contains(text + "----", File.ReadAllText(DBConnection.deleteLog));
+            Assert.Contains(text + "----", File.ReadAllText(DBConnection.ErrorLogPath));
         }
 
         // ---- Backup and restore ----

@@ -6,6 +6,6 @@ namespace TabStripApp.Classes
     static class DBConnection
     {
         /// <summary>The text log that LogException.Write(message) appends to, beside the program.</summary>
-        public static string deleteLog = Path.Combine(Application.StartupPath, "ErrorLog.txt");
+        public static string ErrorLogPath = Path.Combine(Application.StartupPath, "ErrorLog.txt");
     }
 }

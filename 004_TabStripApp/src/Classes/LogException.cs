@@ -35,7 +35,7 @@ namespace TabStripApp.Classes
             try
             {
 
-                String logfile = DBConnection.deleteLog;
+                String logfile = DBConnection.ErrorLogPath;
                 if (File.Exists(logfile))
                     File.AppendAllText(logfile, message + "----" + (Persia.Calendar.ConvertToPersian(DateTime.Now)) + Environment.NewLine);
                 else
