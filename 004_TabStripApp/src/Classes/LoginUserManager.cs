@@ -60,8 +60,8 @@ namespace TabStripApp.Classes
                         using (cmd)
                         {
                             cn.Open();
-                            SqlDataReader myreadere = cmd.ExecuteReader();
-                            return myreadere.HasRows;
+                            SqlDataReader reader = cmd.ExecuteReader();
+                            return reader.HasRows;
                         }
 
                     }
@@ -244,16 +244,16 @@ namespace TabStripApp.Classes
                         using (cmd)
                         {
                             cn.Open();
-                            SqlDataReader myreadere = cmd.ExecuteReader();
-                            while (myreadere.Read())
+                            SqlDataReader reader = cmd.ExecuteReader();
+                            while (reader.Read())
                             {
-                                user = new LoginUser(myreadere["UserName"].ToString().Trim(), myreadere["Password"].ToString().Trim(),
-                                    myreadere["FirstName"].ToString().Trim(), myreadere["LastName"].ToString().Trim(), myreadere["Mobile"].ToString().Trim(),
-                                    myreadere["Email"].ToString().Trim(), myreadere["Description"].ToString().Trim(),
-                                    Convert.ToBoolean(myreadere["AllowBills"]), Convert.ToBoolean(myreadere["AllowWaterPrice"])
-                                    , Convert.ToBoolean(myreadere["AllowSetting"]), Convert.ToBoolean(myreadere["AllowSubScriber"]),
-                                    Convert.ToBoolean(myreadere["AllowReporting"]), Convert.ToBoolean(myreadere["AllowMessages"]),
-                                    Convert.ToBoolean(myreadere["AllowPayments"]), Convert.ToBoolean(myreadere["AllowFirstInfo"]), Convert.ToBoolean(myreadere["AllowHesabEbtedayeDore"]));
+                                user = new LoginUser(reader["UserName"].ToString().Trim(), reader["Password"].ToString().Trim(),
+                                    reader["FirstName"].ToString().Trim(), reader["LastName"].ToString().Trim(), reader["Mobile"].ToString().Trim(),
+                                    reader["Email"].ToString().Trim(), reader["Description"].ToString().Trim(),
+                                    Convert.ToBoolean(reader["AllowBills"]), Convert.ToBoolean(reader["AllowWaterPrice"])
+                                    , Convert.ToBoolean(reader["AllowSetting"]), Convert.ToBoolean(reader["AllowSubScriber"]),
+                                    Convert.ToBoolean(reader["AllowReporting"]), Convert.ToBoolean(reader["AllowMessages"]),
+                                    Convert.ToBoolean(reader["AllowPayments"]), Convert.ToBoolean(reader["AllowFirstInfo"]), Convert.ToBoolean(reader["AllowHesabEbtedayeDore"]));
 
                             }
 
@@ -287,16 +287,16 @@ namespace TabStripApp.Classes
                         using (cmd)
                         {
                             cn.Open();
-                            SqlDataReader myreadere = cmd.ExecuteReader();
-                            while (myreadere.Read())
+                            SqlDataReader reader = cmd.ExecuteReader();
+                            while (reader.Read())
                             {
-                                user = new LoginUser(myreadere["UserName"].ToString().Trim(), myreadere["Password"].ToString().Trim(),
-                                    myreadere["FirstName"].ToString().Trim(), myreadere["LastName"].ToString().Trim(), myreadere["Mobile"].ToString().Trim(),
-                                    myreadere["Email"].ToString().Trim(), myreadere["Description"].ToString().Trim(),
-                                    Convert.ToBoolean(myreadere["AllowBills"]), Convert.ToBoolean(myreadere["AllowWaterPrice"])
-                                    , Convert.ToBoolean(myreadere["AllowSetting"]), Convert.ToBoolean(myreadere["AllowSubScriber"]),
-                                    Convert.ToBoolean(myreadere["AllowReporting"]), Convert.ToBoolean(myreadere["AllowMessages"]),
-                                    Convert.ToBoolean(myreadere["AllowPayments"]), Convert.ToBoolean(myreadere["AllowFirstInfo"]), Convert.ToBoolean(myreadere["AllowHesabEbtedayeDore"]));
+                                user = new LoginUser(reader["UserName"].ToString().Trim(), reader["Password"].ToString().Trim(),
+                                    reader["FirstName"].ToString().Trim(), reader["LastName"].ToString().Trim(), reader["Mobile"].ToString().Trim(),
+                                    reader["Email"].ToString().Trim(), reader["Description"].ToString().Trim(),
+                                    Convert.ToBoolean(reader["AllowBills"]), Convert.ToBoolean(reader["AllowWaterPrice"])
+                                    , Convert.ToBoolean(reader["AllowSetting"]), Convert.ToBoolean(reader["AllowSubScriber"]),
+                                    Convert.ToBoolean(reader["AllowReporting"]), Convert.ToBoolean(reader["AllowMessages"]),
+                                    Convert.ToBoolean(reader["AllowPayments"]), Convert.ToBoolean(reader["AllowFirstInfo"]), Convert.ToBoolean(reader["AllowHesabEbtedayeDore"]));
 
                             }
 
