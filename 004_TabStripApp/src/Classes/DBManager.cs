@@ -94,9 +94,9 @@ namespace TabStripApp.Classes
         {
             try
             {
-                bool drop_result = RunScript(DBManagerResource.WaterBillingFullDB_DropSqlUser.ToString());
-                drop_result = RunScript(DBManagerResource.WaterBillingFullDB_CreateSqlUser.ToString());
-                return drop_result;
+                bool result = RunScript(DBManagerResource.WaterBillingFullDB_DropSqlUser.ToString());
+                result = RunScript(DBManagerResource.WaterBillingFullDB_CreateSqlUser.ToString());
+                return result;
             }
             catch 
             {
@@ -866,9 +866,9 @@ namespace TabStripApp.Classes
         /// first batch that returns any row. Later batches are then not run. It returns null when
         /// no batch yields a row or when a SqlException occurs; the exception is shown to the user.
         /// </summary>
-        private static object RunScriptWithReturnData(string strFile)
+        private static object RunScriptWithReturnData(string strScript)
         {
-            string[] arrCmd = ParseScriptToCommands(strFile);
+            string[] arrCmd = ParseScriptToCommands(strScript);
             try
             {
                 if (sqlCon.State != System.Data.ConnectionState.Open)
@@ -924,9 +924,9 @@ namespace TabStripApp.Classes
         /// executed are not rolled back, so a failed script can leave the database partly changed.
         /// Exceptions other than SqlException are not caught here.
         /// </summary>
-        private static bool RunScript(string strFile)
+        private static bool RunScript(string strScript)
         {
-            string[] arrCmd = ParseScriptToCommands(strFile);
+            string[] arrCmd = ParseScriptToCommands(strScript);
             try
             {
                 if (sqlCon.State != System.Data.ConnectionState.Open)
