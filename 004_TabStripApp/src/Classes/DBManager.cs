@@ -44,8 +44,7 @@ namespace TabStripApp.Classes
                 if (sqlCon.State == System.Data.ConnectionState.Closed)
                     sqlCon.Open();
 
-                bool remove_result = RunScript(DBManagerResource.WaterBillingFullDB_RemoveDB.ToString());
-                return remove_result;
+                return RunScript(DBManagerResource.WaterBillingFullDB_RemoveDB.ToString());
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
