@@ -49,7 +49,7 @@ namespace TabStripApp.Classes
             catch (System.Data.SqlClient.SqlException ex)
             {
                 sqlCon.Close();
-                ECP.PersianMessageBox.Show("Fail to connect to SQL Server Express\n" + ex.Number.ToString() + " " + ex.Message.ToString());
+                ECP.PersianMessageBox.Show("Fail to connect to SQL Server Express\n" + ex.Number.ToString() + " " + ex.Message);
                 return false;
             }
         }
@@ -145,7 +145,7 @@ namespace TabStripApp.Classes
                 // only on a later attempt.
                 EditDBConnectionSetting connection_setting = new EditDBConnectionSetting ();
                 connection_setting.ShowDialog ();
-                MessageBox.Show("Fail to connect to SQL Server Express\n" + ex.Number.ToString() + " " + ex.Message.ToString());
+                MessageBox.Show("Fail to connect to SQL Server Express\n" + ex.Number.ToString() + " " + ex.Message);
                 return result;
             }
 
@@ -894,7 +894,7 @@ namespace TabStripApp.Classes
             catch (System.Data.SqlClient.SqlException ex)
             {
 
-                MessageBox.Show(ex.Number.ToString() + " " + ex.Message.ToString());
+                MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
                 return null;
             }
             return null;
@@ -947,7 +947,7 @@ namespace TabStripApp.Classes
             catch (System.Data.SqlClient.SqlException ex)
             {
                 
-                MessageBox.Show(ex.Number.ToString()+ " "+  ex.Message.ToString());
+                MessageBox.Show(ex.Number.ToString()+ " "+  ex.Message);
                 return false;
             }
 
@@ -1022,12 +1022,12 @@ namespace TabStripApp.Classes
 	        }
 	        catch (System.Data.SqlClient.SqlException ex)
 	        {
-                MessageBox.Show(ex.Number.ToString() + " " + ex.Message.ToString());
+                MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
                 return (int)VersionCheck.Failed;
 	        }
             catch (System.Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return (int)VersionCheck.Failed;
             }
             // This line is reached only if none of the three comparisons held. With a non-null
@@ -1064,12 +1064,12 @@ namespace TabStripApp.Classes
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                MessageBox.Show(ex.Number.ToString() + " " + ex.Message.ToString());
+                MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
                 return null;
             }
             catch (System.Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return null;
             }
         }
