@@ -20,8 +20,8 @@ namespace TabStripApp.Classes
         /// not run two scripts at once, and each method relies on the open or closed state left by
         /// the previous one.
         /// </summary>
-        private static System.Data.SqlClient.SqlConnection sqlCon = new System.Data.SqlClient.SqlConnection();
-        private static System.Data.SqlClient.SqlCommand sqlCmd = new System.Data.SqlClient.SqlCommand();
+        private static SqlConnection sqlCon = new SqlConnection();
+        private static SqlCommand sqlCmd = new SqlCommand();
         /// <summary>
         /// Set to true only by CheckVersion, and only when the database is older than the program.
         /// </summary>
@@ -39,14 +39,14 @@ namespace TabStripApp.Classes
             {
                 // A connection string cannot be changed while the connection is open, so it is
                 // replaced only when the connection is not open.
-                if (sqlCon.State != System.Data.ConnectionState.Open)
+                if (sqlCon.State != ConnectionState.Open)
                     sqlCon.ConnectionString = MyAppConfig.ServerConnectionString();
-                if (sqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                     sqlCon.Open();
 
                 return RunScript(DBManagerResource.WaterBillingFullDB_RemoveDB.ToString());
             }
-            catch (System.Data.SqlClient.SqlException ex)
+            catch (SqlException ex)
             {
                 sqlCon.Close();
                 ECP.PersianMessageBox.Show("Fail to connect to SQL Server Express\n" + ex.Number.ToString() + " " + ex.Message);
@@ -78,7 +78,7 @@ namespace TabStripApp.Classes
                 //Start
                 if (sqlservice_start.Status.Equals(ServiceControllerStatus.Stopped))
                     sqlservice_start.Start();
-                System.Threading.Thread.Sleep(5000);
+                Thread.Sleep(5000);
                 sqlservice_stop.Refresh();
             }
             catch { }
@@ -138,7 +138,7 @@ namespace TabStripApp.Classes
                 //open the database connection
                 sqlCon.Open();
             }
-            catch (System.Data.SqlClient.SqlException ex)
+            catch (SqlException ex)
             {
                 // On a connection failure the user may edit the connection settings before the
                 // error is shown. The method still returns false, so the new settings are used
@@ -870,7 +870,7 @@ namespace TabStripApp.Classes
             string[] arrCmd = ParseScriptToCommands(strScript);
             try
             {
-                if (sqlCon.State != System.Data.ConnectionState.Open)
+                if (sqlCon.State != ConnectionState.Open)
                     sqlCon.Open();
 
                 sqlCmd.Connection = sqlCon;
@@ -891,7 +891,7 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (System.Data.SqlClient.SqlException ex)
+            catch (SqlException ex)
             {
 
                 MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
@@ -911,7 +911,7 @@ namespace TabStripApp.Classes
             string PersianDate = DBManagerResource.WaterBillingFullDB_PersianDate.ToString();
             string dllFile = @"PersianDate_DataType.dll";
             string path = Application.StartupPath;
-            string pathString = System.IO.Path.Combine(path, dllFile);
+            string pathString = Path.Combine(path, dllFile);
             PersianDate = PersianDate.Replace(@"C:\PersianDate_DataType.dll", pathString);
             return RunScript(PersianDate);
 
@@ -928,7 +928,7 @@ namespace TabStripApp.Classes
             string[] arrCmd = ParseScriptToCommands(strScript);
             try
             {
-                if (sqlCon.State != System.Data.ConnectionState.Open)
+                if (sqlCon.State != ConnectionState.Open)
                     sqlCon.Open();
 
                 // The same SqlCommand object is reused for every batch. Its Connection is
@@ -944,7 +944,7 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (System.Data.SqlClient.SqlException ex)
+            catch (SqlException ex)
             {
                 
                 MessageBox.Show(ex.Number.ToString()+ " "+  ex.Message);
@@ -988,7 +988,7 @@ namespace TabStripApp.Classes
             try
             {
                 // check to see if the database is already installed in the server
-                sqlCmd = new System.Data.SqlClient.SqlCommand("select count(*) from master..sysdatabases where name='WaterBillingV2'", sqlCon);
+                sqlCmd = new SqlCommand("select count(*) from master..sysdatabases where name='WaterBillingV2'", sqlCon);
                 // count(*) over sysdatabases is 0 or 1 for a single name, so "0" is the only value
                 // that means absent.
                 string result = sqlCmd.ExecuteScalar().ToString();
@@ -1000,7 +1000,7 @@ namespace TabStripApp.Classes
                 }
 
                 //Verion equal?
-                sqlCmd = new System.Data.SqlClient.SqlCommand("SELECT value from WaterBillingV2..AppInfo where property='Version'", sqlCon);
+                sqlCmd = new SqlCommand("SELECT value from WaterBillingV2..AppInfo where property='Version'", sqlCon);
                 // The stored value must be a dotted version string of two to four numeric parts.
                 // Anything else makes the Version constructor throw, which is reported through the
                 // general catch as Failed.
@@ -1020,12 +1020,12 @@ namespace TabStripApp.Classes
                     return (int)VersionCheck.DatabaseIsOlder;
                 }
 	        }
-	        catch (System.Data.SqlClient.SqlException ex)
+	        catch (SqlException ex)
 	        {
                 MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
                 return (int)VersionCheck.Failed;
 	        }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
                 return (int)VersionCheck.Failed;
@@ -1046,7 +1046,7 @@ namespace TabStripApp.Classes
             {
                 sqlCon.Open();
                 // check to see if the database is already installed in the server
-                sqlCmd = new System.Data.SqlClient.SqlCommand("select count(*) from master..sysdatabases where name='WaterBillingV2'", sqlCon);
+                sqlCmd = new SqlCommand("select count(*) from master..sysdatabases where name='WaterBillingV2'", sqlCon);
                 string result = sqlCmd.ExecuteScalar().ToString();
                 if (result == "0")
                 {
@@ -1056,18 +1056,18 @@ namespace TabStripApp.Classes
                 }
 
                 //get DB Verion
-                sqlCmd = new System.Data.SqlClient.SqlCommand("SELECT value from WaterBillingV2..AppInfo where property='Version'", sqlCon);
+                sqlCmd = new SqlCommand("SELECT value from WaterBillingV2..AppInfo where property='Version'", sqlCon);
                 result = (string)sqlCmd.ExecuteScalar();
                 Version db_ver = new Version(result);
                 sqlCon.Close();
                 return db_ver;
             }
-            catch (System.Data.SqlClient.SqlException ex)
+            catch (SqlException ex)
             {
                 MessageBox.Show(ex.Number.ToString() + " " + ex.Message);
                 return null;
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
                 return null;
@@ -1104,11 +1104,11 @@ namespace TabStripApp.Classes
                 // Load the bytes into a file.
                 byte[] DLL = DBManagerResource.PersianDate_DataType;
 
-                string pathString = System.IO.Path.Combine(path, dllFile);
+                string pathString = Path.Combine(path, dllFile);
 
 
 
-                using (System.IO.Stream file = System.IO.File.Create(pathString))
+                using (Stream file = File.Create(pathString))
                 {
                     file.Write(DLL, 0, DLL.Length);
                 }
