@@ -114,15 +114,15 @@ public class ConfigManager
         }
     }
 
-    internal static bool UpdateMaliat(bool checked1, bool checked2)
+    internal static bool UpdateMaliat(bool maliatBarAbonman, bool maliatBarParametrha)
     {
         using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
         {
             using (SqlCommand cmd = new SqlCommand("UpdateMaliat", con))
             {
                 cmd.CommandType = CommandType.StoredProcedure;
-                cmd.Parameters.Add(new SqlParameter("@MaliatBarParametrha", checked2));
-                cmd.Parameters.Add(new SqlParameter("@MaliatBarAbonman", checked1));
+                cmd.Parameters.Add(new SqlParameter("@MaliatBarParametrha", maliatBarParametrha));
+                cmd.Parameters.Add(new SqlParameter("@MaliatBarAbonman", maliatBarAbonman));
                 try
                 {
                     con.Open();
