@@ -64,7 +64,7 @@ namespace TabStripApp
                 "RESTORE DATABASE [WaterBillingV2] FROM  DISK = @FileName" +
                 " WITH  FILE = 1,  NOUNLOAD,  REPLACE,  STATS = 10 ", Cnn);
             // A null file name is sent as an empty string rather than as a missing parameter.
-            Sc.Parameters.AddWithValue("@FileName", (object)strFileName ?? "");
+            Sc.Parameters.AddWithValue("@FileName", strFileName ?? "");
 
             try
             {
