@@ -19,7 +19,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("UpdateAppInfo", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Property", property));
                     cmd.Parameters.Add(new SqlParameter("@Value", value));
                     try
