@@ -104,93 +104,93 @@ namespace TabStripApp
         {
             // Version.ToString() gives major.minor.build.revision, for example 6.1.7601.65536,
             // which matches the "6.1.7601" branch.
-            string strRet = Environment.OSVersion.Version.ToString();
+            string strVersion = Environment.OSVersion.Version.ToString();
             string windowVerion = "";
-            if (strRet.Contains("1.04"))
+            if (strVersion.Contains("1.04"))
             {
                 windowVerion = "Windows 1.0";
             }
-            else if (strRet.Contains("2.11"))
+            else if (strVersion.Contains("2.11"))
             {
                 windowVerion = "Windows 2.0";
             }
-            else if (strRet.Contains("3.10.528"))
+            else if (strVersion.Contains("3.10.528"))
             {
                 windowVerion = "Windows NT 3.1";
             }
-            else if (strRet.Contains("3.11 3.11"))
+            else if (strVersion.Contains("3.11 3.11"))
             {
                 windowVerion = "Windows for Workgroups";
             }
-            else if (strRet.Contains("3.5 3.5.807"))
+            else if (strVersion.Contains("3.5 3.5.807"))
             {
                 windowVerion = "Windows NT Workstation";
             }
-            else if (strRet.Contains("3.51 3.51.1057"))
+            else if (strVersion.Contains("3.51 3.51.1057"))
             {
                 windowVerion = "Windows NT Workstation";
             }
-            else if (strRet.Contains("4.0.950"))
+            else if (strVersion.Contains("4.0.950"))
             {
                 windowVerion = "Windows 95";
             }
-            else if (strRet.Contains("4.0.1381"))
+            else if (strVersion.Contains("4.0.1381"))
             {
                 windowVerion = "Windows NT Workstation 4.0";
             }
-            else if (strRet.Contains("4.1.1998"))
+            else if (strVersion.Contains("4.1.1998"))
             {
                 windowVerion = "Windows 98";
             }
-            else if (strRet.Contains("4.1.2222"))
+            else if (strVersion.Contains("4.1.2222"))
             {
                 windowVerion = "Windows 98 Second Edition";
             }
-            else if (strRet.Contains("4.90.3000"))
+            else if (strVersion.Contains("4.90.3000"))
             {
                 windowVerion = "Windows Me";
             }
-            else if (strRet.Contains("5.0.2195"))
+            else if (strVersion.Contains("5.0.2195"))
             {
                 windowVerion = "Windows 2000 Professional";
             }
-            else if (strRet.Contains("5.1.2600"))
+            else if (strVersion.Contains("5.1.2600"))
             {
                 windowVerion = "Windows XP";
             }
-            else if (strRet.Contains("5.2.3790"))
+            else if (strVersion.Contains("5.2.3790"))
             {
                 windowVerion = "Windows XP x64";
             }
-            else if (strRet.Contains("6.0.6000"))
+            else if (strVersion.Contains("6.0.6000"))
             {
                 windowVerion = "Windows Vista";
             }
-            else if (strRet.Contains("6.0.6002"))
+            else if (strVersion.Contains("6.0.6002"))
             {
                 windowVerion = "Windows Vista SP2";
             }
-            else if (strRet.Contains("6.1.7600"))
+            else if (strVersion.Contains("6.1.7600"))
             {
                 windowVerion = "Windows 7";
             }
-            else if (strRet.Contains("6.1.7601"))
+            else if (strVersion.Contains("6.1.7601"))
             {
                 windowVerion = "Windows 7 SP1";
             }
-            else if (strRet.Contains("6.2.9200"))
+            else if (strVersion.Contains("6.2.9200"))
             {
                 windowVerion = "Windows 8";
             }
-            else if (strRet.Contains("6.3.9200"))
+            else if (strVersion.Contains("6.3.9200"))
             {
                 windowVerion = "Windows 8.1";
             }
-            else if (strRet.Contains("6.3.9600"))
+            else if (strVersion.Contains("6.3.9600"))
             {
                 windowVerion = "Windows 8.1 SP1";
             }
-            else if (strRet.Contains("10.0"))
+            else if (strVersion.Contains("10.0"))
             {
                 windowVerion = "Windows 10";
             }
