@@ -10,7 +10,7 @@ namespace TabStripApp.Classes
 	/// </summary>
 	public class ResourceIconReader
 	{
-		private System.IO.Stream mStream;
+		private Stream mStream;
 
 		/// <summary>
 		/// Initializes an icon from the specified resource name.
@@ -23,7 +23,7 @@ namespace TabStripApp.Classes
 			r_strNameSpaceClass = typeof(ResourceTextReader).Namespace;
 
 			//get the resource
-			mStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(r_strNameSpaceClass + "." + strResourceName);
+			mStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(r_strNameSpaceClass + "." + strResourceName);
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace TabStripApp.Classes
 	/// </summary>
 	public class ResourceTextReader
 	{
-		private System.IO.Stream mTextStream;
+		private Stream mTextStream;
 
 		/// <summary>
 		/// Initializes a file from the specified resource name.
@@ -19,7 +19,7 @@ namespace TabStripApp.Classes
 			r_strNameSpaceClass = typeof(ResourceTextReader).Namespace;
 
 			//get the resource
-			mTextStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(r_strNameSpaceClass + "." + ResourceName);
+			mTextStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(r_strNameSpaceClass + "." + ResourceName);
 		}
 
 		/// <summary>
