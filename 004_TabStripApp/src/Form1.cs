@@ -14,7 +14,7 @@ namespace TabStripApp
     /// </summary>
     public class Form1 : Form
     {
-        /// <summary>The active accounting year that the other jobs read.</summary>
+        /// <summary>The active accounting year that the managers and forms read.</summary>
         public static AccountingYear CurrentYear;
 
         public static SmsService.SmsWebService SMSWebService = new SmsService.SmsWebService { Url = MyAppConfig.SmsServiceUrl() };
