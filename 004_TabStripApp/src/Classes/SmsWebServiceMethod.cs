@@ -31,7 +31,7 @@ namespace TabStripApp.Classes
         /// The batch size shared by the save and send methods; each of them resets it to 80 before
         /// splitting.
         /// </summary>
-        private static int counter = 80;
+        private static int batchSize = 80;
         /// <summary>
         /// The number of full batches of the current recipient list, e.g. 170 recipients gives 2.
         /// </summary>
@@ -1009,9 +1009,9 @@ namespace TabStripApp.Classes
 
                 // The split is 80 per batch: 170 numbers give div 2 and mod 10, so three saved
                 // rows and three TableID slots.
-                counter = 80;
-                div = send.Length / counter;
-                mod = send.Length % counter;
+                batchSize = 80;
+                div = send.Length / batchSize;
+                mod = send.Length % batchSize;
                 // All batches of this call share one new group id, one above the current highest,
                 // so they can be found together later.
                 int usergroupid = SmsManager.GetMessageGroupID() + 1;
@@ -1035,12 +1035,12 @@ namespace TabStripApp.Classes
                     try
                     {
                         numbers = new string[80];
-                        for (int j = 0; j < counter; j++)
-                            numbers[j] = send[counter * i + j];
+                        for (int j = 0; j < batchSize; j++)
+                            numbers[j] = send[batchSize * i + j];
                         // Every batch is saved with the cost of the whole grid (gridrowcount times
                         // the parts per message), not only the cost of its own 80 numbers, and
                         // with type flag 0 for one shared text.
-                        TableID_Message = SmsManager.SaveMessage(messagetext, System.DateTime.Now, MessageCount, numbers, EncodingType, gridrowcount * MessageCount, usergroupid, counter, 0);
+                        TableID_Message = SmsManager.SaveMessage(messagetext, System.DateTime.Now, MessageCount, numbers, EncodingType, gridrowcount * MessageCount, usergroupid, batchSize, 0);
                         // A null id from the save means the row was not stored; the method stops
                         // at once, so earlier batches stay saved and no later ones are tried.
                         if (TableID_Message != null)
@@ -1064,7 +1064,7 @@ namespace TabStripApp.Classes
                     {
                         numbers = new string[mod];
                         for (int i = 0; i < mod; i++)
-                            numbers[i] = send[counter * div + i];
+                            numbers[i] = send[batchSize * div + i];
                         TableID_Message = SmsManager.SaveMessage(messagetext, System.DateTime.Now, MessageCount, numbers, EncodingType, gridrowcount * MessageCount, usergroupid, mod, 0);
                         if (TableID_Message != null)
                         {
@@ -1123,9 +1123,9 @@ namespace TabStripApp.Classes
                 // Each saved batch holds the texts of its own recipients, each ended by '{'.
                 string Body = "";
 
-                counter = 80;
-                div = send.Length / counter;
-                mod = send.Length % counter;
+                batchSize = 80;
+                div = send.Length / batchSize;
+                mod = send.Length % batchSize;
                 int usergroupid = SmsManager.GetMessageGroupID() + 1;
                 //جدول های پیام های ذخیره شده
                 if (mod > 0)
@@ -1144,18 +1144,18 @@ namespace TabStripApp.Classes
                 {
                     try
                     {
-                        numbers = new string[counter];
+                        numbers = new string[batchSize];
                         Body = "";
-                        for (int j = 0; j < counter; j++)
+                        for (int j = 0; j < batchSize; j++)
                         {
-                            numbers[j] = send[counter * i + j];
+                            numbers[j] = send[batchSize * i + j];
                             // Texts are joined with '{' as the separator, so a text that itself
                             // holds '{' will split wrongly when read back.
-                            Body = Body + MessageBody[j + i * counter] + "{";
+                            Body = Body + MessageBody[j + i * batchSize] + "{";
                         }
                         // Type flag 1 marks a batch where each recipient has their own text; the
                         // cost here is counted per batch as its number count times countofsms.
-                        TableID_Message = SmsManager.SaveMessage(Body, System.DateTime.Now, MessageCount, numbers, EncodingType, numbers.Length * MessageCount, usergroupid, counter, 1);
+                        TableID_Message = SmsManager.SaveMessage(Body, System.DateTime.Now, MessageCount, numbers, EncodingType, numbers.Length * MessageCount, usergroupid, batchSize, 1);
                         if (TableID_Message != null)
                         {
                             TableID[ListID_Index] = TableID_Message;
@@ -1179,8 +1179,8 @@ namespace TabStripApp.Classes
                         Body = "";
                         for (int i = 0; i < mod; i++)
                         {
-                            numbers[i] = send[counter * div + i];
-                            Body = Body + MessageBody[i + div * counter] + "{";
+                            numbers[i] = send[batchSize * div + i];
+                            Body = Body + MessageBody[i + div * batchSize] + "{";
                         }
                         TableID_Message = SmsManager.SaveMessage(Body, System.DateTime.Now, MessageCount, numbers, EncodingType, numbers.Length * MessageCount, usergroupid, mod, 1);
                         if (TableID_Message != null)
@@ -1219,9 +1219,9 @@ namespace TabStripApp.Classes
         {
             try//ارسال از طريق وب سرويس
             {
-                counter = 80;
-                div = send.Length / counter;
-                mod = send.Length % counter;
+                batchSize = 80;
+                div = send.Length / batchSize;
+                mod = send.Length % batchSize;
                 string[] numbers;
                 int ListID_Index = 0;
                 string result = "";
@@ -1237,9 +1237,9 @@ namespace TabStripApp.Classes
                             // The group id passed on with each update is always 1 here, not the
                             // usergroupid used in the save step.
                             int usergroupid = 1;
-                            numbers = new string[counter];
-                            for (int j = 0; j < counter; j++)
-                                numbers[j] = send[counter * i + j];
+                            numbers = new string[batchSize];
+                            for (int j = 0; j < batchSize; j++)
+                                numbers[j] = send[batchSize * i + j];
                             // Each batch is sent with its own saved id as the usergroupid, so
                             // replies and later status checks match up with the saved row.
                             string doc = SendMessage(messagetext, TableID[ListID_Index], numbers);
@@ -1292,7 +1292,7 @@ namespace TabStripApp.Classes
                             int usergroupid = 1;
                             numbers = new string[mod];
                             for (int i = 0; i < mod; i++)
-                                numbers[i] = send[counter * div + i];
+                                numbers[i] = send[batchSize * div + i];
                             string doc = SendMessage(messagetext, TableID[ListID_Index], numbers);
                             XmlDocument xmlDoc = new XmlDocument();
                             xmlDoc.XmlResolver = null;
@@ -1349,9 +1349,9 @@ namespace TabStripApp.Classes
         {
             try//ارسال از طريق وب سرويس
             {
-                counter = 80;
-                div = send.Length / counter;
-                mod = send.Length % counter;
+                batchSize = 80;
+                div = send.Length / batchSize;
+                mod = send.Length % batchSize;
                 string[] numbers;
                 string[] messages;
                 int ListID_Index = 0;
@@ -1365,12 +1365,12 @@ namespace TabStripApp.Classes
                         try
                         {
                             doc1 = "";
-                            numbers = new string[counter];
-                            messages = new string[counter];
-                            for (int j = 0; j < counter; j++)
+                            numbers = new string[batchSize];
+                            messages = new string[batchSize];
+                            for (int j = 0; j < batchSize; j++)
                             {
-                                numbers[j] = send[counter * i + j];
-                                messages[j] = message[j + i * counter];
+                                numbers[j] = send[batchSize * i + j];
+                                messages[j] = message[j + i * batchSize];
                             }
                             // The saved id of batch k goes in as usergroupid, and each recipient's
                             // doreid is its position within that batch.
@@ -1425,8 +1425,8 @@ namespace TabStripApp.Classes
                             messages = new string[mod];
                             for (int i = 0; i < mod; i++)
                             {
-                                numbers[i] = send[counter * div + i];
-                                messages[i] = message[i + div * counter];
+                                numbers[i] = send[batchSize * div + i];
+                                messages[i] = message[i + div * batchSize];
                             }
                             string doc = SendMessageMotenazer(TableID[ListID_Index], numbers, messages);
                             XmlDocument xmlDoc = new XmlDocument();
@@ -1490,9 +1490,9 @@ namespace TabStripApp.Classes
         {
             try//ارسال از طريق وب سرويس
             {
-                counter = 80;
-                div = send.Length / counter;
-                mod = send.Length % counter;
+                batchSize = 80;
+                div = send.Length / batchSize;
+                mod = send.Length % batchSize;
                 // An empty MessageID skips sending completely but still returns the success text.
                 if (MessageID != "")
                 {
@@ -1503,9 +1503,9 @@ namespace TabStripApp.Classes
                         try
                         {
                             int usergroupid = 1;
-                            numbers = new string[counter];
-                            for (int j = 0; j < counter; j++)
-                                numbers[j] = send[counter * i + j];
+                            numbers = new string[batchSize];
+                            for (int j = 0; j < batchSize; j++)
+                                numbers[j] = send[batchSize * i + j];
                             string doc = SendMessage(messagetext, MessageID, numbers);
                             XmlDocument xmlDoc = new XmlDocument();
                             xmlDoc.XmlResolver = null;
@@ -1549,7 +1549,7 @@ namespace TabStripApp.Classes
                             int usergroupid = 1;
                             numbers = new string[mod];
                             for (int i = 0; i < mod; i++)
-                                numbers[i] = send[counter * div + i];
+                                numbers[i] = send[batchSize * div + i];
                             string doc = SendMessage(messagetext, MessageID, numbers);
                             XmlDocument xmlDoc = new XmlDocument();
                             xmlDoc.XmlResolver = null;
@@ -1602,9 +1602,9 @@ namespace TabStripApp.Classes
         {
             try//ارسال از طريق وب سرويس
             {
-                counter = 80;
-                div = send.Length / counter;
-                mod = send.Length % counter;
+                batchSize = 80;
+                div = send.Length / batchSize;
+                mod = send.Length % batchSize;
                 if (MessageID != "")
                 {
                     string[] numbers;
@@ -1616,12 +1616,12 @@ namespace TabStripApp.Classes
                         {
                             int usergroupid = 1;
                             string result = "";
-                            numbers = new string[counter];
-                            messages = new string[counter];
-                            for (int j = 0; j < counter; j++)
+                            numbers = new string[batchSize];
+                            messages = new string[batchSize];
+                            for (int j = 0; j < batchSize; j++)
                             {
-                                numbers[j] = send[counter * i + j];
-                                messages[j] = message[j + i * counter];
+                                numbers[j] = send[batchSize * i + j];
+                                messages[j] = message[j + i * batchSize];
                             }
                             string doc = SendMessageMotenazer(MessageID, numbers, messages);
                             XmlDocument xmlDoc = new XmlDocument();
@@ -1674,8 +1674,8 @@ namespace TabStripApp.Classes
                             messages = new string[mod];
                             for (int i = 0; i < mod; i++)
                             {
-                                numbers[i] = send[counter * div + i];
-                                messages[i] = message[i + div * counter];
+                                numbers[i] = send[batchSize * div + i];
+                                messages[i] = message[i + div * batchSize];
                             }
                             string doc = SendMessageMotenazer(MessageID, numbers, messages);
                             XmlDocument xmlDoc = new XmlDocument();
