@@ -822,7 +822,7 @@ namespace TabStripApp.Classes
         /// </summary>
         public static byte[] GetImageIcon(int ID)
         {
-            byte[] Message = new byte[1];
+            byte[] icon = new byte[1];
             using (SqlConnection Conn = new SqlConnection(MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand Cmd = new SqlCommand("GetImageIcon", Conn))
@@ -836,15 +836,15 @@ namespace TabStripApp.Classes
                         {
                             while (sdr.Read())
                             {
-                                Message = (byte[])sdr[0];
+                                icon = (byte[])sdr[0];
                             }
                         }
-                        return Message;
+                        return icon;
                     }
                     catch (Exception ex)
                     {
                         LogException.Write(ex.Message);
-                        return Message;
+                        return icon;
                     }
                 }
             }
