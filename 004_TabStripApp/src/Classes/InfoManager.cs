@@ -30,7 +30,7 @@ namespace TabStripApp.Classes
             using (SqlConnection con = new SqlConnection(MyAppConfig.getConnectionString()))
             using (SqlCommand com = new SqlCommand("GetInfo", con))
             {
-                com.CommandType = System.Data.CommandType.StoredProcedure;
+                com.CommandType = CommandType.StoredProcedure;
                 con.Open();
                 using (SqlDataReader reader = com.ExecuteReader())
                 {

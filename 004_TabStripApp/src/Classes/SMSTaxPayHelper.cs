@@ -123,7 +123,7 @@ namespace TabStripApp.Classes
                 if (!IsOnlineTaxPayInfoSet())
                 {
                     PersianMessageBox.Show("اطلاعات پرداخت آنلاین عوارض وارد نشده است. لطفا در پنجره باز شده اقدام به تکمیل کردن اطلاعات نمائید.");
-                    TabStripApp.SettingApp.OnlineTaxPaySetting otps = new SettingApp.OnlineTaxPaySetting();
+                    SettingApp.OnlineTaxPaySetting otps = new SettingApp.OnlineTaxPaySetting();
                     otps.ShowDialog();
                     if (!IsOnlineTaxPayInfoSet())
                     {

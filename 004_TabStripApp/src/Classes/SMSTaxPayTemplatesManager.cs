@@ -153,7 +153,7 @@ namespace TabStripApp.Classes
                 {
                     using (SqlCommand cmd = new SqlCommand("GetSmsTaxPayTemplate", cnn))
                     {
-                        cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                        cmd.CommandType = CommandType.StoredProcedure;
                         cmd.Parameters.Add(new SqlParameter("@id", id));
 
                         try

@@ -418,7 +418,7 @@ namespace TabStripApp.Classes
                         {
                             // Only the first price whose Language attribute matches exactly (case
                             // sensitive) is used, e.g. "Fa" or "En".
-                            if (p.Attributes["Language"].Value.ToString() == Language)
+                            if (p.Attributes["Language"].Value == Language)
                             {
                                 return p.InnerText;
                             }
@@ -705,7 +705,7 @@ namespace TabStripApp.Classes
                     // or empty parts from the split are sent as they are.
                     XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                     XmlAttribute doreId = doc.CreateAttribute("doreid");
-                    doreId.Value = doreids[i].ToString();
+                    doreId.Value = doreids[i];
                     recipientElement.Attributes.Append(doreId);
                     bodyElement.AppendChild(recipientElement);
                 }
@@ -798,7 +798,7 @@ namespace TabStripApp.Classes
             {
                 XmlElement recipientElement = doc.CreateElement(string.Empty, "recipient", string.Empty);
                 XmlAttribute doreId = doc.CreateAttribute("doreid");
-                doreId.Value = doreids[i].ToString();
+                doreId.Value = doreids[i];
                 recipientElement.Attributes.Append(doreId);
                 bodyElement.AppendChild(recipientElement);
             }
@@ -890,7 +890,7 @@ namespace TabStripApp.Classes
                     if (xmlDoc.SelectSingleNode("//body") != null)
                     {
                         XmlNode body = xmlDoc.SelectSingleNode("//body");
-                        string statusid = body.Attributes["status"].Value.ToString();
+                        string statusid = body.Attributes["status"].Value;
                         if (statusid == "1")
                         {
                             // The group id is returned only when the body status is 1; any other
