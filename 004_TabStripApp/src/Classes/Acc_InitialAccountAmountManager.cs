@@ -76,7 +76,7 @@ namespace TabStripApp.Classes
         /// Checks for an opening balance for this account in the current fiscal year, taken from
         /// Form1.CurrentYear, not from a parameter.
         /// </summary>
-        internal static bool ExistAcc_InitialAccountAmountWithAccounts(string accountid)
+        internal static bool ExistAcc_InitialAccountAmountWithAccounts(string accountNumber)
         {
             try
             {
@@ -87,10 +87,9 @@ namespace TabStripApp.Classes
                     using (SqlCommand cmd = new SqlCommand("SelecAcc_InitialAccountAmountWithAccountsNumber", conn))
                     {
                         cmd.CommandType = CommandType.StoredProcedure;
-                        // The value goes to @AccountsNumber although the argument is named
-                        // accountid. The same procedure is called by
+                        // The same procedure is called by
                         // SelectAcc_InitialAccountAmountWithAccountsNumber with an account number.
-                        cmd.Parameters.AddWithValue("@AccountsNumber", accountid);
+                        cmd.Parameters.AddWithValue("@AccountsNumber", accountNumber);
                         cmd.Parameters.AddWithValue("@year", Form1.CurrentYear.Year);
                         conn.Open();
                         SqlDataAdapter sda = new SqlDataAdapter(cmd);

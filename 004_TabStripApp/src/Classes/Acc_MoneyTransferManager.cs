@@ -72,11 +72,11 @@ namespace TabStripApp.Classes
                 // Reads the fourth column (index 3) of the first account row as the key for the
                 // opening-amount check. An unknown id has no row, so Rows[0] throws, and the catch
                 // below turns that into (false, 0).
-                string AccID = Acc_AccountsManager.SelectAcc_Accounts(id).Table.Rows[0][3].ToString();
+                string accountNumber = Acc_AccountsManager.SelectAcc_Accounts(id).Table.Rows[0][3].ToString();
                 // When the account has no opening amount, the user is asked to enter one. After
                 // the dialog closes, the balance is read whether or not an amount was actually
                 // saved.
-                if (!Acc_InitialAccountAmountManager.ExistAcc_InitialAccountAmountWithAccounts(AccID))
+                if (!Acc_InitialAccountAmountManager.ExistAcc_InitialAccountAmountWithAccounts(accountNumber))
                 {
                     if (ECP.PersianMessageBox.Show("برای این حساب ، تنظیمات ابتدای دوره انجام نشده است، مایل به ثبت موجودی اولیه هستید؟", "اخطار", ECP.PersianMessageBox.Buttons.YesNo, ECP.PersianMessageBox.Icon.WARNING, ECP.PersianMessageBox.DefaultButton.Button1, false) == DialogResult.Yes)
                     {
