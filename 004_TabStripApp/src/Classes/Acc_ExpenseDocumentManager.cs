@@ -63,7 +63,7 @@ namespace TabStripApp.Classes
             return temp;
         }
 
-        internal static DataView SelectAcc_ExpenseDocuments(string acc_IncomDocumentID)
+        internal static DataView SelectAcc_ExpenseDocuments(string acc_ExpenseDocumentID)
         {
             DataView temp = null;
             using (SqlConnection cnn = new SqlConnection(MyAppConfig.getConnectionString()))
@@ -73,7 +73,7 @@ namespace TabStripApp.Classes
                     cmd.CommandType = CommandType.StoredProcedure;
                     #region Parameters
 
-                    cmd.Parameters.AddWithValue("@Id", acc_IncomDocumentID);
+                    cmd.Parameters.AddWithValue("@Id", acc_ExpenseDocumentID);
 
                     #endregion
                     cnn.Open();
@@ -154,8 +154,8 @@ namespace TabStripApp.Classes
                         SqlDataReader dr = cmd.ExecuteReader();
                         if (dr.Read())
                         {
-                            string accIncomeDocId = dr["Id"].ToString();
-                            return new Tuple<bool, string>(true, accIncomeDocId);
+                            string accExpenseDocId = dr["Id"].ToString();
+                            return new Tuple<bool, string>(true, accExpenseDocId);
                         }
                         else
                             return new Tuple<bool, string>(false, "");

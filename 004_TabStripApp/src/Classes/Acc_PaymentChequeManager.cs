@@ -46,7 +46,7 @@ namespace TabStripApp.Classes
             return dw;
         }
 
-        internal static DataView SelectAcc_ExpenseDocuments(string acc_IncomDocumentID)
+        internal static DataView SelectAcc_ExpenseDocuments(string acc_ExpenseDocumentID)
         {
             DataView dw = null;
 
@@ -57,7 +57,7 @@ namespace TabStripApp.Classes
                     try
                     {
                         sqlCommand.CommandType = CommandType.StoredProcedure;
-                        sqlCommand.Parameters.AddWithValue("@Id", acc_IncomDocumentID);
+                        sqlCommand.Parameters.AddWithValue("@Id", acc_ExpenseDocumentID);
                         sqlConnection.Open();
                         SqlDataAdapter sda = new SqlDataAdapter(sqlCommand);
                         DataSet ds = new DataSet();
@@ -162,7 +162,7 @@ namespace TabStripApp.Classes
         /// <summary>
         /// Links a cheque to an expense document and sets that document's date.
         /// </summary>
-        internal static bool UpdateExpenseDocumentIDAcc_PaymentCheque(string AccPaymentChequeId, string item2,string date)
+        internal static bool UpdateExpenseDocumentIDAcc_PaymentCheque(string AccPaymentChequeId, string expenseDocumentId,string date)
         {
             using (SqlConnection sqlConnection = new SqlConnection(MyAppConfig.getConnectionString()))
             {
@@ -170,7 +170,7 @@ namespace TabStripApp.Classes
                 {
                     sqlCommand.CommandType = CommandType.StoredProcedure;
                     sqlCommand.Parameters.Add(new SqlParameter("@Id", AccPaymentChequeId));
-                    sqlCommand.Parameters.Add(new SqlParameter("@ExpenseDocumentID", item2));
+                    sqlCommand.Parameters.Add(new SqlParameter("@ExpenseDocumentID", expenseDocumentId));
                     // An empty date string is sent as SQL NULL so the column is cleared instead of
                     // receiving an empty string. A null date throws here, before the try block.
                     if (date.Equals(""))

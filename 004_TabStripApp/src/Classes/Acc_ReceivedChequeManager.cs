@@ -51,7 +51,7 @@ namespace TabStripApp.Classes
             return DV;
         }
 
-        internal static DataView SelectAcc_ExpenseDocuments(string acc_IncomDocumentID)
+        internal static DataView SelectAcc_ExpenseDocuments(string acc_ExpenseDocumentID)
         {
             DataView DV = null;
             using (SqlConnection sqlCon = new SqlConnection(MyAppConfig.getConnectionString()))
@@ -61,7 +61,7 @@ namespace TabStripApp.Classes
                     try
                     {
                         cmd.CommandType = CommandType.StoredProcedure;
-                        cmd.Parameters.AddWithValue("@Id", acc_IncomDocumentID);
+                        cmd.Parameters.AddWithValue("@Id", acc_ExpenseDocumentID);
                         sqlCon.Open();
                         SqlDataAdapter da = new SqlDataAdapter(cmd);
                         DataSet ds = new DataSet();
@@ -275,14 +275,14 @@ namespace TabStripApp.Classes
         /// Sets only the Status column of one cheque. The enum value is passed as the parameter
         /// value.
         /// </summary>
-        public static bool UpdateStatusAcc_ReceivedCheque(string AccPaymentChequeId, Acc_PaymentCheque.PaymentChequeStatus status)
+        public static bool UpdateStatusAcc_ReceivedCheque(string AccReceivedChequeId, Acc_PaymentCheque.PaymentChequeStatus status)
         {
             using (SqlConnection sqlCon = new SqlConnection(MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("UpdateStatusAcc_ReceivedCheque", sqlCon))
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.Parameters.Add(new SqlParameter("@Id", AccPaymentChequeId));
+                    cmd.Parameters.Add(new SqlParameter("@Id", AccReceivedChequeId));
                     cmd.Parameters.Add(new SqlParameter("@Status", status));
 
 
@@ -308,7 +308,7 @@ namespace TabStripApp.Classes
         /// Links a cheque to an income document. An empty date string is stored as database NULL,
         /// and any other string is passed as text for the server to convert.
         /// </summary>
-        internal static bool UpdateIncomeDocumentIDAcc_ReceivedCheque(string AccReceivedChequeId, string item2, string date)
+        internal static bool UpdateIncomeDocumentIDAcc_ReceivedCheque(string AccReceivedChequeId, string incomeDocumentId, string date)
         {
             using (SqlConnection sqlCon = new SqlConnection(MyAppConfig.getConnectionString()))
             {
@@ -316,7 +316,7 @@ namespace TabStripApp.Classes
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Id", AccReceivedChequeId));
-                    cmd.Parameters.Add(new SqlParameter("@IncomeDocumentID", item2));
+                    cmd.Parameters.Add(new SqlParameter("@IncomeDocumentID", incomeDocumentId));
                     // A null date throws here, before the try, so the exception reaches the caller
                     // instead of being logged.
                     if (date.Equals(""))
@@ -372,10 +372,10 @@ namespace TabStripApp.Classes
         }
 
         /// <summary>
-        /// Runs UpdateAccountNumberAcc_PaymentCheque with the cheque id and the account id v.
+        /// Runs UpdateAccountNumberAcc_PaymentCheque with the cheque id and the account id.
         /// Returns true when no exception occurs.
         /// </summary>
-        internal static bool UpdateAccountNumberAcc_PaymentCheque(string chequeID, string v)
+        internal static bool UpdateAccountNumberAcc_PaymentCheque(string chequeID, string accountId)
         {
             using (SqlConnection sqlCon = new SqlConnection(MyAppConfig.getConnectionString()))
             {
@@ -383,7 +383,7 @@ namespace TabStripApp.Classes
                 {
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Id", chequeID));
-                    cmd.Parameters.Add(new SqlParameter("@AccountID", v));
+                    cmd.Parameters.Add(new SqlParameter("@AccountID", accountId));
 
 
 
