@@ -47,7 +47,7 @@ namespace TabStripApp.Classes
         /// Returns a view of the rows for one account Id, or null after logging when anything
         /// throws.
         /// </summary>
-        internal static DataView SelectAcc_Accounts(string v)
+        internal static DataView SelectAcc_Accounts(string id)
         {
             try
             {
@@ -57,7 +57,7 @@ namespace TabStripApp.Classes
                 {
 
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.Parameters.AddWithValue("@Id", v);
+                    cmd.Parameters.AddWithValue("@Id", id);
 
                     conn.Open();
                     SqlDataAdapter ad = new SqlDataAdapter(cmd);
@@ -245,7 +245,7 @@ namespace TabStripApp.Classes
         /// <summary>
         /// Sends only the Id and the flag. Returns false after logging on failure.
         /// </summary>
-        public static bool UpdateAcc_AccountsDefault(string Id, bool b)
+        public static bool UpdateAcc_AccountsDefault(string Id, bool isDefault)
         {
             using (SqlConnection conn = new SqlConnection(MyAppConfig.getConnectionString()))
             using (SqlCommand command = new SqlCommand("UpdateAcc_AccountsSetDefualt", conn))
@@ -254,7 +254,7 @@ namespace TabStripApp.Classes
 
                 #region ProccedureParameters
                 command.Parameters.Add(new SqlParameter("@Id", Id));
-                command.Parameters.Add(new SqlParameter("@Default", b));
+                command.Parameters.Add(new SqlParameter("@Default", isDefault));
                 #endregion
                 try
                 {

@@ -81,9 +81,9 @@ namespace TabStripApp.Classes
 /// <summary>
 /// برگرداندن دسته بندی تفصیلی از روی شماره ردیف
 /// </summary>
-/// <param name="v"></param>
+/// <param name="id"></param>
 /// <returns></returns>
-         internal static string GetAcc_MainCategoryName(string v)
+         internal static string GetAcc_MainCategoryName(string id)
          {
              // Any failure is logged and reported as null, so a caller cannot tell a missing Id
              // from a failed query.
@@ -94,7 +94,7 @@ namespace TabStripApp.Classes
                      using (SqlCommand cmd = new SqlCommand("SelectAcc_MainCategorys", cn))
                      {
                          cmd.CommandType = CommandType.StoredProcedure;
-                         cmd.Parameters.Add(new SqlParameter("@Id", v));
+                         cmd.Parameters.Add(new SqlParameter("@Id", id));
                          cn.Open();
 
                          using (SqlDataReader dr = cmd.ExecuteReader())
@@ -120,9 +120,9 @@ namespace TabStripApp.Classes
  /// <summary>
 /// برگرداندن اطلاعات از روی ردیف
 /// </summary>
-/// <param name="v"></param>
+/// <param name="id"></param>
 /// <returns></returns> 
-         internal static DataView SelectAcc_MainCategoryName(string v)
+         internal static DataView SelectAcc_MainCategoryName(string id)
          {
              // This lookup uses the same procedure and @Id as GetAcc_MainCategoryName but returns
              // every matching row and column as a view, or null after a logged failure.
@@ -134,7 +134,7 @@ namespace TabStripApp.Classes
                      using (SqlCommand cmd = new SqlCommand("SelectAcc_MainCategorys", cn))
                      {
                          cmd.CommandType = CommandType.StoredProcedure;
-                         cmd.Parameters.Add(new SqlParameter("@Id", v));
+                         cmd.Parameters.Add(new SqlParameter("@Id", id));
                          cn.Open();
                          SqlDataAdapter da = new SqlDataAdapter(cmd);
                          DataSet ds = new DataSet();
@@ -237,9 +237,9 @@ namespace TabStripApp.Classes
 /// </summary>
 /// <param name="id"></param>
 /// <param name="name"></param>
-/// <param name="N"></param>
+/// <param name="nature"></param>
 /// <returns></returns>
-        internal static bool UpdateAcc_MainCategorys(string id, string name,  Acc_MainCategory.NatureCategory N)
+        internal static bool UpdateAcc_MainCategorys(string id, string name,  Acc_MainCategory.NatureCategory nature)
         {
             // Sends Nature as the enum value. Only SqlException-free flow returns true; any
             // exception is logged and gives false.
@@ -250,7 +250,7 @@ namespace TabStripApp.Classes
                   cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Id", id));
                     cmd.Parameters.Add(new SqlParameter("@Name", name));
-                    cmd.Parameters.Add(new SqlParameter("@Nature", N));
+                    cmd.Parameters.Add(new SqlParameter("@Nature", nature));
                  	
                 try
                 {

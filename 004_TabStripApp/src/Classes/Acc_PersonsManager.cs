@@ -51,7 +51,7 @@ namespace TabStripApp.Classes
         /// Returns the rows for one person Id. Returns null on any failure, including failure to
         /// connect, because the whole body is inside the try block.
         /// </summary>
-        internal static DataView SelectAcc_Person(string v)
+        internal static DataView SelectAcc_Person(string id)
         {
             try
             {
@@ -61,7 +61,7 @@ namespace TabStripApp.Classes
                     using (SqlCommand sqlCommand = new SqlCommand("SelectAcc_Person", sqlConnection))
                     {
                         sqlCommand.CommandType = CommandType.StoredProcedure;
-                        sqlCommand.Parameters.AddWithValue("@Id", v);
+                        sqlCommand.Parameters.AddWithValue("@Id", id);
                         sqlConnection.Open();
                         SqlDataAdapter sda = new SqlDataAdapter(sqlCommand);
                         DataSet ds = new DataSet();

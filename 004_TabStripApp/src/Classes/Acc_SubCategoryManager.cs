@@ -45,7 +45,7 @@ namespace TabStripApp.Classes
         /// <summary>
         /// Returns the subcategory with the given id, or null after logging a failure.
         /// </summary>
-        internal static DataView SelectAcc_SubCategors(string v)
+        internal static DataView SelectAcc_SubCategors(string id)
         {
             try
             {
@@ -55,7 +55,7 @@ namespace TabStripApp.Classes
                     using (SqlCommand cmd = new SqlCommand("SelectAcc_SubCategors", sqlCon))
                     {
                         cmd.CommandType = CommandType.StoredProcedure;
-                        cmd.Parameters.Add(new SqlParameter("@Id", v));
+                        cmd.Parameters.Add(new SqlParameter("@Id", id));
 
                         sqlCon.Open();
                         SqlDataAdapter da = new SqlDataAdapter(cmd);
@@ -135,7 +135,7 @@ namespace TabStripApp.Classes
         /// Returns the Name of the first matching row. Returns null when nothing matches or when a
         /// failure has been logged.
         /// </summary>
-        internal static string GetAcc_SubCategoryName(string v)
+        internal static string GetAcc_SubCategoryName(string id)
         {
             try
             {
@@ -144,7 +144,7 @@ namespace TabStripApp.Classes
                     using (SqlCommand cmd = new SqlCommand("SelectAcc_SubCategors", sqlCon))
                     {
                         cmd.CommandType = CommandType.StoredProcedure;
-                        cmd.Parameters.Add(new SqlParameter("@Id", v));
+                        cmd.Parameters.Add(new SqlParameter("@Id", id));
 
                         sqlCon.Open();
                         using (SqlDataReader reader = cmd.ExecuteReader())
