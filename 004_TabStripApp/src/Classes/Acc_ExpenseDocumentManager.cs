@@ -113,8 +113,7 @@ namespace TabStripApp.Classes
                         // throws FormatException, and this method does not catch it. Parsing
                         // before Max compares numbers: "3", "12", "7" gives 12, while a string Max
                         // would give "7".
-                        int maxtrakmax = (int)temp.Table.AsEnumerable().Select(r => r.Field<string>("Id")).ToList().Max(c => int.Parse(c));
-                        return maxtrakmax;
+                        return temp.Table.AsEnumerable().Select(r => r.Field<string>("Id")).ToList().Max(c => int.Parse(c));
                     }
                 }
             }
