@@ -100,10 +100,10 @@ namespace TabStripApp.Classes
                         SqlDataReader dr = cmd.ExecuteReader();
                         if (dr.Read())
                         {
-                            string rw = dr["FinalAmount"].ToString();
+                            string finalAmount = dr["FinalAmount"].ToString();
                             // FinalAmount is parsed as a whole number. A DBNull value becomes an
                             // empty string, so parsing fails and the catch returns (false, 0).
-                            return Tuple.Create(true, (long)long.Parse(rw));
+                            return Tuple.Create(true, long.Parse(finalAmount));
                         }
                     }
                 }
