@@ -356,7 +356,7 @@ namespace TabStripApp.Hesabdari
         private void textboxCodeCat1_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
-                System.Windows.Forms.SendKeys.Send("{Tab}");
+                SendKeys.Send("{Tab}");
         }
 
         protected override void Dispose(bool disposing)

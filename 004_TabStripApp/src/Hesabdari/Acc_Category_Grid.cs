@@ -105,7 +105,7 @@ namespace TabStripApp.Hesabdari
                             dr["ChildName"] = subCategoryName;
                             dt.Rows.Add(dr);
                         }
-                        catch (System.Exception ex)
+                        catch (Exception ex)
                         {
                             PersianMessageBox.Show(ex.Message);
                         }
@@ -113,7 +113,7 @@ namespace TabStripApp.Hesabdari
                     }
 
                 }
-                catch (System.Exception ex)
+                catch (Exception ex)
                 {
                     PersianMessageBox.Show(ex.Message);
                 }
@@ -283,7 +283,7 @@ namespace TabStripApp.Hesabdari
             {
                 // When this box is emptied, the filter falls back to the other box alone, or to
                 // none when both are empty.
-                if (ParentTextBox.Text.ToString() == "")
+                if (ParentTextBox.Text == "")
                 dvfinal.RowFilter = "";
                 else
                     textBox2_TextChanged_1(sender, e);
@@ -325,7 +325,7 @@ namespace TabStripApp.Hesabdari
             dataGridView1.ClearSelection();
 
             // ParentCode is a string column, so this sort is textual: "10" comes before "2".
-            dataGridView1.Sort(dataGridView1.Columns["ParentCode"], System.ComponentModel.ListSortDirection.Ascending);
+            dataGridView1.Sort(dataGridView1.Columns["ParentCode"], ListSortDirection.Ascending);
  
             // Renumbers the rows 1..n in the sorted order.
             for (int i = 0; i < dataGridView1.Rows.Count; i++)
@@ -419,7 +419,7 @@ namespace TabStripApp.Hesabdari
 
             else
             {
-                if (ChildTextBox.Text.ToString() == "")
+                if (ChildTextBox.Text == "")
                 dvfinal.RowFilter = "";
                 else
                     textBox2_TextChanged(sender, e);
