@@ -11,7 +11,7 @@ namespace TabStripApp.Classes
       public static DataView SelectAllAcc_IncomDocument()
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("SelectAllAcc_IncomDocument", conn))
@@ -35,7 +35,7 @@ namespace TabStripApp.Classes
       public static DataView SelectAllAcc_IncomDocument(int year)
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("SelectAllAcc_IncomDocument", conn))
@@ -59,7 +59,7 @@ namespace TabStripApp.Classes
       internal static DataView SelectAcc_IncomeDocument(string acc_IncomDocumentID)
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                              MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("SelectAcc_IncomeDocument", conn))
@@ -84,7 +84,7 @@ namespace TabStripApp.Classes
           DataView dataview = null;
           try
           {
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("CountAllAcc_IncomDocument", conn))
@@ -129,7 +129,7 @@ namespace TabStripApp.Classes
       public static DataView SelectAllAcc_IncomDocument2()
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("CountAllAcc_IncomDocument", conn))
@@ -151,7 +151,7 @@ namespace TabStripApp.Classes
       /// </summary>
       public static Tuple<bool, string> InsertAcc_IncomeDocument(Acc_IncomDocument temp)
       {
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("InsertAcc_IncomeDocument", conn))
@@ -195,7 +195,7 @@ namespace TabStripApp.Classes
       /// </summary>
       internal static bool DeleteAcc_IncomeDocument(string id)
       {
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("DeleteAcc_IncomeDocument", conn))
@@ -221,7 +221,7 @@ namespace TabStripApp.Classes
       /// </summary>
       internal static bool UpdateAcc_IncomeDocument(Acc_IncomDocument temp)
       {
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("UpdateAcc_IncomeDocument", conn))
@@ -261,7 +261,7 @@ namespace TabStripApp.Classes
       internal static DataView searchDateFilter(string az, string ta,string year="")
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("SelectAcc_IncomDocumentsWithDate", conn))
@@ -302,7 +302,7 @@ namespace TabStripApp.Classes
       internal static DataView searchDateFilterAllDoc(string az, string ta)
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("SelectAcc_DocumentsWithDate", conn))
@@ -340,7 +340,7 @@ namespace TabStripApp.Classes
       internal static DataView SelectDocWithCategory(string az, string ta,string mainCat,string subCat)
       {
           DataView dataview = null;
-          using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+          using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
           {
               using (SqlCommand cmd = new SqlCommand("SelectAcc_IncomDocumentsWithCategory", conn))

@@ -47,7 +47,7 @@ namespace TabStripApp.Classes
         /// <returns></returns>
         public static bool InsertAcc_InitialAccountAmount(Acc_InitialAccountAmount acc_initial)
         {
-            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+            using (SqlConnection conn = new SqlConnection(
                                 MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("InsertAcc_InitialAccountAmount", conn))
@@ -81,7 +81,7 @@ namespace TabStripApp.Classes
             try
             {
                 DataView dataview = null;
-                using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+                using (SqlConnection conn = new SqlConnection(
                                             MyAppConfig.getConnectionString()))
                 {
                     using (SqlCommand cmd = new SqlCommand("SelecAcc_InitialAccountAmountWithAccountsNumber", conn))
@@ -118,7 +118,7 @@ namespace TabStripApp.Classes
         /// <returns></returns>
         public static bool UpdateAcc_InitialAccountAmount(Acc_InitialAccountAmount acc_initial)
         {
-            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+            using (SqlConnection conn = new SqlConnection(
                                  MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("UpdateAcc_InitialAccountAmount", conn))
@@ -150,7 +150,7 @@ namespace TabStripApp.Classes
         /// <returns></returns>
         public static bool DeleteAcc_InitialAccountAmount(string Id)
         {
-            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+            using (SqlConnection conn = new SqlConnection(
                                 MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("DeleteAcc_InitialAccountAmount", conn))
@@ -178,7 +178,7 @@ namespace TabStripApp.Classes
         public static DataView SelectAsYearAcc_InitialAccountAmount(int year)
         {
             DataView dataview = null;
-            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+            using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("SelectAsYearAcc_InitialAccountAmount", conn))
@@ -201,7 +201,7 @@ namespace TabStripApp.Classes
         public static int CountAcc_InitialAccountAmount()
         {
             DataView dataview = null;
-            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+            using (SqlConnection conn = new SqlConnection(
                                 MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("CountAcc_InitialAccountAmount", conn))
@@ -241,7 +241,7 @@ namespace TabStripApp.Classes
             try
             {
             DataView dataview = null;
-            using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+            using (SqlConnection conn = new SqlConnection(
                                MyAppConfig.getConnectionString()))
             {
                 using (SqlCommand cmd = new SqlCommand("SelecAcc_InitialAccountAmountWithAccounts", conn))
@@ -273,7 +273,7 @@ namespace TabStripApp.Classes
             try
             {
                 DataView dataview = null;
-                using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+                using (SqlConnection conn = new SqlConnection(
                                    MyAppConfig.getConnectionString()))
                 {
                     using (SqlCommand cmd = new SqlCommand("SelecAcc_InitialAccountAmountWithAccountsNumber", conn))
@@ -307,7 +307,7 @@ namespace TabStripApp.Classes
             try
             {
                 DataView dataview = null;
-                using (SqlConnection conn = new System.Data.SqlClient.SqlConnection(
+                using (SqlConnection conn = new SqlConnection(
                                    MyAppConfig.getConnectionString()))
                 {
                     using (SqlCommand cmd = new SqlCommand("SelectAcc_InitialAccountWithAccountsIDEndYear", conn))

@@ -39,7 +39,7 @@ namespace TabStripApp.Classes
                     }
                     catch (Exception ex)
                     {
-                        TabStripApp.Classes.LogException.Write(ex.Message);
+                        LogException.Write(ex.Message);
                     }
                 }
             }
@@ -66,7 +66,7 @@ namespace TabStripApp.Classes
                     }
                     catch (Exception ex)
                     {
-                        TabStripApp.Classes.LogException.Write(ex.Message);
+                        LogException.Write(ex.Message);
                     }
                 }
             }
@@ -110,7 +110,7 @@ namespace TabStripApp.Classes
                     }
                     catch (Exception ex)
                     {
-                        TabStripApp.Classes.LogException.Write(ex.Message);
+                        LogException.Write(ex.Message);
                     }
                 }
             }
@@ -174,7 +174,7 @@ namespace TabStripApp.Classes
                     // An empty date string is sent as SQL NULL so the column is cleared instead of
                     // receiving an empty string. A null date throws here, before the try block.
                     if (date.Equals(""))
-                        sqlCommand.Parameters.Add(new SqlParameter("@ExpenseDocumentDate", System.DBNull.Value));
+                        sqlCommand.Parameters.Add(new SqlParameter("@ExpenseDocumentDate", DBNull.Value));
                     else
                         sqlCommand.Parameters.Add(new SqlParameter("@ExpenseDocumentDate", date));
                     try

@@ -245,7 +245,7 @@ namespace TabStripApp.Classes
         /// Returns the cheque with the given id, or null after logging a failure. An id that
         /// matches nothing gives an empty view, not null.
         /// </summary>
-        public static System.Data.DataView SelectAcc_ReceivedCheque(string AccReceivedChequeId)
+        public static DataView SelectAcc_ReceivedCheque(string AccReceivedChequeId)
         {
             DataView DV = null;
             using (SqlConnection sqlCon = new SqlConnection(MyAppConfig.getConnectionString()))

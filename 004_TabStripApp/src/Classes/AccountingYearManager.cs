@@ -30,7 +30,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("AddAccountingYear", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Year", year));
                     cmd.Parameters.Add(new SqlParameter("@Description", description));
                     try
@@ -61,7 +61,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("GetAccountingYears", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
 
                     cnn.Open();
                     SqlDataAdapter da = new SqlDataAdapter(cmd);
@@ -87,7 +87,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("GetActiveAccountingYears", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
 
                     cnn.Open();
                     SqlDataAdapter da = new SqlDataAdapter(cmd);
@@ -112,7 +112,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("GetOpenAccountingYears", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
 
                     cnn.Open();
                     SqlDataAdapter da = new SqlDataAdapter(cmd);
@@ -136,7 +136,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("GetAccountingYears", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cnn.Open();
 
                     List<AccountingYear> yearslist = new List<AccountingYear>();
@@ -173,7 +173,7 @@ namespace TabStripApp.Classes
                 {
                     using (SqlCommand cmd = new SqlCommand("GetActiveAccountingYears", cnn))
                     {
-                        cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                        cmd.CommandType = CommandType.StoredProcedure;
                         cnn.Open();
 
                         List<AccountingYear> yearslist = new List<AccountingYear>();
@@ -196,7 +196,7 @@ namespace TabStripApp.Classes
                     }
                 }
             }
-            catch (System.Data.SqlClient.SqlException sex)
+            catch (SqlException sex)
             {
                 // A severity-20 error whose text contains "network-related" is treated as a lost
                 // connection. The user is told and the connection settings dialog opens modally
@@ -224,7 +224,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("GetOpenAccountingYears", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cnn.Open();
 
                     List<AccountingYear> yearslist = new List<AccountingYear>();
@@ -262,7 +262,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("GetAccountingYear", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Year", year));
                     cnn.Open();
                     using (SqlDataReader r = cmd.ExecuteReader())
@@ -300,7 +300,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("EditAccountingYear", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Year", year));
                     cmd.Parameters.Add(new SqlParameter("@Description", description));
                     try
@@ -330,7 +330,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("RemoveAccountingYear", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Year", year));
                     try
                     {
@@ -362,7 +362,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("UpdateActiveState", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Year", year));
                     cmd.Parameters.Add(new SqlParameter("@IsActive", IsActive));
                     try
@@ -394,7 +394,7 @@ namespace TabStripApp.Classes
             {
                 using (SqlCommand cmd = new SqlCommand("UpdateCloseState", cnn))
                 {
-                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(new SqlParameter("@Year", year));
                     cmd.Parameters.Add(new SqlParameter("@IsClosed", IsClosed));
                     try
