@@ -103,9 +103,8 @@ namespace TabStripApp.Classes
                             // The Id column is read as text and parsed, so the comparison is
                             // numeric. With text ordering, "9" would beat "12". A non-numeric Id
                             // makes int.Parse throw, which is caught below and yields -1.
-                            int a = (from r in dw.Table.AsEnumerable()
-                                     select r.Field<string>("Id")).ToList().Max(c => int.Parse(c));
-                            return a;
+                            return (from r in dw.Table.AsEnumerable()
+                                    select r.Field<string>("Id")).ToList().Max(c => int.Parse(c));
                         }
                     }
                     catch (Exception ex)

@@ -194,9 +194,8 @@ namespace TabStripApp.Classes
                         return 0;
                     else
                     {
-                        int a = (from r in dw.Table.AsEnumerable()
-                                 select r.Field<string>("Id")).ToList().Max(c => int.Parse(c));
-                        return a;
+                        return (from r in dw.Table.AsEnumerable()
+                                select r.Field<string>("Id")).ToList().Max(c => int.Parse(c));
                     }
                 }
             }
