@@ -42,8 +42,7 @@ namespace TabStripApp.Classes
                 {
                     while (reader.Read())
                     {
-                        Acc_Bank a = new Acc_Bank(reader["Id"].ToString(), reader["Name"].ToString());
-                        return a;
+                        return new Acc_Bank(reader["Id"].ToString(), reader["Name"].ToString());
                     }
                     conn.Close();
                 }
