@@ -1355,7 +1355,7 @@ namespace TabStripApp.Classes
                 string[] numbers;
                 string[] messages;
                 int ListID_Index = 0;
-                string doc1 = "";
+                string recipientIds = "";
                 // TableID is filled by the save step, so it must hold one id per batch of this
                 // same send array; batch k is sent under TableID[k].
                 if (TableID.Length != 0)
@@ -1364,7 +1364,7 @@ namespace TabStripApp.Classes
                     {
                         try
                         {
-                            doc1 = "";
+                            recipientIds = "";
                             numbers = new string[batchSize];
                             messages = new string[batchSize];
                             for (int j = 0; j < batchSize; j++)
@@ -1387,14 +1387,14 @@ namespace TabStripApp.Classes
                                 {
                                     foreach (XmlNode recipient in recipients)
                                     {
-                                        doc1 += recipient.InnerText + ",";
+                                        recipientIds += recipient.InnerText + ",";
                                     }
-                                    if (doc1 != "")
+                                    if (recipientIds != "")
                                     {
                                         // The returned recipient ids are stored joined with a
                                         // trailing comma, e.g. "5,6,7,", which the doreid status
                                         // methods expect.
-                                        SmsManager.UpdateDoreSendMessageMotenazer(TableID[ListID_Index], doc1);
+                                        SmsManager.UpdateDoreSendMessageMotenazer(TableID[ListID_Index], recipientIds);
                                         ListID_Index++;
                                     }
                                     else
@@ -1419,7 +1419,7 @@ namespace TabStripApp.Classes
                     {
                         try
                         {
-                            doc1 = "";
+                            recipientIds = "";
                             int usergroupid = 1;
                             numbers = new string[mod];
                             messages = new string[mod];
@@ -1439,11 +1439,11 @@ namespace TabStripApp.Classes
                                 {
                                     foreach (XmlNode recipient in recipients)
                                     {
-                                        doc1 += recipient.InnerText + ",";
+                                        recipientIds += recipient.InnerText + ",";
                                     }
-                                    if (doc1 != "")
+                                    if (recipientIds != "")
                                     {
-                                        SmsManager.UpdateDoreSendMessageMotenazer(TableID[ListID_Index], doc1);
+                                        SmsManager.UpdateDoreSendMessageMotenazer(TableID[ListID_Index], recipientIds);
                                         ListID_Index++;
                                     }
                                     else
@@ -1467,7 +1467,7 @@ namespace TabStripApp.Classes
                 }
                 // Only the last batch's id list decides success; an empty TableID or send array
                 // gives the "check sent messages" text.
-                if (doc1 != "")
+                if (recipientIds != "")
                 {
                     return "ارسال پیام با موفقیت انجام شده است";
                 }
@@ -1611,7 +1611,7 @@ namespace TabStripApp.Classes
                     string[] messages;
                     for (int i = 0; i < div; i++)
                     {
-                        string doc1 = "";
+                        string recipientIds = "";
                         try
                         {
                             int usergroupid = 1;
@@ -1634,14 +1634,14 @@ namespace TabStripApp.Classes
                                 {
                                     foreach (XmlNode recipient in recipients)
                                     {
-                                        doc1 += recipient.InnerText + ",";
+                                        recipientIds += recipient.InnerText + ",";
                                     }
-                                    if (doc1 != "")
+                                    if (recipientIds != "")
                                     {
                                         // Each batch's update overwrites the id list stored under
                                         // the shared MessageID, so the last batch's ids are the
                                         // ones kept.
-                                        SmsManager.UpdateDoreSendMessageMotenazer(MessageID, doc1);
+                                        SmsManager.UpdateDoreSendMessageMotenazer(MessageID, recipientIds);
                                     }
                                     else
                                     {
@@ -1665,7 +1665,7 @@ namespace TabStripApp.Classes
                     }
                     if (mod > 0)
                     {
-                        string doc1 = "";
+                        string recipientIds = "";
                         try
                         {
                             int usergroupid = 1;
@@ -1688,11 +1688,11 @@ namespace TabStripApp.Classes
                                 {
                                     foreach (XmlNode recipient in recipients)
                                     {
-                                        doc1 += recipient.InnerText + ",";
+                                        recipientIds += recipient.InnerText + ",";
                                     }
-                                    if (doc1 != "")
+                                    if (recipientIds != "")
                                     {
-                                        SmsManager.UpdateDoreSendMessageMotenazer(MessageID, doc1);
+                                        SmsManager.UpdateDoreSendMessageMotenazer(MessageID, recipientIds);
                                     }
                                     else
                                     {
